@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Seed string returned by a backup request.
+/// </summary>
+[Serializable]
+public class BackupModel : BaseModel<BackupModel>
+{
+    public string seed;
+}

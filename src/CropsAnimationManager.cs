@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+public class CropsAnimationManager : MonoBehaviour
+{
+	public Transform m_Harvest;
+
+	public GameObject m_UICropObj;
+
+	public ItemList m_GrowItem;
+
+	public bool m_IsSetCrops = true;
+
+	private EX2D_AlphaAnimation m_AlphaScript;
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+
+	private void StartAlphaAnimation()
+	{
+		exSprite component = base.GetComponent<exSprite>();
+		this.m_AlphaScript = base.GetComponent<EX2D_AlphaAnimation>();
+		// 0.2 per frame finishes the fade in about six frames.
+		this.m_AlphaScript.SetAnimation(component, EX2D_AlphaAnimation.AnimationType.FADE_OUT, 0.2f);
+	}
+
+	public void SetUICrops(ItemList item)
+	{
+		if (!this.m_IsSetCrops) {
+			return;
+		}
+		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_UICropObj);
+		// The copy is parented under the shutter icon and placed at the crop's screen point
+		// through the UI camera.
+		gameObject.transform.parent = UIController.sInstance.m_ShutterIcon;
+		Vector3 vector = GameController.sInstance.m_MainCamera.WorldToScreenPoint(this.transform.position);
+		gameObject.transform.position = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(vector.x, vector.y, 0f));
+		// z is set to 1 in local space after positioning so it sorts within the UI layer.
+		gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 1f);
+		gameObject.GetComponent<UICropAnimation>().SetCropItemSprite(item);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Response with no fields beyond the common ones.
+/// </summary>
+public class EmptyModel : BaseModel<EmptyModel>
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or behaviour of its own.
+/// </summary>
+public class ShopManager : MonoBehaviour {
+}
