@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Nyanko;
 
 /// <summary>
 /// Common fields on every server response; T is the concrete model, so Serialize writes the derived

@@ -134,7 +134,7 @@ public class CatController : MonoBehaviour {
 		attractCount = Mathf.Min(attractCount, list.Count);
 		for(int i=0;i < attractCount; ++i){
 			Character chara = list[i].Value;
-			chara.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.h(obj));
+			chara.ChangeState(CharacterState.GotoDecoparts, new CharacterState_GotoDecoparts.DecopartsParam(obj));
 		}
 	}
 

@@ -34,6 +34,11 @@ public class CatOptionManager : MonoBehaviour
 		MOUTH,
 		SPECIAL,
 	};
+
+	// m_PartSexType values: 0 fits both sexes, 1 and 2 only that sex.
+	public static class PartSexType { public const int BOTH = 0; }
+	public enum CatPartName { FLOWER_BASE }
+	public enum SpecialPartName { MABUTA }
 	
 	public exSpriteAnimation	m_OptionAnimation;
 	public PartType				m_OptionType = PartType.NONE;

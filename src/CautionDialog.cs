@@ -409,7 +409,7 @@ public class CautionDialog : PanelManager {
                             break;
                         default:
                             // 作物ならフィールド
-                            if ((int)itemList.Param[(int)(m_TargetItem )].ShopType == (int)GameController.SHOPTYPE.VEGETABLE) {
+                            if ((int)itemList.Param[(int)(m_TargetItem )].ShopType == (int)ShopType.SHOP) {
 								index = m_UIAtlas.GetIndexByName("COMMON_FIELD");
                                 m_HintSprite.gameObject.SetActive(false);
                             } else if (itemList.Param[(int)(m_TargetItem )].FacilityId > -1) {
@@ -757,7 +757,7 @@ public class CautionDialog : PanelManager {
 
             default:
                 // 作物
-                if ((int)itemList.Param[itemId].ShopType == (int)GameController.SHOPTYPE.VEGETABLE) {
+                if ((int)itemList.Param[itemId].ShopType == (int)ShopType.SHOP) {
                     if (dialog.name == "CROPS") {
                         dialog.gameObject.SetActive(true);
 
@@ -970,7 +970,7 @@ public class CautionDialog : PanelManager {
 
             default:
                 // 足りないアイテムが作物の場合
-                if ((int)itemList.Param[(int)targetItem].ShopType == (int)GameController.SHOPTYPE.VEGETABLE) {
+                if ((int)itemList.Param[(int)targetItem].ShopType == (int)ShopType.SHOP) {
                     // 工房設備
                     if (isFacilityHintText) {
                         return string.Format(GameString.GetString("HINT13"),

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-using DG.Tweening;
 using System.Collections.Generic;
 using System;
 

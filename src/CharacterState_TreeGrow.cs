@@ -32,8 +32,8 @@ public class CharacterState_TreeGrow : CharacterStateBase
     //以下のどれかならたくさん成長中
     private static bool _IsGrowingState(TreeManager tree) {
         TreeManager.TreeState state = tree.m_State;
-        // Relies on enum order: every value between GROWUP_10 and GROWUP_41 counts as growing.
-        return state >= TreeManager.TreeState.TREE_STATE_GROWUP_10 && state <= TreeManager.TreeState.TREE_STATE_GROWUP_41;
+        // Relies on enum order: every value between Step1 and Step3 counts as growing.
+        return state >= TreeManager.TreeState.Step1 && state <= TreeManager.TreeState.Step3;
     }
     
     public override IEnumerator Routine(object param, bool resumed) {

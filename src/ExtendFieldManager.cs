@@ -272,7 +272,7 @@ public class ExtendFieldManager : MonoBehaviour
 
             var pos = _GetBeginPosition(isBridge, charaId);
 
-            var param = new CharacterState_ExtendCat.f();
+            var param = new CharacterState_ExtendCat.ExtendCatParam();
             param.extendFieldManager = this;
             param.fieldId = fieldId;
             param.signboardId = signboardId;

@@ -184,7 +184,7 @@ public class FriendIslandController : MonoBehaviour
         friendIslandSaveData = null;
         try
         {
-            friendIslandSaveData = Drarivan.JSONSerializer.Deserialize<SaveDataModel>(json);
+            friendIslandSaveData = Nyanko.JSONSerializer.Deserialize<SaveDataModel>(json);
         }
         catch (System.Exception)
         {

@@ -378,7 +378,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     public static void Restore(string userId, System.Action onSuccessed, System.Action<List<string>> onFaild)
     {
-        Singleton<exNyankoLib.HTTPRequest2>.I.RequestAPI<FriendIslandGetIslandModel>(
+        Singleton<HTTPRequest2>.I.RequestAPI<FriendIslandGetIslandModel>(
             "/friendisland/getisland",
             HTTP.MakePostParams2("id", userId),
             new APISuccess<FriendIslandGetIslandModel>(result =>
@@ -494,7 +494,7 @@ public class GameController : MonoBehaviour
         // waiting.
         try
         {
-            Singleton<exNyankoLib.HTTPRequest2>.I.RequestAPI<EmptyModel>(
+            Singleton<HTTPRequest2>.I.RequestAPI<EmptyModel>(
                 "/save/errorbackuplog",
                 HTTP.MakePostParams2("data", jsonData, "msg", errMsg),
                 result => finished = true,
@@ -910,7 +910,7 @@ public class GameController : MonoBehaviour
         
         yield return new WaitForSeconds(2f);
 
-        iTween.ScaleTo(m_ShopLevelUpEffect, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "easetype", "easeInBack", "oncompleate", "ShopLevelEffectOnCompleate", "oncompleatetarget", gameObject));
+        iTween.ScaleTo(m_ShopLevelUpEffect, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "easetype", "easeInBack", "oncomplete", "ShopLevelEffectOnCompleate", "oncompletetarget", gameObject));
 
         UIController.sInstance.HideClackerParticle();
         ShopDialog.m_BuyExtendShop = false;

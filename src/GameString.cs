@@ -46,10 +46,10 @@ public class GameString : EL_Singleton<GameString>
 		return sIndex;
 	}
 
-	public static string GetString( string iID, bool useKana = false, bool size = true )
+	public static string GetString( string iID, bool haveAppend = false, bool size = true, bool orNull = true )
 	{
         bool isWord;
-        string retStr = _GetString( iID, out isWord, useKana, size );
+        string retStr = _GetString( iID, out isWord, haveAppend, size ) ?? (orNull ? null : iID);
         // Single words in English drop the plural markers and are shown in capitals.
         if (Property.IsEN() && isWord)
         {

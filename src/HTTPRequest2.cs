@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Nyanko;
 using System.Text.RegularExpressions;
 using System;
 using System.Linq;

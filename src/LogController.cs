@@ -10,6 +10,11 @@ public class LogController : MonoBehaviour {
 
 	public static LogController I;
 
+	// Log record types; the bare numbers elsewhere: 0 start, 1 level, 3 coin, 4 order.
+	public enum LOGTYPE { PAGEVIEW = 7, DIALOG }
+	// SendCoinLogData params; the other coin logs pass 0.
+	public static class CoinGetHistoryTable { public const int LevelUp = 0; }
+
 	private int Count;
 
 	private void Start () 
@@ -25,7 +30,7 @@ public class LogController : MonoBehaviour {
 		return unixTime.ToString();
 	}
 		
-	public static string GenerateLogDataJson( int type , int param , int count , string detail , string actedAt )
+	public static string GenerateLogDataJson( int type , int param , int count , string detail = "" , string actedAt = null )
 	{
 		int actedAtInt = 0;
 		if( !string.IsNullOrEmpty(actedAt) )
@@ -48,7 +53,7 @@ public class LogController : MonoBehaviour {
 		return logData;
 	}
 
-	public void SendCoinLogData( int param , int count , string detail, string actedAt)
+	public void SendCoinLogData( int param , int count , string detail, string actedAt = null)
 	{
         detail += "/AllGetCoin:" + PlayerController.GetAllGetMoney()
             + "/AllUseCoin:" + PlayerController.GetAllUseMoney();

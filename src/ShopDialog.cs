@@ -1212,7 +1212,7 @@ public class ShopDialog : PanelManager
 	{
 		ShopItemManager shopItemManager = null;
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
-		List<ItemList> unlockedShopLineItemList = PlayerController.GetUnlockedShopLineItemList();
+		HashSet<ItemList> unlockedShopLineItemList = PlayerController.GetUnlockedShopLineItemList();
 		foreach (ItemList item in unlockedShopLineItemList)
 		{
 			bool flag = false;

@@ -1820,7 +1820,7 @@ public class TouchController : MonoBehaviour
 						if (m_HitUI.transform.name == "PICKAX") {
 							m_HitUI.transform.localPosition = m_MoveUIBeganPos;
 							m_HitUI.animation.Play("ReleaseObjectAnimation");
-							if(rockManager.GetState() == Rock.State.IDLE) {
+							if(rockManager.GetState() == RockManager.RockState.NONE) {
 								if (PlayerController.GetItemCount(ItemList.PICKAX) > 0 && PlayerController.GetFreeCatCount() > 0) {
 									PlayerController.AddItemCount(ItemList.PICKAX, -1);
 									rockManager.SetDestroy();
@@ -2270,7 +2270,7 @@ public class TouchController : MonoBehaviour
 				
 				if (m_HitUI.transform.name == "PICKAX" && m_HitObj == hit.transform.gameObject) {
 					RockManager tm = hit.transform.GetComponent<RockManager>();
-					if (tm != null && tm.GetState() == Rock.State.IDLE) {
+					if (tm != null && tm.GetState() == RockManager.RockState.NONE) {
 						if (PlayerController.GetItemCount(ItemList.PICKAX) > 0 && PlayerController.GetFreeCatCount() > 0) {
 							PlayerController.AddItemCount(ItemList.PICKAX, -1);
 							tm.SetDestroy();
@@ -2551,7 +2551,7 @@ public class TouchController : MonoBehaviour
 	/// Enters placement mode for a bought item (purchaseFlag) or for an item taken out of storage.
 	/// It checks the current cells right away, so the first colour shown is correct.
 	/// </summary>
-	public void ItemDisposition(GameObject item, bool purchaseFlag, bool ruby) {
+	public void ItemDisposition(GameObject item, bool purchaseFlag, bool ruby = false) {
 		int fourID = 0;
 		m_MovingObjFlag = false;
 		m_MovingModeFlag = true;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using System.Net;
-using MiniJSON;
 
 public class NewsResult{
 	public NewsResultItem results;

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Decide and cancel buttons that follow an object being placed or moved. TargetObject is the
+/// object in hand (null when none), which ObjectManager.IsFixed and AddPointManager read.
+/// </summary>
+public class AssistButtons : MonoBehaviour
+{
+    public static AssistButtons sInstance;
+
+    public GameObject m_DecideButton;
+    public GameObject m_CancelButton;
+
+    public ObjectManager TargetObject { get; private set; }
+
+    void Awake()
+    {
+        sInstance = this;
+    }
+
+    /// <summary>position is the object's game-world position; a bought object cannot be cancelled.</summary>
+    public void Open(Vector3 position, int sideDiamond, GameObject target, bool purchaseFlag)
+    {
+        sInstance = this;
+        TargetObject = target != null ? target.GetComponent<ObjectManager>() : null;
+        gameObject.SetActive(true);
+        m_DecideButton.SetActive(true);
+        m_CancelButton.SetActive(!purchaseFlag);
+        Move(position);
+    }
+
+    /// <summary>Places the buttons over the game-world position, on the UI camera's plane.</summary>
+    public void Move(Vector3 position)
+    {
+        Vector3 screen = TouchController.sInstance.m_GameCamera.WorldToScreenPoint(position);
+        Vector3 ui = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(screen.x, screen.y, 0f));
+        transform.position = new Vector3(ui.x, ui.y, transform.position.z);
+    }
+
+    public void Close()
+    {
+        TargetObject = null;
+        gameObject.SetActive(false);
+    }
+
+    public void ClearTargetObject()
+    {
+        TargetObject = null;
+    }
+
+    public void ButtonReleased(ButtonManager iButton)
+    {
+        if (iButton.gameObject == m_DecideButton)
+        {
+            TouchController.sInstance.SetPushDisideButton(true);
+            TouchController.sInstance.MovingModeEnd();
+        }
+        else if (iButton.gameObject == m_CancelButton && TargetObject != null)
+        {
+            TouchController.sInstance.ReturnOldPosithin(TargetObject);
+        }
+    }
+}

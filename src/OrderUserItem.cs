@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player's stock of one ordered item on the order dialog: an icon dragged onto the order
+/// slots, with the count still in hand. Pressing it with none in hand opens the shortage caution.
+/// </summary>
+public class OrderUserItem : MonoBehaviour
+{
+    public ItemList m_Item = ItemList.NONE;
+    public TextMeshHelper m_CountText;
+
+    int m_NeedCount;
+    int m_UsedCount;
+    Vector3 m_HomePosition;
+    Vector3 m_GrabOffset;
+    bool m_Dragging;
+
+    void Awake()
+    {
+        m_HomePosition = transform.localPosition;
+    }
+
+    public void SetItemParam(ItemList item, int needCount, int orderNum)
+    {
+        m_Item = item;
+        m_NeedCount = needCount;
+        m_UsedCount = 0;
+        UpdateCount();
+    }
+
+    public void ResetItemParam()
+    {
+        m_Item = ItemList.NONE;
+        m_NeedCount = 0;
+        m_UsedCount = 0;
+        m_Dragging = false;
+        transform.localPosition = m_HomePosition;
+    }
+
+    int Remaining()
+    {
+        return PlayerController.GetItemCount(m_Item) - m_UsedCount;
+    }
+
+    void UpdateCount()
+    {
+        if (m_CountText != null && m_Item != ItemList.NONE)
+        {
+            int remaining = Remaining();
+            m_CountText.Color = remaining > 0 ? Color.black : Color.red;
+            m_CountText.SetText(UIController.GetItemCountText(remaining));
+        }
+    }
+
+    /// <summary>Takes count items from the stock in hand; false (nothing taken) when short.</summary>
+    public bool DecrementCount(int count)
+    {
+        if (Remaining() < count)
+        {
+            return false;
+        }
+        m_UsedCount += count;
+        UpdateCount();
+        return true;
+    }
+
+    /// <summary>Adds what the order still lacks to the player's items (bought with rubies).</summary>
+    public void AddShortageItem()
+    {
+        int shortage = m_NeedCount - Remaining();
+        if (shortage > 0)
+        {
+            PlayerController.AddItemCount(m_Item, shortage);
+        }
+        UpdateCount();
+    }
+
+    public void ButtonPressed(ButtonManager iButton)
+    {
+        if (iButton.gameObject != gameObject || m_Item == ItemList.NONE)
+        {
+            return;
+        }
+        if (Remaining() <= 0)
+        {
+            Dictionary<string, int> data = new Dictionary<string, int>();
+            data.Add("ItemId", (int)m_Item);
+            data.Add("NeedCount", m_NeedCount);
+            UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_ORDER_ITEM, data);
+            return;
+        }
+        m_Dragging = true;
+        m_GrabOffset = transform.position - PointerWorld();
+    }
+
+    public void ButtonScrolled(ButtonManager iButton)
+    {
+        if (m_Dragging && iButton.gameObject == gameObject)
+        {
+            Vector3 pos = PointerWorld() + m_GrabOffset;
+            transform.position = new Vector3(pos.x, pos.y, transform.position.z);
+        }
+    }
+
+    public void ButtonMoved(ButtonManager iButton)
+    {
+        ButtonReleased(iButton);
+    }
+
+    public void ButtonReleased(ButtonManager iButton)
+    {
+        if (iButton.gameObject == gameObject)
+        {
+            m_Dragging = false;
+            transform.localPosition = m_HomePosition;
+        }
+    }
+
+    static Vector3 PointerWorld()
+    {
+        return UIController.sInstance.m_UICamera.ScreenToWorldPoint(Input.mousePosition);
+    }
+}

@@ -1,0 +1,10 @@
+// Stands in for the Unity engine: UnityEngine.Debug, writing each message as a line on standard output.
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        public static void Log(object message) { System.Console.WriteLine(message); }
+        public static void LogWarning(object message) { System.Console.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { System.Console.WriteLine("Error: " + message); }
+    }
+}
