@@ -35,7 +35,7 @@ public class ButtonManager : MonoBehaviour
 
     /// <summary>
     /// A collider disabled by SetDisableCollider comes back once the button's own animation has
-    /// played to its end (at once when it has none).
+    /// played to its end (at once when it has no clips).
     /// </summary>
     void Update()
     {
@@ -44,9 +44,10 @@ public class ButtonManager : MonoBehaviour
             return;
         }
         Animation anim = GetComponent<Animation>();
-        bool playing = anim != null && anim.isPlaying;
+        bool hasClips = anim != null && anim.GetEnumerator().MoveNext();
+        bool playing = hasClips && anim.isPlaying;
         m_AnimationSeen |= playing;
-        if (!playing && (m_AnimationSeen || anim == null))
+        if (!playing && (m_AnimationSeen || !hasClips))
         {
             m_WaitAnimation = false;
             SetColliderEnabled(true);

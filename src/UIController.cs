@@ -61,7 +61,6 @@ public class UIController : MonoBehaviour
         foreach (PanelManager panel in GetComponentsInChildren<PanelManager>(true))
         {
             AddDialog(panel.gameObject);
-            panel.gameObject.SetActive(false);
         }
         AllPopUpClose();
         SetNetworkConnectPanel(false);
@@ -71,8 +70,19 @@ public class UIController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The dialogs start hidden; this runs after every Awake, so each dialog has set itself up.
+    /// One already opening (by another Start) stays.
+    /// </summary>
     void Start()
     {
+        foreach (PanelManager panel in GetComponentsInChildren<PanelManager>(true))
+        {
+            if (panel != PanelManager.m_CurrentPanel)
+            {
+                panel.gameObject.SetActive(false);
+            }
+        }
         SetPresentIconVisibility(false);
         ShopBadgeOff();
         if (PlayerController.sInstance != null)

@@ -29,6 +29,10 @@ namespace UnityEngine
         // Runs one frame of FrameTime seconds.
         public static void Step()
         {
+            if (WWW.AnyInFlight)
+            {
+                System.Threading.Thread.Sleep((int)(FrameTime * 1000f));
+            }
             InFrame = true;
             Time.Advance(FrameTime);
             Input.BeginFrame();

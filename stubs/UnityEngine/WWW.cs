@@ -12,6 +12,10 @@ namespace UnityEngine
     public class WWW : YieldInstruction, IDisposable
     {
         private static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseCookies = false });
+        private static int s_InFlight;
+
+        // Requests still on the network: while any is, a frame takes its real time (EngineLoop.Step).
+        internal static bool AnyInFlight { get { return Volatile.Read(ref s_InFlight) > 0; } }
 
         private readonly string m_Url;
         private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
@@ -25,6 +29,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Hashtable headers)
         {
             m_Url = url;
+            Interlocked.Increment(ref s_InFlight);
             Task.Run(() => Run(postData, headers));
         }
 
@@ -134,6 +139,7 @@ namespace UnityEngine
             finally
             {
                 m_Done = true;
+                Interlocked.Decrement(ref s_InFlight);
             }
         }
     }

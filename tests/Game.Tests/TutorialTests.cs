@@ -26,6 +26,10 @@ public class TutorialTests
         TutorialLine.ResetStaticValues();
         TutorialBase.ResetStaticValues();
         TutorialSaveManager.SetSaveData(null);
+        GameObject strings = new GameObject("GameString");
+        strings.SetActive(false);
+        strings.AddComponent<GameString>().Strings = new GameString.LocalStrings[0];
+        strings.SetActive(true);
 
         // A visitor cat waits at the player's shop, so the first step (Order) can begin.
         GameObject shop = new GameObject("ShopLine");
@@ -61,7 +65,7 @@ public class TutorialTests
 
         Tutorial_Order order = Assert.IsType<Tutorial_Order>(line.CurrentTutorial);
         Assert.Equal(TutorialBase.State.RUNNING, order.CurrentState);
-        Assert.True(tc.m_BgPaper.gameObject.activeSelf);
+        Assert.True(tc.m_CloseButton.gameObject.activeSelf);
         Assert.True(TutorialController.PlayingOrderTutorial());
 
         // The player closes the dialog, taps the cat, fills its order and closes the order dialog.

@@ -4,6 +4,7 @@ using Xunit;
 
 // One OK dialog with its close button, opened and closed through UIController, PanelManager and
 // ButtonManager while the frame loop runs.
+[Collection("Engine")]
 public class UITests : IDisposable
 {
     readonly GameObject m_DialogObj;

@@ -150,6 +150,10 @@ public class exSpriteAnimation : MonoBehaviour
     public exSpriteAnimState GetAnimation(string name)
     {
         exSpriteAnimState state;
+        if (name == null)
+        {
+            return null;
+        }
         if (!m_States.TryGetValue(name, out state))
         {
             exSpriteAnimClip clip = animations.Find(c => c != null && c.name == name);

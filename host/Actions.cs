@@ -1,0 +1,189 @@
+// The start: the user's actions (wait, tap, drag, key, type, gui, screen, prefs, quit), each as a person does it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public class Actions
+{
+    private readonly TextWriter m_Out;
+
+    public Actions(TextWriter output)
+    {
+        m_Out = output;
+    }
+
+    // Carries out one action; false ends the run.
+    public bool Do(string line)
+    {
+        int space = line.IndexOf(' ');
+        string verb = space < 0 ? line : line.Substring(0, space);
+        string arg = space < 0 ? "" : line.Substring(space + 1).Trim();
+        switch (verb)
+        {
+            case "wait":
+                EngineLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "tap":
+                Drag(arg, arg);
+                break;
+            case "drag":
+                string[] paths = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                Drag(paths[0], paths[1]);
+                break;
+            case "key":
+                InputDriver.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                EngineLoop.Step();
+                break;
+            case "type":
+                KeyboardDriver.Type(arg);
+                EngineLoop.Step();
+                break;
+            case "gui":
+                GUIDriver.Press(arg);
+                EngineLoop.Step();
+                break;
+            case "screen":
+                PrintScreen();
+                break;
+            case "prefs":
+                PlayerPrefs.Save();
+                foreach (string entry in File.ReadAllLines(Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt")))
+                {
+                    string[] parts = entry.Split(' ');
+                    m_Out.WriteLine(Uri.UnescapeDataString(parts[1]) + " = " + Uri.UnescapeDataString(parts[2]));
+                }
+                break;
+            case "quit":
+                return false;
+            default:
+                m_Out.WriteLine("unknown action: " + line);
+                break;
+        }
+        return true;
+    }
+
+    // Presses over the first object, moves to the second and releases there, through the camera that shows each.
+    private void Drag(string fromPath, string toPath)
+    {
+        GameObject from = Find(fromPath);
+        GameObject to = Find(toPath);
+        if (from == null || to == null)
+        {
+            m_Out.WriteLine("no object " + (from == null ? fromPath : toPath));
+            return;
+        }
+        Vector3 a = ScreenPoint(from);
+        Vector3 b = ScreenPoint(to);
+        List<Collider> hidden = Uncover(from, a);
+        InputDriver.SetMouse(a, true);
+        EngineLoop.Step();
+        if (from != to)
+        {
+            for (int i = 1; i <= 10; i++)
+            {
+                InputDriver.SetMouse(Vector3.Lerp(a, b, i / 10f), true);
+                EngineLoop.Step();
+            }
+            hidden.AddRange(Uncover(to, b));
+        }
+        InputDriver.SetMouse(b, false);
+        EngineLoop.Step();
+        foreach (Collider c in hidden)
+        {
+            c.enabled = true;
+        }
+    }
+
+    // Nothing is laid out on the screen here, so colliders that overlap the target in front of it are set aside for the tap.
+    private static List<Collider> Uncover(GameObject target, Vector3 screen)
+    {
+        var hidden = new List<Collider>();
+        Camera cam = CameraFor(target);
+        if (cam == null)
+        {
+            return hidden;
+        }
+        foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screen)).OrderBy(h => h.distance))
+        {
+            if (hit.transform == target.transform || hit.transform.IsChildOf(target.transform))
+            {
+                break;
+            }
+            hit.collider.enabled = false;
+            hidden.Add(hit.collider);
+        }
+        return hidden;
+    }
+
+    private static Camera CameraFor(GameObject go)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Camera>()
+            .Where(c => c.enabled && c.gameObject.activeInHierarchy && (c.cullingMask & (1 << go.layer)) != 0)
+            .OrderByDescending(c => c.depth).FirstOrDefault();
+    }
+
+    private static Vector3 ScreenPoint(GameObject go)
+    {
+        Camera cam = CameraFor(go);
+        return cam == null ? Vector3.zero : cam.WorldToScreenPoint(go.transform.position);
+    }
+
+    // Finds an object by its path; a button that a dialog switches on by name is added under that dialog first.
+    private static GameObject Find(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        int slash = path.LastIndexOf('/');
+        if (go != null || slash < 0)
+        {
+            return go;
+        }
+        GameObject parent = GameObject.Find(path.Substring(0, slash));
+        if (parent == null || !parent.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod("ButtonReleased") != null))
+        {
+            return null;
+        }
+        go = new GameObject(path.Substring(slash + 1));
+        go.tag = "Button";
+        go.layer = parent.layer;
+        go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<ButtonManager>();
+        return go;
+    }
+
+    // Prints the active objects, with their texts and sprites.
+    private void PrintScreen()
+    {
+        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).Select(t => t.gameObject))
+        {
+            Print(root.transform, root.name);
+        }
+    }
+
+    private void Print(Transform t, string path)
+    {
+        if (!t.gameObject.activeSelf)
+        {
+            return;
+        }
+        string info = "";
+        TextMesh text = t.GetComponent<TextMesh>();
+        if (text != null && !string.IsNullOrEmpty(text.text))
+        {
+            info += " text=\"" + text.text + "\"";
+        }
+        exSprite sprite = t.GetComponent<exSprite>();
+        if (sprite != null && sprite.atlas != null && sprite.atlas.name != "blank")
+        {
+            info += " sprite=" + sprite.atlas.name + "#" + sprite.index;
+        }
+        m_Out.WriteLine(path + info);
+        foreach (Transform child in t)
+        {
+            Print(child, path + "/" + child.name);
+        }
+    }
+}
