@@ -111,6 +111,13 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(r.m_Type0) == null)
+                {
+                    AddComponent(r.m_Type0);
+                }
+            }
             Component c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour b)
