@@ -134,6 +134,7 @@ namespace UnityEngine
         {
         }
 
+        // The states, one per clip.
         public IEnumerator GetEnumerator()
         {
             return States.GetEnumerator();

@@ -24,11 +24,6 @@ namespace UnityEngine
             m_StartTime = Time.time;
         }
 
-        public void Stop()
-        {
-            m_Playing = false;
-        }
-
         // A clip plays for its length divided by the pitch, or on and on when looping.
         public bool isPlaying
         {

@@ -29,7 +29,5 @@ namespace UnityEngine
             center = (lo + hi) * 0.5f;
             extents = (hi - lo) * 0.5f;
         }
-
-        public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
     }
 }

@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         public bool done { get { return m_Done; } }
-        public bool active { get { return !m_Done; } }
 
         internal void Finish(string typed)
         {
@@ -67,18 +66,6 @@ namespace UnityEngine
             }
             keyboard.Finish(text);
             return true;
-        }
-
-        // True while a keyboard waits for text.
-        public static bool IsOpen
-        {
-            get
-            {
-                lock (iPhoneKeyboard.s_Open)
-                {
-                    return iPhoneKeyboard.s_Open.Count > 0;
-                }
-            }
         }
     }
 }
