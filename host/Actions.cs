@@ -23,7 +23,10 @@ public class Actions
         switch (verb)
         {
             case "wait":
-                EngineLoop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+                for (float t = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture); t > 0.001f && !EngineLoop.QuitRequested; t -= EngineLoop.FrameTime)
+                {
+                    EngineLoop.Step();
+                }
                 break;
             case "tap":
                 Drag(arg, arg);
@@ -130,27 +133,34 @@ public class Actions
         return cam == null ? Vector3.zero : cam.WorldToScreenPoint(go.transform.position);
     }
 
-    // Finds an object by its path; a button that a dialog switches on by name is added under that dialog first.
+    // Finds an object by its path. A button that a dialog switches on by name is added under that dialog first,
+    // or made a button when the scene holds it only as a plain object.
     private static GameObject Find(string path)
     {
         GameObject go = GameObject.Find(path);
         int slash = path.LastIndexOf('/');
-        if (go != null || slash < 0)
+        if (slash < 0 || (go != null && go.GetComponent<Collider>() != null))
         {
             return go;
         }
         GameObject parent = GameObject.Find(path.Substring(0, slash));
         if (parent == null || !parent.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod("ButtonReleased") != null))
         {
-            return null;
+            return go;
         }
-        go = new GameObject(path.Substring(slash + 1));
-        go.tag = "Button";
-        go.layer = parent.layer;
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = Vector3.zero;
+        if (go == null)
+        {
+            go = new GameObject(path.Substring(slash + 1));
+            go.tag = "Button";
+            go.layer = parent.layer;
+            go.transform.parent = parent.transform;
+            go.transform.localPosition = Vector3.zero;
+        }
         go.AddComponent<BoxCollider>();
-        go.AddComponent<ButtonManager>();
+        if (go.GetComponent<ButtonManager>() == null)
+        {
+            go.AddComponent<ButtonManager>();
+        }
         return go;
     }
 

@@ -36,7 +36,8 @@ public static class Program
         Application.LoadLevel("Boot");
         var actions = new Actions(output);
         string line;
-        while ((line = script.ReadLine()) != null)
+        // Script lines starting with # are comments; the run ends at "quit", at the script's end or when the game quits.
+        while (!EngineLoop.QuitRequested && (line = script.ReadLine()) != null)
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#"))
@@ -48,7 +49,10 @@ public static class Program
                 break;
             }
         }
-        EngineLoop.Quit();
+        if (!EngineLoop.QuitRequested)
+        {
+            EngineLoop.Quit();
+        }
         PlayerPrefs.Save();
     }
 }

@@ -450,7 +450,7 @@ internal static class Api
         return new Reply { ["itemType"] = item.itemType, ["count"] = item.count, ["my"] = My(u) };
     }
 
-    // One bonus a day; mark counts consecutive days 1..7 and starts again at 1 after a missed day.
+    // One bonus a day; mark counts consecutive days 1..30 (the client shows 30 boxes) and starts again at 1 after a missed day.
     // debug=1 shows today's bonus again without giving it twice.
     private static Reply LoginBonus(Call c, User u)
     {
