@@ -9,18 +9,15 @@ public class HostTests
 {
     static string Run(string data, params string[] script)
     {
-        EngineLoop.Reset();
-        var output = new StringWriter();
-        Program.Run(data, new StringReader(string.Join("\n", script)), output);
-        return output.ToString();
+        return HostScript.Run(data, script);
     }
 
-    // The player's money on the game screen, and the user id that the save keeps.
     static string Money(string screen)
     {
-        return Regex.Match(screen, "^UI/MoneyText text=\"(\\d+)\"", RegexOptions.Multiline).Groups[1].Value;
+        return HostScript.Text(screen, "UI/MoneyText");
     }
 
+    // The user id that the save keeps.
     static string UserId(string screen)
     {
         return Regex.Match(screen, "UserIdText text=\"UserId:(\\d+)\"").Groups[1].Value;
@@ -29,7 +26,7 @@ public class HostTests
     [Fact]
     public void FirstStartCreatesTheUserAndReachesTheGameThenTheSecondLoadsTheSave()
     {
-        string data = Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
+        string data = HostScript.NewDataDir();
         try
         {
             string first = Run(data, "wait 3", "screen", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "prefs",
@@ -55,7 +52,6 @@ public class HostTests
         }
         finally
         {
-            EngineLoop.Reset();
             Directory.Delete(data, true);
         }
     }
