@@ -1,4 +1,4 @@
-// The start: the user's actions (wait, tap, drag, key, type, gui, screen, prefs, quit), each as a person does it.
+// The start: the user's actions (wait, tap, drag, key, type, load, gui, screen, prefs, quit), each as a person does it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +43,11 @@ public class Actions
                 KeyboardDriver.Type(arg);
                 EngineLoop.Step();
                 break;
+            case "load":
+                // A scene that nothing in the program loads (the mini game), opened as the editor's Play opens it.
+                Application.LoadLevel(arg);
+                EngineLoop.Step();
+                break;
             case "gui":
                 GUIDriver.Press(arg);
                 EngineLoop.Step();
@@ -68,10 +73,12 @@ public class Actions
     }
 
     // Presses over the first object, moves to the second and releases there, through the camera that shows each.
+    // The second path may end in "@x,y": that far from the object in the world (a free spot beside it).
     private void Drag(string fromPath, string toPath)
     {
+        string[] at = toPath.Split('@');
         GameObject from = Find(fromPath);
-        GameObject to = Find(toPath);
+        GameObject to = Find(at[0]);
         if (from == null || to == null)
         {
             m_Out.WriteLine("no object " + (from == null ? fromPath : toPath));
@@ -79,10 +86,16 @@ public class Actions
         }
         Vector3 a = ScreenPoint(from);
         Vector3 b = ScreenPoint(to);
+        if (at.Length > 1)
+        {
+            float[] d = at[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            Camera cam = CameraFor(to);
+            b = cam.WorldToScreenPoint(to.transform.position + new Vector3(d[0], d[1], 0f));
+        }
         List<Collider> hidden = Uncover(from, a);
         InputDriver.SetMouse(a, true);
         EngineLoop.Step();
-        if (from != to)
+        if (a != b)
         {
             for (int i = 1; i <= 10; i++)
             {
@@ -108,12 +121,11 @@ public class Actions
         {
             return hidden;
         }
-        foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screen)).OrderBy(h => h.distance))
+        RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(screen));
+        float depth = hits.Where(h => h.transform.IsChildOf(target.transform)).Select(h => h.distance).DefaultIfEmpty(float.MaxValue).Min();
+        // Those at the target's own depth too: a ray cannot tell them apart.
+        foreach (RaycastHit hit in hits.Where(h => h.distance <= depth && !h.transform.IsChildOf(target.transform)))
         {
-            if (hit.transform == target.transform || hit.transform.IsChildOf(target.transform))
-            {
-                break;
-            }
             hit.collider.enabled = false;
             hidden.Add(hit.collider);
         }
@@ -139,6 +151,13 @@ public class Actions
     {
         GameObject go = GameObject.Find(path);
         int slash = path.LastIndexOf('/');
+        if (go != null && slash > 0 && !(go.GetComponent<Collider>() is Collider own && own.enabled))
+        {
+            // Of several objects at the same path, the one that can be touched.
+            string name = go.name;
+            go = GameObject.Find(path.Substring(0, slash)).transform.Cast<Transform>().Select(t => t.gameObject)
+                .FirstOrDefault(g => g.name == name && g.activeInHierarchy && g.GetComponent<Collider>() is Collider c && c.enabled) ?? go;
+        }
         if (slash < 0 || (go != null && go.GetComponent<Collider>() != null))
         {
             return go;
@@ -184,6 +203,11 @@ public class Actions
         if (text != null && !string.IsNullOrEmpty(text.text))
         {
             info += " text=\"" + text.text + "\"";
+        }
+        exSpriteFont font = t.GetComponent<exSpriteFont>();
+        if (font != null && !string.IsNullOrEmpty(font.text))
+        {
+            info += " text=\"" + font.text + "\"";
         }
         exSprite sprite = t.GetComponent<exSprite>();
         if (sprite != null && sprite.atlas != null && sprite.atlas.name != "blank")

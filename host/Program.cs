@@ -30,6 +30,8 @@ public static class Program
     public static void Run(string dataDir, TextReader script, TextWriter output)
     {
         Directory.CreateDirectory(dataDir);
+        // A start in a process that has run the game before (the tests) begins with the game's statics reset, as its island switch does.
+        typeof(FriendIslandSwitch).GetMethod("_ResetValues", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
         Application.persistentDataPath = dataDir;
         GameServer.EnsureRunning(dataDir);
         SceneBuilder.RegisterAll(Path.Combine(AppContext.BaseDirectory, "Data"));

@@ -140,7 +140,7 @@ public class AnimalManager : MonoBehaviour
             pen.GetCompletionItem();
             return true;
         }
-        ItemList food = _GetFood((ItemList)m_GrowItem);
+        ItemList food = GetFood((ItemList)m_GrowItem);
         if (m_State != AnimalState.NONE || type != food.ToString() || PlayerController.GetItemCount(food) < 1)
         {
             return false;
@@ -157,7 +157,7 @@ public class AnimalManager : MonoBehaviour
     /// <summary>
     /// Each product has one food, as the feeding popup offers it.
     /// </summary>
-    static ItemList _GetFood(ItemList product)
+    public static ItemList GetFood(ItemList product)
     {
         switch (product)
         {

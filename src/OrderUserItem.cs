@@ -9,16 +9,27 @@ public class OrderUserItem : MonoBehaviour
 {
     public ItemList m_Item = ItemList.NONE;
     public TextMeshHelper m_CountText;
+    // The slots of this item's order row; a slot that is not white still takes one unit.
+    public OrderChildHitCheck[] m_Slots;
+    static readonly Color OpenSlotColor = new Color(1f, 1f, 1f, 0.5f);
 
     int m_NeedCount;
     int m_UsedCount;
-    Vector3 m_HomePosition;
+    Vector3? m_HomePosition;
     Vector3 m_GrabOffset;
     bool m_Dragging;
 
-    void Awake()
+    // Where the icon rests; taken on first use, as the dialog may set it up before its Awake.
+    Vector3 HomePosition
     {
-        m_HomePosition = transform.localPosition;
+        get
+        {
+            if (m_HomePosition == null)
+            {
+                m_HomePosition = transform.localPosition;
+            }
+            return m_HomePosition.Value;
+        }
     }
 
     public void SetItemParam(ItemList item, int needCount, int orderNum)
@@ -27,6 +38,14 @@ public class OrderUserItem : MonoBehaviour
         m_NeedCount = needCount;
         m_UsedCount = 0;
         UpdateCount();
+        for (int i = 0; i < m_Slots.Length; i++)
+        {
+            OrderChildHitCheck slot = m_Slots[i];
+            slot.m_Item = item;
+            slot.m_OrderId = orderNum;
+            slot.GetComponent<exSprite>().color = OpenSlotColor;
+            slot.gameObject.SetActive(i < needCount);
+        }
     }
 
     public void ResetItemParam()
@@ -35,7 +54,11 @@ public class OrderUserItem : MonoBehaviour
         m_NeedCount = 0;
         m_UsedCount = 0;
         m_Dragging = false;
-        transform.localPosition = m_HomePosition;
+        transform.localPosition = HomePosition;
+        foreach (OrderChildHitCheck slot in m_Slots)
+        {
+            slot.gameObject.SetActive(false);
+        }
     }
 
     int Remaining()
@@ -113,7 +136,7 @@ public class OrderUserItem : MonoBehaviour
         if (iButton.gameObject == gameObject)
         {
             m_Dragging = false;
-            transform.localPosition = m_HomePosition;
+            transform.localPosition = HomePosition;
         }
     }
 

@@ -74,7 +74,8 @@ public class TutorialLine : MonoBehaviour
 
     void TryBegin()
     {
-        if (m_Controller == null || IsEnded() || StopTutorial) return;
+        // A step's dialog keeps the touch state it opens over, so none begins before the boot scene has quit (touch off).
+        if (m_Controller == null || IsEnded() || StopTutorial || !BootController.QuitBootScene) return;
         if (CurrentTutorial.CurrentState == TutorialBase.State.WAIT && CurrentTutorial.CanStart())
         {
             CurrentTutorial.Begin(m_Controller);

@@ -284,6 +284,9 @@ public class UIController : MonoBehaviour
         ShopOrderDialog dialog = GetDialog<ShopOrderDialog>();
         if (dialog != null)
         {
+            // The order and cat being served: AddItem checks this order, the cleared cat leaves the line.
+            ShopOrderManager.sInstance.SelectOrder(cat.m_OrderId);
+            ShopLineManager.sInstance.m_SelectCat = cat;
             dialog.SetOrder(cat);
             OpenDialog(dialog);
         }
@@ -575,6 +578,12 @@ public class UIController : MonoBehaviour
     public static void HarvestPopUpOpen(Vector3 screenPos)
     {
         sInstance.OpenPopUp(sInstance.m_HarvestPopUp, screenPos);
+        // Only the seeds unlocked at the player's level are offered.
+        HarvestPopUpHelper helper = sInstance.m_HarvestPopUp.GetComponent<HarvestPopUpHelper>();
+        if (helper != null)
+        {
+            helper.SetUI();
+        }
     }
 
     public static void HarvestPopUpClose()
@@ -611,6 +620,13 @@ public class UIController : MonoBehaviour
         bool sameHouse = sInstance.m_AnimalPopUp.activeSelf && sInstance.m_AnimalPopUpHouseId == houseId;
         sInstance.m_AnimalPopUpHouseId = houseId;
         sInstance.OpenPopUp(sInstance.m_AnimalPopUp, screenPos, animate && !sameHouse);
+        // The popup offers the food of the house tapped, or of the tapped animal's house.
+        AnimalManager animal = house.GetComponent<AnimalManager>();
+        DomesticAnimalManager pen = animal != null ? animal.m_Parent.GetComponent<DomesticAnimalManager>() : house.GetComponent<DomesticAnimalManager>();
+        foreach (ItemIconSprite icon in sInstance.m_AnimalPopUp.GetComponentsInChildren<ItemIconSprite>())
+        {
+            icon.SetSprite(AnimalManager.GetFood(pen.m_GrowItem));
+        }
     }
 
     public static void AnimalPopUpClose()

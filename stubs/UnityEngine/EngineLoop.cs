@@ -36,6 +36,7 @@ namespace UnityEngine
             InFrame = true;
             Time.Advance(FrameTime);
             Input.BeginFrame();
+            Physics.SendTriggers();
             MonoBehaviour[] scripts = s_Behaviours.ToArray();
             foreach (MonoBehaviour b in scripts)
             {
@@ -136,6 +137,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Application.Reset();
+            PlayerPrefs.Reset();
         }
 
         public static bool QuitRequested { get; private set; }

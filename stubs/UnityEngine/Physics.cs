@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: colliders and the ray casts against them (Physics, Ray, RaycastHit, Collider, BoxCollider, MeshCollider, Collision, LayerMask). Nothing is simulated.
+// Stands in for the Unity engine: colliders and the ray casts against them (Physics, Ray, RaycastHit, Collider, BoxCollider, MeshCollider, Collision, LayerMask),
+// and the trigger messages of bodies (Rigidbody). Nothing moves by physics.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -92,6 +93,86 @@ namespace UnityEngine
             }
         }
 
+        private static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        // The physics step's trigger messages: while the boxes of two colliders overlap, one a trigger and one
+        // belonging to a Rigidbody (on its object or a parent), OnTriggerEnter, then OnTriggerStay each step, then
+        // OnTriggerExit go to both collider objects and to their bodies' objects.
+        internal static void SendTriggers()
+        {
+            Rigidbody.s_All.RemoveAll(b => !b);
+            var touching = new HashSet<(Collider, Collider)>();
+            if (Rigidbody.s_All.Exists(b => b.gameObject.activeInHierarchy))
+            {
+                var all = new List<(Collider c, Bounds b, bool body)>();
+                foreach (GameObject go in GameObject.s_All.ToArray())
+                {
+                    if (go.activeInHierarchy)
+                    {
+                        foreach (Collider c in go.GetComponents<Collider>())
+                        {
+                            if (c.enabled)
+                            {
+                                all.Add((c, c.bounds, c.attachedRigidbody != null));
+                            }
+                        }
+                    }
+                }
+                for (int i = 0; i < all.Count; i++)
+                {
+                    for (int j = i + 1; j < all.Count; j++)
+                    {
+                        var a = all[i];
+                        var b = all[j];
+                        if ((a.body || b.body) && (a.c.isTrigger || b.c.isTrigger) && Overlap(a.b, b.b))
+                        {
+                            touching.Add((a.c, b.c));
+                        }
+                    }
+                }
+            }
+            foreach ((Collider a, Collider b) in touching)
+            {
+                SendTrigger(a, b, s_Touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter");
+            }
+            foreach ((Collider a, Collider b) in s_Touching)
+            {
+                if (!touching.Contains((a, b)) && a && b)
+                {
+                    SendTrigger(a, b, "OnTriggerExit");
+                }
+            }
+            s_Touching = touching;
+        }
+
+        private static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        }
+
+        private static void SendTrigger(Collider a, Collider b, string message)
+        {
+            foreach ((Collider self, Collider other) in new[] { (a, b), (b, a) })
+            {
+                var targets = new List<GameObject> { self.gameObject };
+                Rigidbody body = self.attachedRigidbody;
+                if (body != null && body.gameObject != self.gameObject)
+                {
+                    targets.Add(body.gameObject);
+                }
+                foreach (GameObject go in targets)
+                {
+                    foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
+                    {
+                        if (self && other)
+                        {
+                            LifeCycle.Call(m, message, other);
+                        }
+                    }
+                }
+            }
+        }
+
         // Slab test: where a ray starting outside the box enters it.
         internal static bool IntersectBox(Vector3 min, Vector3 max, Vector3 origin, Vector3 dir, out float enter)
         {
@@ -128,6 +209,12 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
+        public bool isTrigger;
+
+        public Rigidbody attachedRigidbody
+        {
+            get { return GetComponentInParent<Rigidbody>(); }
+        }
 
         // The collider's box in its object's local space; false when it has no shape.
         internal virtual bool LocalBox(out Vector3 min, out Vector3 max)
@@ -245,6 +332,17 @@ namespace UnityEngine
                 }
             }
             return Vector2.zero;
+        }
+    }
+
+    // A body: it makes the colliders of its object and children report trigger contacts (Physics.SendTriggers).
+    public class Rigidbody : Component
+    {
+        internal static readonly List<Rigidbody> s_All = new List<Rigidbody>();
+
+        public Rigidbody()
+        {
+            s_All.Add(this);
         }
     }
 

@@ -82,6 +82,12 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
+        // A new start reads the file again.
+        internal static void Reset()
+        {
+            s_Values = null;
+        }
+
         public static void DeleteAll()
         {
             Values.Clear();

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: UnityEngine.TextMesh, keeping its text and look.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(MeshRenderer))]
     public class TextMesh : Component
     {
         public string text = "";

@@ -24,6 +24,7 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         private Color[] m_Pixels;
+        private TextureFormat m_Format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
         {
@@ -31,6 +32,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
+            m_Format = format;
             Resize(width, height);
         }
 
@@ -41,10 +43,11 @@ namespace UnityEngine
             m_Pixels = new Color[width * height];
         }
 
-        // Coordinates outside the texture are clamped to its edge.
+        // Coordinates outside the texture are clamped to its edge; a format without alpha reads opaque.
         public Color GetPixel(int x, int y)
         {
-            return m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
+            Color c = m_Pixels[Mathf.Clamp(y, 0, m_Height - 1) * m_Width + Mathf.Clamp(x, 0, m_Width - 1)];
+            return m_Format == TextureFormat.RGB24 ? new Color(c.r, c.g, c.b, 1f) : c;
         }
 
         // Reads from the screen, where nothing is drawn: the block becomes opaque black.

@@ -66,19 +66,31 @@ public class exCollisionHelper : MonoBehaviour
         }
     }
 
-    // Sizes the box collider to the plane's scaled size, centred on its offset.
+    // Sizes the box collider, or the mesh collider's quad, to the plane's scaled size, centred on its offset.
     public void UpdateCollision()
     {
         exPlane plane = GetComponent<exPlane>();
         BoxCollider box = GetComponent<BoxCollider>();
-        if (plane == null || box == null)
+        MeshCollider meshCollider = GetComponent<MeshCollider>();
+        if (plane == null || (box == null && meshCollider == null))
         {
             return;
         }
         exSpriteBase sprite = plane as exSpriteBase;
         Vector2 scale = sprite != null ? sprite.scale : Vector2.one;
-        box.size = new Vector3(Mathf.Abs(plane.width * scale.x), Mathf.Abs(plane.height * scale.y), box.size.z);
-        box.center = new Vector3(plane.offset.x, plane.offset.y, box.center.z);
+        Vector2 half = new Vector2(Mathf.Abs(plane.width * scale.x), Mathf.Abs(plane.height * scale.y)) * 0.5f;
+        if (box != null)
+        {
+            box.size = new Vector3(half.x * 2f, half.y * 2f, box.size.z);
+            box.center = new Vector3(plane.offset.x, plane.offset.y, box.center.z);
+            return;
+        }
+        Vector2 o = plane.offset;
+        Mesh mesh = meshCollider.sharedMesh ?? new Mesh();
+        mesh.vertices = new[] { new Vector3(o.x - half.x, o.y - half.y, 0f), new Vector3(o.x + half.x, o.y - half.y, 0f), new Vector3(o.x - half.x, o.y + half.y, 0f), new Vector3(o.x + half.x, o.y + half.y, 0f) };
+        mesh.uv = new[] { new Vector2(0f, 0f), new Vector2(1f, 0f), new Vector2(0f, 1f), new Vector2(1f, 1f) };
+        mesh.triangles = new[] { 0, 2, 1, 2, 3, 1 };
+        meshCollider.sharedMesh = mesh;
     }
 }
 

@@ -45,12 +45,22 @@ public class exSpriteAnimClip : ScriptableObject
         public float length;    // relative to the other frames; all 0 shares the clip evenly
     }
 
+    // A message sent to the animated object when the clip passes its time.
+    [Serializable]
+    public class EventInfo
+    {
+        public float time;
+        public string methodName;
+        public int intParam;
+    }
+
     public WrapMode wrapMode = WrapMode.Once;
     public StopAction stopAction = StopAction.DoNothing;
     public float speed = 1f;
     public float frameTime = 1f / 12f;
     [SerializeField] private float m_Length;    // 0: frames × frameTime, or the frames' own lengths
     public List<FrameInfo> frameInfos = new List<FrameInfo>();
+    public List<EventInfo> eventInfos = new List<EventInfo>();
 
     public float length
     {
@@ -242,16 +252,38 @@ public class exSpriteAnimation : MonoBehaviour
         {
             return;
         }
+        float before = ClipTime();
         m_Current.time += Time.deltaTime * m_Current.speed;
         WrapMode mode = m_Current.wrapMode;
         if (mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever && m_Current.time >= m_Current.length)
         {
             m_Current.time = m_Current.length;
             Sample();
+            SendEvents(before, m_Current.length);
             Stop();
             return;
         }
         Sample();
+        float after = ClipTime();
+        if (after < before)
+        {
+            SendEvents(before, m_Current.length);
+            before = -1f;
+        }
+        SendEvents(before, after);
+    }
+
+    // The clip's events after from, up to and at to.
+    private void SendEvents(float from, float to)
+    {
+        exSpriteAnimState state = m_Current;
+        foreach (exSpriteAnimClip.EventInfo e in state.clip.eventInfos)
+        {
+            if (e.time > from && e.time <= to && m_Current == state)
+            {
+                SendMessage(e.methodName, e.intParam, SendMessageOptions.DontRequireReceiver);
+            }
+        }
     }
 
     private float ClipTime()

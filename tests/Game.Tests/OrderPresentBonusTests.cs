@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Orders, presents and the login bonus, played from the program's start.
+public class OrderPresentBonusTests
+{
+    static readonly string[] SecondStart = { "wait 3", "tap BootController/title/Start", "wait 20" };
+
+    static string[] Script(string[] start, params string[] more)
+    {
+        return start.Concat(more).ToArray();
+    }
+
+    static void InNewDataDir(Action<string> test)
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            test(data);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    // The first order's tutorial explains orders first; its dialog is closed, then the cat tapped.
+    static readonly string[] OpenOrder = Script(SecondStart, "tap TutorialController/BgPaper/CloseButton", "wait 1", "tap ShopLineManager/VisitorCat0", "wait 3", "screen");
+    const string Stock = "UI/DialogShopOrder/UserItem0/Item";
+
+    // The save as PlayerPrefs keeps it; edit (if given) changes it and its backup.
+    static JsonNode Save(string data, Action<JsonNode> edit = null)
+    {
+        Application.persistentDataPath = data;
+        JsonNode save = null;
+        foreach (string key in new[] { "savedata_backup", "savedata" })
+        {
+            save = JsonNode.Parse(PlayerPrefs.GetString(key));
+            if (edit != null)
+            {
+                edit(save);
+                PlayerPrefs.SetString(key, save.ToJsonString());
+            }
+        }
+        PlayerPrefs.Save();
+        return save;
+    }
+
+    // After a first start, the save of a level-5 player (visitors come from level 5) with this much wheat
+    // and corn, and a cat waiting at the shop for order 1: 3 wheat and 1 corn for 45 coins and 4 experience.
+    static void FirstStartWithOrderCat(string data, int stock)
+    {
+        HostScript.Run(data, Script(HostScript.FirstStart, "quit"));
+        Save(data, save =>
+        {
+            save["user"]["lv"] = 5;
+            save["user"]["itemcount"][0] = stock;
+            save["user"]["itemcount"][1] = stock;
+            save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+        });
+    }
+
+    [Fact]
+    public void OrderCatTakesTheItemsDraggedOntoItsOrderAndPays()
+    {
+        InNewDataDir(data =>
+        {
+            FirstStartWithOrderCat(data, 10);
+            int money = (int)Save(data)["user"]["money"];
+            string output = HostScript.Run(data, Script(OpenOrder,
+                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 1", "screen",
+                "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0", "wait 6", "screen", "quit"));
+            string[] screens = output.Split("\nUICamera\n");
+            Assert.Equal("45", HostScript.Text(screens[1], "UI/DialogShopOrder/MoneyCount"));
+            Assert.Equal("4", HostScript.Text(screens[1], "UI/DialogShopOrder/ExpCount"));
+            Assert.Equal("x10", HostScript.Text(screens[1], Stock + "/CountText"));
+            // Dropped on its row, the wheat fills each open slot of it; the order waits for its corn.
+            Assert.Equal("x7", HostScript.Text(screens[2], Stock + "/CountText"));
+            Assert.Contains("UI/DialogShopOrder/OrderItem0/Check\n", screens[2]);
+            JsonNode user = Save(data)["user"];
+            Assert.Equal(money + 45, (int)user["money"]);
+            Assert.Equal(4, (int)user["exp"]);
+            Assert.Equal(7, (int)user["itemcount"][0]);
+            Assert.Equal(9, (int)user["itemcount"][1]);
+            Assert.DoesNotContain("UI/DialogShopOrder\n", screens[3]);
+        });
+    }
+
+    [Fact]
+    public void OrderWithoutTheItemsSaysSoAndPaysNothing()
+    {
+        InNewDataDir(data =>
+        {
+            FirstStartWithOrderCat(data, 0);
+            int money = (int)Save(data)["user"]["money"];
+            // This time the order is opened from the order line.
+            string output = HostScript.Run(data, Script(SecondStart, "tap TutorialController/BgPaper/CloseButton", "wait 1",
+                "tap UI/OrderLineButton", "wait 2", "screen", "tap UI/DialogOrderLine/ScrollObj/LineMenu_0", "wait 3",
+                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 2", "screen", "quit"));
+            Assert.Equal("45", HostScript.Text(output, "UI/DialogOrderLine/ScrollObj/LineMenu_0/Money/Text"));
+            Assert.Equal("x0", HostScript.Text(output, Stock + "/CountText"));
+            Assert.Equal("Not enough Wheat.", HostScript.Text(output, "UI/DialogCaution/CautionText"));
+            Assert.Equal(money, (int)Save(data)["user"]["money"]);
+            Assert.Equal(0, (int)Save(data)["user"]["exp"]);
+        });
+    }
+
+    [Fact]
+    public void LoginBonusCreditsTheDaysCoinsWhenClosedAndOnlyOnceADay()
+    {
+        InNewDataDir(data =>
+        {
+            // The first start: day 1 of the server's list is 100 coins.
+            string first = HostScript.Run(data, Script(HostScript.FirstStart.Take(5).ToArray(), "screen", "tap UI/DialogLoginBonus/CloseButton", "wait 2", "quit"));
+            Assert.Equal("100", HostScript.Text(first, "UI/DialogLoginBonus/ItemDetailPopup/Item/ItemCount"));
+            Assert.Equal("500", HostScript.Text(first, "UI/MoneyText"));
+            // The save holds the credited coins; the same day brings no second bonus.
+            string second = HostScript.Run(data, Script(SecondStart, "screen", "quit"));
+            Assert.Equal("600", HostScript.Text(second, "UI/MoneyText"));
+            Assert.DoesNotContain("UI/DialogLoginBonus\n", second);
+        });
+    }
+
+    [Fact]
+    public void PresentBoxGivesEachNewUserPresentOnce()
+    {
+        InNewDataDir(data =>
+        {
+            string output = HostScript.Run(data, Script(HostScript.FirstStart,
+                "tap UI/PresentButton", "wait 3", "screen",
+                "tap UI/DialogPresentBox/Button_2", "wait 3", "screen",
+                "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/Button_1", "wait 3",
+                "tap UI/DialogPresentGet/CloseButton", "wait 2", "screen", "quit"));
+            string[] screens = output.Split("\nUICamera\n");
+            Assert.Equal("500Coins", HostScript.Text(screens[1], "UI/DialogPresentBox/Button_2/PresentName"));
+            Assert.Equal("500", HostScript.Text(screens[1], "UI/MoneyText"));
+            Assert.StartsWith("COIN x500", HostScript.Text(screens[2], "UI/DialogPresentGet/ItemText"));
+            Assert.Equal("1000", HostScript.Text(screens[2], "UI/MoneyText"));
+            Assert.Null(HostScript.Text(screens[2], "UI/DialogPresentBox/Button_2/PresentName"));
+            Assert.Equal("10", HostScript.Text(screens[3], "UI/RubyText")); // credited by the server
+            Assert.Equal("1000", HostScript.Text(screens[3], "UI/MoneyText"));
+            Assert.Contains("UI/DialogPresentBox/EmptyText", screens[3]);
+        });
+    }
+}

@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Rubies, the settings dialog and friends, each played through the program from its start.
+public class RubySettingFriendTests
+{
+    static readonly string[] TakePresents =
+    {
+        "tap UI/PresentButton", "wait 3", "tap UI/DialogPresentBox/AcceptMultiple", "wait 3",
+        "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/CloseButton", "wait 2",
+    };
+
+    static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20" };
+
+    // The script as a player reads the screen: "type ANSWER" types the product that the parental gate asks for.
+    class Player : StringReader
+    {
+        public Player(IEnumerable<string> lines) : base(string.Join("\n", lines)) { }
+
+        public override string ReadLine()
+        {
+            string line = base.ReadLine();
+            if (line != "type ANSWER")
+            {
+                return line;
+            }
+            GameObject question = GameObject.Find("UI/DialogChargeProtection/QuestionText");
+            string[] q = question != null ? question.GetComponent<TextMesh>().text.TrimEnd('=').Split(" x ") : new[] { "0", "0" };
+            return "type " + int.Parse(q[0]) * int.Parse(q[1]);
+        }
+    }
+
+    static string Play(string data, params IEnumerable<string>[] parts)
+    {
+        EngineLoop.Reset();
+        var output = new StringWriter();
+        Program.Run(data, new Player(parts.SelectMany(p => p)), output);
+        EngineLoop.Reset();
+        return output.ToString().Replace("\r", "");
+    }
+
+    static string Ruby(string output)
+    {
+        return HostScript.Text(output, "UI/RubyText");
+    }
+
+    [Fact]
+    public void RubiesSkipACropOnlyWhenEnoughAndABuyCreditsNone()
+    {
+        string data = HostScript.NewDataDir();
+        string[] skip = { "tap Game/FieldBox/FIELD", "wait 1", "tap UI/GrowMeter/SkipButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3", "screen" };
+        try
+        {
+            string output = Play(data, HostScript.FirstStart, new[] { "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 2",
+                "tap UI/DialogShop/CloseButton", "wait 2", "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" },
+                skip, new[] { "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogUseRuby/CloseButton", "wait 2" }, TakePresents, skip, new[] {
+                "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
+                "tap UI/DialogChargeProtection/OKButton", "wait 3", "screen", "tap UI/DialogAddRuby/Button_item01", "wait 3", "screen", "quit" });
+            string[] screens = output.Split("\nGameCamera\n");
+            // No rubies yet: the server refuses the skip.
+            Assert.Equal("You need 1 more rubies.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
+            Assert.Equal("0", Ruby(screens[1]));
+            // The welcome present's 10 rubies, less the skip's 1.
+            Assert.Equal("9", Ruby(screens[2]));
+            Assert.Equal("5", HostScript.Text(screens[3], "UI/DialogAddRuby/Item01AmountFont"));
+            Assert.Equal("$120", HostScript.Text(screens[3], "UI/DialogAddRuby/Item01NedanFont"));
+            Assert.Equal("9", Ruby(screens[4]));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void SettingsAreKeptToTheNextStart()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2",
+                "tap UI/DialogConfig/SEButton", "wait 1", "tap UI/DialogConfig/BGMButton", "wait 1", "tap UI/DialogConfig/PushButton", "wait 1",
+                "tap UI/DialogConfig/StopperButton", "wait 2", "tap UI/DialogConfig/BackButton", "wait 1",
+                "tap UI/DialogConfig/SecurityButton", "wait 1",
+                "tap UI/DialogConfig/NewPassword", "wait 1", "type cat123", "wait 1",
+                "tap UI/DialogConfig/ConfirmPassword", "wait 1", "type cat123", "wait 1",
+                "tap UI/DialogConfig/SetPasswordButton", "wait 2", "quit" });
+            // Next start: the toggles read back; taking the password off asks for the password set before.
+            string output = Play(data, NextStart, new[] { "tap UI/ConfigButton", "wait 2", "screen",
+                "tap UI/DialogConfig/SecurityButton", "wait 1", "tap UI/DialogConfig/InputPassword", "wait 1", "type dog", "wait 1",
+                "tap UI/DialogConfig/OKButton", "wait 2", "screen", "quit" });
+            foreach (string off in new[] { "SEButton", "BGMButton", "PushButton" })
+            {
+                Assert.Contains("UI/DialogConfig/" + off + "/OffGroup\n", output);
+            }
+            Assert.Contains("UI/DialogConfig/StopperButton/OnGroup\n", output);
+            Assert.Contains("UI/DialogConfig/SecurityButton/OnGroup\n", output);
+            Assert.Equal("The password is wrong.", HostScript.Text(output, "UI/DialogOk/Text"));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void AFriendsCodeGivesPresentsAndTheirIslandCanBeVisited()
+    {
+        string friend = HostScript.NewDataDir();
+        string me = HostScript.NewDataDir();
+        try
+        {
+            // The debug menu visits user 129: the friend is the server's 129th user.
+            GameServer.Stop();
+            Directory.CreateDirectory(friend);
+            File.WriteAllText(Path.Combine(friend, "server-store.json"), "{\"nextUserId\":129,\"nextPresentId\":1,\"users\":[]}");
+            string first = Play(friend, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "screen", "quit" });
+            string code = HostScript.Text(first, "UI/DialogFriend/FiendCodeText");
+            // The friend's next start backs the island up.
+            string island = HostScript.Text(Play(friend, NextStart, new[] { "wait 3", "screen", "quit" }), "UI/MoneyText");
+
+            string output = Play(me, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "tap UI/DialogFriend/SerialInputButton", "wait 1",
+                "tap UI/DialogFriend/InputButton", "wait 1", "type " + code, "wait 1", "tap UI/DialogFriend/OkButton", "wait 3", "tap UI/DialogOk/CloseButton", "wait 2",
+                "tap UI/DialogFriend/CloseButton", "wait 2" }, TakePresents, new[] { "screen",
+                "gui Load", "wait 15", "screen", "gui Back", "wait 15", "screen", "quit" });
+            string[] screens = output.Split("\nGameCamera\n");
+            // The welcome present and the invite present: 10 + 3.
+            Assert.Equal("13", Ruby(screens[1]));
+            Assert.Equal(island, HostScript.Text(screens[2], "UI/MoneyText"));
+            Assert.NotEqual(island, HostScript.Text(screens[3], "UI/MoneyText"));
+        }
+        finally
+        {
+            GameServer.Stop();
+            Directory.Delete(friend, true);
+            Directory.Delete(me, true);
+        }
+    }
+}

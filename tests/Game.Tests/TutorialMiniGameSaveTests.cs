@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// The tutorial line, the mini game and the save, each driven from the program's start.
+public class TutorialMiniGameSaveTests
+{
+    // The save in the player's PlayerPrefs file, as the last run left it.
+    static JsonNode Save(string data)
+    {
+        foreach (string line in File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")))
+        {
+            string[] parts = line.Split(' ');
+            if (parts[1] == "savedata")
+            {
+                return JsonNode.Parse(Uri.UnescapeDataString(parts[2]));
+            }
+        }
+        return null;
+    }
+
+    // The save that the server keeps for the user, as a restore reads it.
+    static JsonNode ServerSave(JsonNode save)
+    {
+        using var client = new HttpClient();
+        var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["id"] = save["user"]["id"].ToString() });
+        string reply = client.PostAsync("http://localhost:8110/ajax/friendisland/getisland", form).Result.Content.ReadAsStringAsync().Result;
+        return JsonNode.Parse((string)JsonNode.Parse(Regex.Unescape(reply))["saveData"]);
+    }
+
+    // The save of a player who has reached level 5 (visitors come from level 5) with 10 wheat and corn, and a
+    // cat waiting at the shop for order 1 (3 wheat, 1 corn).
+    static void ReachLevel5(string data)
+    {
+        JsonNode save = Save(data);
+        save["user"]["lv"] = 5;
+        save["user"]["itemcount"][0] = 10;
+        save["user"]["itemcount"][1] = 10;
+        save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+        string path = Path.Combine(data, "PlayerPrefs.txt");
+        File.WriteAllLines(path, File.ReadAllLines(path).Select(line => line.StartsWith("s savedata ")
+            ? "s savedata " + Uri.EscapeDataString(save.ToJsonString()) : line));
+    }
+
+    // A start from the title, the actions, and the screens printed (the first after 20 s, the last after the actions).
+    static string[] Screens(string data, params string[] script)
+    {
+        var lines = new List<string> { "wait 3", "tap BootController/title/Start", "wait 20", "screen" };
+        lines.AddRange(script);
+        lines.AddRange(new[] { "screen", "quit" });
+        return ("\n" + HostScript.Run(data, lines.ToArray())).Split("\nSoundManager\n");
+    }
+
+    [Fact]
+    public void OrderTutorialRunsIsSavedAndResumes()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
+            ReachLevel5(data);
+            const string close = "tap TutorialController/BgPaper/CloseButton";
+            const string cat = "tap ShopLineManager/VisitorCat0";
+            const string stock = "drag UI/DialogShopOrder/UserItem";
+            // A cat waits at the shop: the order tutorial's dialog shows; closing it points the ghost hand at the cat.
+            string[] s = Screens(data, close, "wait 2");
+            Assert.Equal("Orders", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
+            Assert.Contains("TutorialController/BgPaper/CloseButton\n", s[1]);
+            Assert.Contains("TutorialController/TutoGhostHandParent/TutoGhostHand\n", s[2]);
+            Assert.Null(Save(data)["tutorial"]["Order"]);
+
+            // Quit before the step ended, the next start begins it again. Tapping the cat opens its order, which
+            // cannot be closed before it is filled; once filled and closed, the step ends.
+            s = Screens(data, close, "wait 2", cat, "wait 3", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen",
+                stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot0", stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot1",
+                stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot2", "wait 1", stock + "1/Item UI/DialogShopOrder/OrderItem1/Slot0",
+                "wait 6", "tap UI/DialogShopOrder/CloseButton", "wait 3");
+            Assert.Equal("Orders", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
+            Assert.DoesNotContain("TutoGhostHand", s[2]);
+            Assert.Contains("UI/DialogShopOrder\n", s[2]);
+            Assert.DoesNotContain("UI/DialogShopOrder\n", s[3]);
+            Assert.Equal(1, (int)Save(data)["tutorial"]["Order"]);
+            Assert.Equal(645, (int)Save(data)["user"]["money"]);
+
+            // The next start resumes after the ended step: the order dialog does not come again.
+            s = Screens(data, "wait 10");
+            Assert.DoesNotContain("TutorialController/BgPaper", s[1] + s[2]);
+            Assert.Equal(1, (int)Save(data)["tutorial"]["Order"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void MiniGameIsPlayedToTheEnd()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            const string cards = "tap MiniGameController/CardBox/Card";
+            string output = HostScript.Run(data, "load MiniGame", "wait 1", "screen", "wait 2",
+                cards + "0", cards + "1", "wait 3", "screen",
+                cards + "0", cards + "2", "wait 3", cards + "1", cards + "3", "wait 3", "screen", "quit");
+            string[] screens = output.Split("SoundManager\n");
+            // Ten tries and four cards; taps wait until the start sprite goes.
+            Assert.Contains("MiniGameController/StartSprite\n", screens[1]);
+            Assert.Equal("10", HostScript.Text(screens[1], "MiniGameController/Font"));
+            // A wrong pair costs a try and turns back; two right pairs clear the box.
+            Assert.Equal("9", HostScript.Text(screens[2], "MiniGameController/Font"));
+            Assert.Equal("4", HostScript.Text(screens[2], "MiniGameController/CardCountFont"));
+            Assert.DoesNotContain("Card0/OpenCard", screens[2]);
+            Assert.Equal("0", HostScript.Text(screens[3], "MiniGameController/CardCountFont"));
+            Assert.Contains("MiniGameController/Congratulation\n", screens[3]);
+            Assert.DoesNotContain("CardBox/Card0", screens[3]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void PlayIsSavedBackedUpAndLoaded()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // First play: the day's login bonus brings 100 coins; quitting saves them.
+            HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
+            Assert.Equal(600, (int)Save(data)["user"]["money"]);
+
+            // A restart loads the save, and a second after the game starts backs it up to the server.
+            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "screen", "quit");
+            Assert.Equal("600", HostScript.Text(output, "UI/MoneyText"));
+            JsonNode save = Save(data);
+            JsonNode backup = ServerSave(save);
+            Assert.Equal(600, (int)backup["user"]["money"]);
+            Assert.Equal(save["map"].ToJsonString(), backup["map"].ToJsonString());
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+}
