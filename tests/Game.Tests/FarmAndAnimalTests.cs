@@ -1,56 +1,20 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Text.Json;
-using UnityEngine;
 using Xunit;
 
-// Farming and animal care from the program's start. The game clock (GameController.GetNowTime, the
-// device clock plus the debug offset) follows the frame loop here, so "wait" lets crops and produce grow.
+// Farming and animal care from the program's start, with the game clock following the frame loop.
 public class FarmAndAnimalTests
 {
-    // The merchant's first-visit present in the shop: wheat seeds.
-    static readonly string[] GetWheat =
+    // With the merchant's wheat in hand: the place tapped open, the popup's item dragged onto it, and after
+    // the growing time the place tapped to collect; the three screens printed on the way.
+    static string[] Tend(string data, string place, string item, int grow)
     {
-        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 2",
-        "tap UI/DialogShop/CloseButton", "wait 2",
-    };
-
-    static string Run(string data, params string[] script)
-    {
-        Property.debugMenu = true;
-        EngineLoop.FrameEnded += AdvanceClock;
-        try
+        string output = HostScript.RunWithGameClock(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
         {
-            return HostScript.Run(data, HostScript.FirstStart.Concat(GetWheat).Concat(script).Append("quit").ToArray());
-        }
-        finally
-        {
-            EngineLoop.FrameEnded -= AdvanceClock;
-            Property.debugMenu = false;
-        }
-    }
-
-    static void AdvanceClock()
-    {
-        if (GameController.sInstance != null)
-        {
-            GameController.sInstance.m_DeltaTime += (long)(EngineLoop.FrameTime * 10000000);
-        }
-    }
-
-    // The player's item counts in the save left at the end of the run.
-    static int Saved(string data, ItemList item)
-    {
-        string line = File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")).First(l => l.StartsWith("s savedata "));
-        using JsonDocument save = JsonDocument.Parse(Uri.UnescapeDataString(line.Split(' ')[2]));
-        return save.RootElement.GetProperty("user").GetProperty("itemcount")[(int)item].GetInt32();
-    }
-
-    // The last three screens printed, oldest first (each starts at the first root object).
-    static string[] Screens(string output)
-    {
-        return output.Split("\nSoundManager\n").TakeLast(3).ToArray();
+            "tap " + place, "wait 1", "screen", "drag " + item + " " + place, "wait 2", "screen",
+            "wait " + grow, "tap " + place, "wait 2", "screen", "quit",
+        }).ToArray());
+        return HostScript.Screens(output, 3);
     }
 
     [Fact]
@@ -59,10 +23,7 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
-            string output = Run(data, "tap Game/FieldBox/FIELD", "wait 1", "screen",
-                "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2", "screen",
-                "wait 62", "tap Game/FieldBox/FIELD", "wait 2", "screen");
-            string[] screens = Screens(output);
+            string[] screens = Tend(data, "Game/FieldBox/FIELD", "UI/HarvestPopUp/WHEAT", 62);
             // The popup offers the seeds unlocked at level 1 only.
             Assert.Contains("UI/HarvestPopUp/WHEAT\n", screens[0]);
             Assert.DoesNotContain("UI/HarvestPopUp/CORN\n", screens[0]);
@@ -71,7 +32,7 @@ public class FarmAndAnimalTests
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);
             Assert.DoesNotContain("Game/FieldBox/FIELD/CropSprite\n", screens[2]);
             // Three seeds from the merchant, one sown, two harvested.
-            Assert.Equal(4, Saved(data, ItemList.WHEAT));
+            Assert.Equal(4, HostScript.ItemCount(data, ItemList.WHEAT));
         }
         finally
         {
@@ -85,14 +46,11 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
-            string output = Run(data, "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "screen",
-                "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 2", "screen",
-                "wait 605", "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 2", "screen");
-            string[] screens = Screens(output);
+            string[] screens = Tend(data, "Game/ChickenCoopBox/CHICKENCOOP", "UI/AnimalPopUp/Food", 605);
             Assert.Contains("UI/AnimalPopUp/Food\n", screens[0]);
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);
-            Assert.Equal(2, Saved(data, ItemList.WHEAT));
-            Assert.Equal(1, Saved(data, ItemList.EGG));
+            Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.EGG));
         }
         finally
         {

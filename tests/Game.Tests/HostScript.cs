@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -13,6 +15,35 @@ public static class HostScript
         "tap BootController/title/Start", "wait 20", "tap UI/DialogLoginBonus/CloseButton", "wait 2",
     };
 
+    // A later start from the title up to the game screen.
+    public static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20" };
+
+    // The new player's presents: 10 rubies.
+    public static readonly string[] TakePresents =
+    {
+        "tap UI/PresentButton", "wait 3", "tap UI/DialogPresentBox/AcceptMultiple", "wait 3",
+        "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/CloseButton", "wait 2",
+    };
+
+    // The merchant's first-visit present in the shop: three wheat.
+    public static readonly string[] MerchantWheat =
+    {
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 2",
+        "tap UI/DialogShop/CloseButton", "wait 2",
+    };
+
+    // Tapping the obstacle opens its tool popup; the tool dragged onto it without one in hand asks to
+    // buy one with rubies, and the second drag sends a cat to clear it.
+    public static string[] Clear(string obstacle, string tool)
+    {
+        return new[]
+        {
+            "tap " + obstacle, "wait 1", "drag " + tool + " " + obstacle, "wait 2",
+            "tap UI/DialogCaution/RubyButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3",
+            "tap " + obstacle, "wait 1", "drag " + tool + " " + obstacle, "wait 20",
+        };
+    }
+
     public static string NewDataDir()
     {
         return Path.Combine(Path.GetTempPath(), "host-test-" + Guid.NewGuid().ToString("N"));
@@ -20,11 +51,41 @@ public static class HostScript
 
     public static string Run(string data, params string[] script)
     {
+        return Run(data, new StringReader(string.Join("\n", script)));
+    }
+
+    public static string Run(string data, TextReader input)
+    {
         EngineLoop.Reset();
         var output = new StringWriter();
-        Program.Run(data, new StringReader(string.Join("\n", script)), output);
+        Program.Run(data, input, output);
         EngineLoop.Reset();
         return output.ToString().Replace("\r", "");
+    }
+
+    // A run with the game's debug menu on, where the game clock (GameController.GetNowTime, the device clock
+    // plus the debug offset) follows the frame loop, so "wait" lets crops and produce grow.
+    public static string RunWithGameClock(string data, params string[] script)
+    {
+        Property.debugMenu = true;
+        EngineLoop.FrameEnded += AdvanceClock;
+        try
+        {
+            return Run(data, script);
+        }
+        finally
+        {
+            EngineLoop.FrameEnded -= AdvanceClock;
+            Property.debugMenu = false;
+        }
+    }
+
+    static void AdvanceClock()
+    {
+        if (GameController.sInstance != null)
+        {
+            GameController.sInstance.m_DeltaTime += (long)(EngineLoop.FrameTime * 10000000);
+        }
     }
 
     // The text that `screen` printed last for the object at this path.
@@ -32,5 +93,32 @@ public static class HostScript
     {
         MatchCollection m = Regex.Matches(output, "^" + Regex.Escape(path) + " text=\"([^\"]*)\"", RegexOptions.Multiline);
         return m.Count == 0 ? null : m[m.Count - 1].Groups[1].Value;
+    }
+
+    // The last screens printed, oldest first (each starts at the first root object).
+    public static string[] Screens(string output, int count)
+    {
+        return output.Split("\nSoundManager\n").TakeLast(count).ToArray();
+    }
+
+    // The save in the player's PlayerPrefs file, as the last run left it.
+    public static JsonNode SaveData(string data)
+    {
+        string line = File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")).First(l => l.StartsWith("s savedata "));
+        return JsonNode.Parse(Uri.UnescapeDataString(line.Split(' ')[2]));
+    }
+
+    // The player's count of this item in the save.
+    public static int ItemCount(string data, ItemList item)
+    {
+        return (int)SaveData(data)["user"]["itemcount"][(int)item];
+    }
+
+    // Puts this save in place of the one in the player's PlayerPrefs file.
+    public static void WriteSaveData(string data, JsonNode save)
+    {
+        string path = Path.Combine(data, "PlayerPrefs.txt");
+        File.WriteAllLines(path, File.ReadAllLines(path).Select(l => l.StartsWith("s savedata ")
+            ? "s savedata " + Uri.EscapeDataString(save.ToJsonString()) : l));
     }
 }

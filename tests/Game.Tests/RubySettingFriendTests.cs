@@ -7,14 +7,6 @@ using Xunit;
 // Rubies, the settings dialog and friends, each played through the program from its start.
 public class RubySettingFriendTests
 {
-    static readonly string[] TakePresents =
-    {
-        "tap UI/PresentButton", "wait 3", "tap UI/DialogPresentBox/AcceptMultiple", "wait 3",
-        "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/CloseButton", "wait 2",
-    };
-
-    static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20" };
-
     // The script as a player reads the screen: "type ANSWER" types the product that the parental gate asks for.
     class Player : StringReader
     {
@@ -35,11 +27,7 @@ public class RubySettingFriendTests
 
     static string Play(string data, params IEnumerable<string>[] parts)
     {
-        EngineLoop.Reset();
-        var output = new StringWriter();
-        Program.Run(data, new Player(parts.SelectMany(p => p)), output);
-        EngineLoop.Reset();
-        return output.ToString().Replace("\r", "");
+        return HostScript.Run(data, new Player(parts.SelectMany(p => p)));
     }
 
     static string Ruby(string output)
@@ -51,14 +39,19 @@ public class RubySettingFriendTests
     public void RubiesSkipACropOnlyWhenEnoughAndABuyCreditsNone()
     {
         string data = HostScript.NewDataDir();
+        // The engine's Debug.Log lines go to standard output: the purchase request is read there.
+        var console = new StringWriter();
+        System.IO.TextWriter stdout = System.Console.Out;
+        System.Console.SetOut(console);
         string[] skip = { "tap Game/FieldBox/FIELD", "wait 1", "tap UI/GrowMeter/SkipButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3", "screen" };
         try
         {
-            string output = Play(data, HostScript.FirstStart, new[] { "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 2",
-                "tap UI/DialogShop/CloseButton", "wait 2", "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" },
-                skip, new[] { "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogUseRuby/CloseButton", "wait 2" }, TakePresents, skip, new[] {
+            string output = Play(data, HostScript.FirstStart, HostScript.MerchantWheat, new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" },
+                skip, new[] { "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogUseRuby/CloseButton", "wait 2" }, HostScript.TakePresents, skip, new[] {
                 "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
-                "tap UI/DialogChargeProtection/OKButton", "wait 3", "screen", "tap UI/DialogAddRuby/Button_item01", "wait 3", "screen", "quit" });
+                "tap UI/DialogChargeProtection/OKButton", "wait 3", "screen", "tap UI/DialogAddRuby/Button_item01", "wait 3",
+                "tap UI/DialogBirth/YearButton", "wait 1", "type 1990", "wait 1", "tap UI/DialogBirth/MonthButton", "wait 1", "type 5", "wait 1",
+                "tap UI/DialogBirth/OkButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3", "screen", "quit" });
             string[] screens = output.Split("\nGameCamera\n");
             // No rubies yet: the server refuses the skip.
             Assert.Equal("You need 1 more rubies.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
@@ -67,10 +60,14 @@ public class RubySettingFriendTests
             Assert.Equal("9", Ruby(screens[2]));
             Assert.Equal("5", HostScript.Text(screens[3], "UI/DialogAddRuby/Item01AmountFont"));
             Assert.Equal("$120", HostScript.Text(screens[3], "UI/DialogAddRuby/Item01NedanFont"));
+            // With the birth month registered the purchase is asked for; the store answers unpaid and nothing is credited.
+            Assert.Contains("Native.RequestPurchase ruby01 (ruby01, ", console.ToString());
+            Assert.Contains("): not paid", console.ToString());
             Assert.Equal("9", Ruby(screens[4]));
         }
         finally
         {
+            System.Console.SetOut(stdout);
             Directory.Delete(data, true);
         }
     }
@@ -89,7 +86,7 @@ public class RubySettingFriendTests
                 "tap UI/DialogConfig/ConfirmPassword", "wait 1", "type cat123", "wait 1",
                 "tap UI/DialogConfig/SetPasswordButton", "wait 2", "quit" });
             // Next start: the toggles read back; taking the password off asks for the password set before.
-            string output = Play(data, NextStart, new[] { "tap UI/ConfigButton", "wait 2", "screen",
+            string output = Play(data, HostScript.NextStart, new[] { "tap UI/ConfigButton", "wait 2", "screen",
                 "tap UI/DialogConfig/SecurityButton", "wait 1", "tap UI/DialogConfig/InputPassword", "wait 1", "type dog", "wait 1",
                 "tap UI/DialogConfig/OKButton", "wait 2", "screen", "quit" });
             foreach (string off in new[] { "SEButton", "BGMButton", "PushButton" })
@@ -120,11 +117,11 @@ public class RubySettingFriendTests
             string first = Play(friend, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "screen", "quit" });
             string code = HostScript.Text(first, "UI/DialogFriend/FiendCodeText");
             // The friend's next start backs the island up.
-            string island = HostScript.Text(Play(friend, NextStart, new[] { "wait 3", "screen", "quit" }), "UI/MoneyText");
+            string island = HostScript.Text(Play(friend, HostScript.NextStart, new[] { "wait 3", "screen", "quit" }), "UI/MoneyText");
 
             string output = Play(me, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "tap UI/DialogFriend/SerialInputButton", "wait 1",
                 "tap UI/DialogFriend/InputButton", "wait 1", "type " + code, "wait 1", "tap UI/DialogFriend/OkButton", "wait 3", "tap UI/DialogOk/CloseButton", "wait 2",
-                "tap UI/DialogFriend/CloseButton", "wait 2" }, TakePresents, new[] { "screen",
+                "tap UI/DialogFriend/CloseButton", "wait 2" }, HostScript.TakePresents, new[] { "screen",
                 "gui Load", "wait 15", "screen", "gui Back", "wait 15", "screen", "quit" });
             string[] screens = output.Split("\nGameCamera\n");
             // The welcome present and the invite present: 10 + 3.

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,20 +9,6 @@ using Xunit;
 // The tutorial line, the mini game and the save, each driven from the program's start.
 public class TutorialMiniGameSaveTests
 {
-    // The save in the player's PlayerPrefs file, as the last run left it.
-    static JsonNode Save(string data)
-    {
-        foreach (string line in File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")))
-        {
-            string[] parts = line.Split(' ');
-            if (parts[1] == "savedata")
-            {
-                return JsonNode.Parse(Uri.UnescapeDataString(parts[2]));
-            }
-        }
-        return null;
-    }
-
     // The save that the server keeps for the user, as a restore reads it.
     static JsonNode ServerSave(JsonNode save)
     {
@@ -37,20 +22,18 @@ public class TutorialMiniGameSaveTests
     // cat waiting at the shop for order 1 (3 wheat, 1 corn).
     static void ReachLevel5(string data)
     {
-        JsonNode save = Save(data);
+        JsonNode save = HostScript.SaveData(data);
         save["user"]["lv"] = 5;
         save["user"]["itemcount"][0] = 10;
         save["user"]["itemcount"][1] = 10;
         save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
-        string path = Path.Combine(data, "PlayerPrefs.txt");
-        File.WriteAllLines(path, File.ReadAllLines(path).Select(line => line.StartsWith("s savedata ")
-            ? "s savedata " + Uri.EscapeDataString(save.ToJsonString()) : line));
+        HostScript.WriteSaveData(data, save);
     }
 
     // A start from the title, the actions, and the screens printed (the first after 20 s, the last after the actions).
     static string[] Screens(string data, params string[] script)
     {
-        var lines = new List<string> { "wait 3", "tap BootController/title/Start", "wait 20", "screen" };
+        var lines = new List<string>(HostScript.NextStart) { "screen" };
         lines.AddRange(script);
         lines.AddRange(new[] { "screen", "quit" });
         return ("\n" + HostScript.Run(data, lines.ToArray())).Split("\nSoundManager\n");
@@ -72,7 +55,7 @@ public class TutorialMiniGameSaveTests
             Assert.Equal("Orders", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
             Assert.Contains("TutorialController/BgPaper/CloseButton\n", s[1]);
             Assert.Contains("TutorialController/TutoGhostHandParent/TutoGhostHand\n", s[2]);
-            Assert.Null(Save(data)["tutorial"]["Order"]);
+            Assert.Null(HostScript.SaveData(data)["tutorial"]["Order"]);
 
             // Quit before the step ended, the next start begins it again. Tapping the cat opens its order, which
             // cannot be closed before it is filled; once filled and closed, the step ends.
@@ -84,13 +67,13 @@ public class TutorialMiniGameSaveTests
             Assert.DoesNotContain("TutoGhostHand", s[2]);
             Assert.Contains("UI/DialogShopOrder\n", s[2]);
             Assert.DoesNotContain("UI/DialogShopOrder\n", s[3]);
-            Assert.Equal(1, (int)Save(data)["tutorial"]["Order"]);
-            Assert.Equal(645, (int)Save(data)["user"]["money"]);
+            Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Order"]);
+            Assert.Equal(645, (int)HostScript.SaveData(data)["user"]["money"]);
 
             // The next start resumes after the ended step: the order dialog does not come again.
             s = Screens(data, "wait 10");
             Assert.DoesNotContain("TutorialController/BgPaper", s[1] + s[2]);
-            Assert.Equal(1, (int)Save(data)["tutorial"]["Order"]);
+            Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Order"]);
         }
         finally
         {
@@ -134,12 +117,12 @@ public class TutorialMiniGameSaveTests
         {
             // First play: the day's login bonus brings 100 coins; quitting saves them.
             HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
-            Assert.Equal(600, (int)Save(data)["user"]["money"]);
+            Assert.Equal(600, (int)HostScript.SaveData(data)["user"]["money"]);
 
             // A restart loads the save, and a second after the game starts backs it up to the server.
-            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "screen", "quit");
+            string output = HostScript.Run(data, HostScript.NextStart.Append("screen").Append("quit").ToArray());
             Assert.Equal("600", HostScript.Text(output, "UI/MoneyText"));
-            JsonNode save = Save(data);
+            JsonNode save = HostScript.SaveData(data);
             JsonNode backup = ServerSave(save);
             Assert.Equal(600, (int)backup["user"]["money"]);
             Assert.Equal(save["map"].ToJsonString(), backup["map"].ToJsonString());
