@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using Xunit;
+
+// The boot scene's dialogs, reached from the title and the first start's terms dialog.
+public class BootDialogTests
+{
+    [Fact]
+    public void TheTitlesSettingsAreKeptToTheNextStart()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "tap BootController/title/Config", "wait 2",
+                "tap BootController/DialogConfig/BGMButton", "wait 1", "quit");
+            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Config", "wait 2", "screen", "quit");
+            Assert.Contains("BootController/DialogConfig/BGMButton/OffGroup\n", output);
+            Assert.Contains("BootController/DialogConfig/SEButton/OnGroup\n", output);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void TheTermsButtonOpensTheTermsPageOnTheServer()
+    {
+        string data = HostScript.NewDataDir();
+        var console = new StringWriter();
+        TextWriter stdout = Console.Out;
+        Console.SetOut(console);
+        try
+        {
+            string output = HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/TermsButton", "wait 2", "screen", "quit");
+            Assert.Contains("BootController/DialogWebView\n", output);
+            // The session's first page.
+            Assert.Contains("WebViewObject.LoadURL http://localhost:8110/help/terms\n", console.ToString().Replace("\r", ""));
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void AFirstStartWhileTheServerFailsShowsTheNetworkError()
+    {
+        string data = HostScript.NewDataDir();
+        // Something else answers on the server's port, with HTTP 500 to every request.
+        GameServer.Stop();
+        var failing = new HttpListener();
+        failing.Prefixes.Add("http://localhost:8110/");
+        failing.Prefixes.Add("http://127.0.0.1:8110/");
+        failing.Start();
+        Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext context = failing.GetContext();
+                    context.Response.StatusCode = 500;
+                    context.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+        try
+        {
+            string output = HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "screen", "quit");
+            Assert.Equal("A network error occurred.", HostScript.Text(output, "BootController/DialogNetworkError/MainText"));
+            Assert.Equal("Error code:1001", HostScript.Text(output, "BootController/DialogNetworkError/ErrorCordText"));
+            Assert.Contains("BootController/AgreementDialog\n", output);
+        }
+        finally
+        {
+            failing.Close();
+            Directory.Delete(data, true);
+        }
+    }
+}
