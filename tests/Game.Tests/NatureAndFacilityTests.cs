@@ -90,4 +90,32 @@ public class NatureAndFacilityTests
             Directory.Delete(data, true);
         }
     }
+
+    [Fact]
+    public void SignboardOpensTheNextAreaAtItsLevelForItsPriceAfterItsBuildTime()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            string output = Run(data, new[] { "tap MapController/Kanban0", "wait 1", "screen" }, LevelUp("+10"),
+                new[] { "tap TutorialController/BgPaper/CloseButton", "wait 1", "screen", "tap MapController/Kanban0", "wait 2",
+                "tap UI/DialogExtendField/ConsumeButton", "wait 8", "screen", "wait 60", "screen" });
+            string[] screens = HostScript.Screens(output, 4);
+            Assert.Equal("Opens at level 10", HostScript.Text(screens[0], "Game/CautionTextBox/FieldCautionText(Clone)"));
+            // At level 11 the first area costs 1000 coins and six cats work on it for a minute.
+            Assert.Equal(int.Parse(HostScript.Text(screens[1], "UI/MoneyText")) - 1000, int.Parse(HostScript.Text(screens[2], "UI/MoneyText")));
+            Assert.Equal(6, Count(screens[2], "Game/Cat(Clone)"));
+            Assert.Contains("BushBox/BushList0\n", screens[2]);
+            Assert.DoesNotContain("BushBox/BushList0\n", screens[3]);
+            // Opened for good: the next start shows it open and the signboard offers the next area.
+            output = HostScript.Run(data, HostScript.NextStart.Concat(new[] { "tap MapController/Kanban0", "wait 2", "screen", "quit" }).ToArray());
+            Assert.DoesNotContain("BushBox/BushList0\n", output);
+            Assert.Equal("10000", HostScript.Text(output, "UI/DialogExtendField/PriceFont"));
+            Assert.Equal("[0]", HostScript.SaveData(data)["map"]["extend_area"].ToJsonString());
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
 }
