@@ -24,6 +24,10 @@ public class SiloStrageDialog : PanelManager {
 			m_ItemList.transform.localPosition = new Vector3(0, 0, -10);
 		}
 		protected override void FinishOpen() {
+			// The items read their counts once, in Start; each opening shows the current ones.
+			foreach (ShutterItemManager item in m_ItemList.GetComponentsInChildren<ShutterItemManager>(true)) {
+				item.SetItemCount(PlayerController.GetItemCount(item.m_ItemList));
+			}
 		}
 		protected override void Opened() {
 			// Runs every frame while open; while the list is outside its range after a release,
