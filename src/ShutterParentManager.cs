@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The item shutter: a panel that slides open while m_ShutterState is OPEN (touching it opens it)
 /// and closed otherwise. AutoClose also locks it shut until SetSlideParam(true). A drag that starts
-/// on it scrolls its item list (m_ItemList) between 0 and the limit SetLimit gives.
+/// on it scrolls its item list (m_ItemList) between 0 and the limit SetLimit gives. A shutter item
+/// (ShutterItemHitCheck) pressed follows the pointer and, dropped, goes to the trash box it last touched.
 /// </summary>
 public class ShutterParentManager : MonoBehaviour
 {
@@ -33,6 +34,8 @@ public class ShutterParentManager : MonoBehaviour
     float m_Limit;
     bool m_Dragging;
     Vector3 m_PrevMouse;
+    ShutterItemHitCheck m_DragItem;
+    Vector3 m_DragItemHome;
 
     void Awake()
     {
@@ -47,6 +50,44 @@ public class ShutterParentManager : MonoBehaviour
         if (m_ItemList != null)
         {
             UpdateScroll();
+        }
+        if (UIController.sInstance != null)
+        {
+            UpdateItemDrag(UIController.sInstance.m_UICamera);
+        }
+    }
+
+    /// <summary>
+    /// The pressed item carries its box's item; dropped, TrashBoxManager.DeleteItem takes one (only while
+    /// its lid is open), and the item goes back to its place, empty.
+    /// </summary>
+    void UpdateItemDrag(Camera cam)
+    {
+        RaycastHit hit;
+        if (Input.GetMouseButtonDown(0) && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
+        {
+            m_DragItem = hit.transform.GetComponent<ShutterItemHitCheck>();
+            if (m_DragItem != null)
+            {
+                m_DragItemHome = m_DragItem.transform.localPosition;
+                m_DragItem.SetItem(m_DragItem.transform.parent.GetComponent<ShutterNormalBoxManager>().m_ItemName);
+            }
+        }
+        else if (m_DragItem != null && Input.GetMouseButton(0))
+        {
+            Vector3 p = cam.ScreenToWorldPoint(Input.mousePosition);
+            m_DragItem.transform.position = new Vector3(p.x, p.y, m_DragItem.transform.position.z);
+        }
+        else if (m_DragItem != null)
+        {
+            TrashBoxManager trash = m_DragItem.m_HitObj != null ? m_DragItem.m_HitObj.GetComponent<TrashBoxManager>() : null;
+            if (trash != null)
+            {
+                trash.DeleteItem(m_DragItem.m_Item);
+            }
+            m_DragItem.transform.localPosition = m_DragItemHome;
+            m_DragItem.SetItem(ItemList.NONE);
+            m_DragItem = null;
         }
     }
 
