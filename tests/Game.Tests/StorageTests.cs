@@ -1,0 +1,70 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+// Storage from the program's start: the silo dialog's listing and the shutter's trash box.
+public class StorageTests
+{
+    const string Field = "Game/FieldBox/FIELD";
+    const string Silo = "UI/DialogSiloStrage/ItemList/";
+
+    // Sown from the field's popup, grown and harvested.
+    static string[] Harvest(string seed, int grow)
+    {
+        return new[] { "tap " + Field, "wait 1", "drag UI/HarvestPopUp/" + seed + " " + Field, "wait " + grow, "tap " + Field, "wait 3" };
+    }
+
+    [Fact]
+    public void SiloListsEachCropHeldWithItsCountAfterTwoHarvests()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Append("quit").ToArray());
+            // Level 2 opens corn; one corn seed in hand.
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 2;
+            save["user"]["itemcount"][(int)ItemList.CORN] = 1;
+            HostScript.WriteSaveData(data, save);
+            string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
+                .Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "tap UI/DialogSiloStrage/CloseButton", "wait 2" })
+                .Concat(Harvest("CORN", 302)).Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "quit" }).ToArray());
+            string[] screens = HostScript.Screens(output, 2);
+            // Three wheat from the merchant, one sown, two harvested; one corn sown, two harvested.
+            Assert.Equal("4", HostScript.Text(screens[0], Silo + "WHEAT/CountFont"));
+            Assert.Equal("1", HostScript.Text(screens[0], Silo + "CORN/CountFont"));
+            Assert.Equal("4", HostScript.Text(screens[1], Silo + "WHEAT/CountFont"));
+            Assert.Equal("2", HostScript.Text(screens[1], Silo + "CORN/CountFont"));
+            Assert.DoesNotContain(Silo + "CARROT\n", screens[1]);
+            Assert.DoesNotContain(Silo + "ASTRAGALUS\n", screens[1]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void ShutterItemDroppedOnTheTrashBoxIsRemovedAndOneDroppedElsewhereIsNot()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            const string wheat = "UI/ShutterNormalManager/ItemListObject/WHEAT";
+            string output = HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
+            {
+                "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox", "wait 1", "screen",
+                "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox@-200,0", "wait 1", "screen", "quit",
+            }).ToArray());
+            string[] screens = HostScript.Screens(output, 2);
+            Assert.Equal("x2", HostScript.Text(screens[0], wheat + "/ItemCountText"));
+            Assert.Equal("x2", HostScript.Text(screens[1], wheat + "/ItemCountText"));
+            Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+}
