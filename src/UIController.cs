@@ -376,6 +376,14 @@ public class UIController : MonoBehaviour
             case "OrderLineButton":
                 OpenDialog(GetDialog<OrderLineDialog>());
                 break;
+            case "NewsButton":
+                NewsDialog news = GetDialog<NewsDialog>();
+                if (news != null)
+                {
+                    news.SetURL("/help/news");
+                    OpenDialog(news);
+                }
+                break;
             case "AddRubyButton":
                 // Purchases pass the parental gate first; it opens the ruby shop when answered.
                 ChargeProtectionDialog gate = GetDialog<ChargeProtectionDialog>();
