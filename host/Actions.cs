@@ -48,6 +48,14 @@ public class Actions
                 Application.LoadLevel(arg);
                 EngineLoop.Step();
                 break;
+            case "pause":
+            case "resume":
+                // The phone going to the background and coming back: the player sends OnApplicationPause to every object.
+                foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+                {
+                    t.gameObject.SendMessage("OnApplicationPause", verb == "pause", SendMessageOptions.DontRequireReceiver);
+                }
+                break;
             case "gui":
                 GUIDriver.Press(arg);
                 EngineLoop.Step();
@@ -169,6 +177,11 @@ public class Actions
         }
         if (go == null)
         {
+            if (parent.transform.Find(path.Substring(slash + 1)) != null)
+            {
+                // One that the scene holds and the dialog has hidden can't be touched.
+                return null;
+            }
             go = new GameObject(path.Substring(slash + 1));
             go.tag = "Button";
             go.layer = parent.layer;

@@ -57,4 +57,25 @@ public class FarmAndAnimalTests
             Directory.Delete(data, true);
         }
     }
+
+    [Fact]
+    public void GoingToTheBackgroundRegistersTheCropsNotificationAndComingBackCancelsIt()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // Wheat sown (a minute to grow), then the phone goes to the background.
+            HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
+                { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2", "pause", "quit" }).ToArray());
+            Assert.Contains(Native.Notifications, n => n.body == "Everything is ready!" && n.afterSeconds > 0 && n.afterSeconds <= 60);
+            // Coming back cancels what going away registered; with push off, going away registers nothing.
+            HostScript.Run(data, HostScript.NextStart.Concat(new[] { "pause", "resume", "wait 1", "tap UI/ConfigButton", "wait 2",
+                "tap UI/DialogConfig/PushButton", "wait 1", "tap UI/DialogConfig/CloseButton", "wait 2", "pause", "quit" }).ToArray());
+            Assert.Empty(Native.Notifications);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
 }
