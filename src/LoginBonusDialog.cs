@@ -763,6 +763,7 @@ public class LoginBonusDialog : PanelManager
 		else if( itemType == ItemType.COINID )
 		{
 			PlayerController.AddMoney( itemValue , false);
+			PlayerController.AddDummyMoney( itemValue );
 		}
 		// オノ.
 		else if( itemType == ItemType.AXID )

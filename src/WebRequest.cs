@@ -763,6 +763,7 @@ public class WebRequest:MonoBehaviour{
 					break;
 				default:
 					UIController.OpenNetworkErrorDialog(result.error);
+					failureAct();
 					break;
 			}		
 			return;

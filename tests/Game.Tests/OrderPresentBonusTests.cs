@@ -137,12 +137,12 @@ public class OrderPresentBonusTests
                 "tap UI/DialogPresentGet/CloseButton", "wait 2", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("500Coins", HostScript.Text(screens[1], "UI/DialogPresentBox/Button_2/PresentName"));
-            Assert.Equal("500", HostScript.Text(screens[1], "UI/MoneyText"));
+            Assert.Equal("600", HostScript.Text(screens[1], "UI/MoneyText")); // 500 to start and the login bonus's 100
             Assert.StartsWith("COIN x500", HostScript.Text(screens[2], "UI/DialogPresentGet/ItemText"));
-            Assert.Equal("1000", HostScript.Text(screens[2], "UI/MoneyText"));
+            Assert.Equal("1100", HostScript.Text(screens[2], "UI/MoneyText"));
             Assert.Null(HostScript.Text(screens[2], "UI/DialogPresentBox/Button_2/PresentName"));
             Assert.Equal("10", HostScript.Text(screens[3], "UI/RubyText")); // credited by the server
-            Assert.Equal("1000", HostScript.Text(screens[3], "UI/MoneyText"));
+            Assert.Equal("1100", HostScript.Text(screens[3], "UI/MoneyText"));
             Assert.Contains("UI/DialogPresentBox/EmptyText", screens[3]);
         });
     }
