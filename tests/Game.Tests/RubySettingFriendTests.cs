@@ -104,6 +104,31 @@ public class RubySettingFriendTests
     }
 
     [Fact]
+    public void PurchasePasswordRefusesAWrongOneAndPassesTheRightOne()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            string[] Enter(string password) => new[] { "tap UI/DialogPassword/InputPassword", "wait 1", "type " + password, "wait 1", "tap UI/DialogPassword/OKButton", "wait 3", "screen" };
+            string output = Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2", "tap UI/DialogConfig/SecurityButton", "wait 1",
+                "tap UI/DialogConfig/NewPassword", "wait 1", "type neko77", "wait 1", "tap UI/DialogConfig/ConfirmPassword", "wait 1", "type neko77", "wait 1",
+                "tap UI/DialogConfig/SetPasswordButton", "wait 2", "tap UI/DialogConfig/CloseButton", "wait 2",
+                "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
+                "tap UI/DialogChargeProtection/OKButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3" },
+                Enter("neko7"), new[] { "tap UI/DialogOk/CloseButton", "wait 2" }, Enter("neko77"), new[] { "quit" });
+            string[] screens = output.Split("\nGameCamera\n");
+            Assert.Equal("The passwords don't match.", HostScript.Text(screens[1], "UI/DialogOk/Text"));
+            // The right one closes the password dialog and goes on to the birth month that a first purchase asks for.
+            Assert.DoesNotContain("UI/DialogPassword\n", screens[2]);
+            Assert.Contains("UI/DialogBirth\n", screens[2]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
     public void AFriendsCodeGivesPresentsAndTheirIslandCanBeVisited()
     {
         string friend = HostScript.NewDataDir();
