@@ -1,6 +1,7 @@
 // Stand-in for the iTween plug-in: move, scale, rotate and shake tweens that run on the target object and send their messages.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -37,12 +38,17 @@ public class iTween : MonoBehaviour
         Shake,
     }
 
-    private Kind m_Kind;
+    // The arguments of every tween, as iTween keeps them in a static list: a Hashtable is not serialized, so a copy
+    // made by Instantiate finds its tween's arguments by the index it carries with the other settings.
+    private static readonly List<Hashtable> s_Args = new List<Hashtable>();
+
+    [SerializeField] private int m_ArgsIndex;
+    [SerializeField] private Kind m_Kind;
     private Hashtable m_Args;
-    private float m_Time;
-    private float m_Delay;
-    private EaseType m_Ease;
-    private LoopType m_Loop;
+    [SerializeField] private float m_Time;
+    [SerializeField] private float m_Delay;
+    [SerializeField] private EaseType m_Ease;
+    [SerializeField] private LoopType m_Loop;
     private bool m_Running;
     private bool m_Reverse;
     private float m_RunningTime;
@@ -99,7 +105,8 @@ public class iTween : MonoBehaviour
     {
         iTween tween = target.AddComponent<iTween>();
         tween.m_Kind = kind;
-        tween.m_Args = args;
+        tween.m_ArgsIndex = s_Args.Count;
+        s_Args.Add(args);
         tween.m_Time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
         tween.m_Delay = args.Contains("delay") ? Convert.ToSingle(args["delay"]) : 0f;
         tween.m_Ease = kind == Kind.Shake ? EaseType.linear : ParseEnum(args["easetype"], EaseType.easeOutExpo);
@@ -141,6 +148,7 @@ public class iTween : MonoBehaviour
     private void Begin()
     {
         m_Running = true;
+        m_Args = s_Args[m_ArgsIndex];
         foreach (iTween other in GetComponents<iTween>())
         {
             if (other != this && other.m_Running && other.m_Kind == m_Kind)
