@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Decide and cancel buttons that follow an object being placed or moved. TargetObject is the
-/// object in hand (null when none), which ObjectManager.IsFixed and AddPointManager read.
+/// Decide, cancel, turn and put-away buttons that follow an object being placed or moved. TargetObject
+/// is the object in hand (null when none), which ObjectManager.IsFixed and AddPointManager read.
 /// </summary>
 public class AssistButtons : MonoBehaviour
 {
@@ -10,6 +10,8 @@ public class AssistButtons : MonoBehaviour
 
     public GameObject m_DecideButton;
     public GameObject m_CancelButton;
+    public GameObject m_TurnButton;
+    public GameObject m_PutAwayButton;
 
     public ObjectManager TargetObject { get; private set; }
 
@@ -18,7 +20,8 @@ public class AssistButtons : MonoBehaviour
         sInstance = this;
     }
 
-    /// <summary>position is the object's game-world position; a bought object cannot be cancelled.</summary>
+    /// <summary>position is the object's game-world position; a bought object cannot be cancelled. Only an
+    /// object lifted from the map, of the kinds the shop's box holds (decorations), can be put away.</summary>
     public void Open(Vector3 position, int sideDiamond, GameObject target, bool purchaseFlag)
     {
         sInstance = this;
@@ -26,6 +29,9 @@ public class AssistButtons : MonoBehaviour
         gameObject.SetActive(true);
         m_DecideButton.SetActive(true);
         m_CancelButton.SetActive(!purchaseFlag);
+        m_TurnButton.SetActive(TargetObject != null);
+        ShopType type = TargetObject != null ? GameController.sInstance.m_ItemList.Param[(int)TargetObject.m_Item].ShopType : ShopType.NONE;
+        m_PutAwayButton.SetActive(!purchaseFlag && !TouchController.sInstance.GetRepositFlag() && (type == ShopType.DECORATION || type == ShopType.SEASON || type == ShopType.NONSEASON));
         Move(position);
     }
 
@@ -58,6 +64,21 @@ public class AssistButtons : MonoBehaviour
         else if (iButton.gameObject == m_CancelButton && TargetObject != null)
         {
             TouchController.sInstance.ReturnOldPosithin(TargetObject);
+        }
+        else if (iButton.gameObject == m_TurnButton && TargetObject != null)
+        {
+            TargetObject.ObjectTurn();
+        }
+        else if (iButton.gameObject == m_PutAwayButton && TargetObject != null)
+        {
+            // Back to the shop: the object leaves the map for the shop's box, from which the shop places it again.
+            ObjectManager target = TargetObject;
+            TouchController.sInstance.ReturnOldPosithin(target);
+            MapController.SetObjectType(target.m_MapId, target.EdgeLength(), -1);
+            MapController.SetEmptyMapId();
+            target.ObjectPutAway();
+            PlayerController.AddBoxItemList(target.m_Item);
+            target.Destroy();
         }
     }
 }
