@@ -33,7 +33,7 @@ public class Actions
                 break;
             case "drag":
                 string[] paths = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                Drag(paths[0], paths[1]);
+                Drag(paths[0], paths[1], paths.Length > 2 ? float.Parse(paths[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
                 break;
             case "key":
                 InputDriver.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -72,9 +72,9 @@ public class Actions
         return true;
     }
 
-    // Presses over the first object, moves to the second and releases there, through the camera that shows each.
-    // The second path may end in "@x,y": that far from the object in the world (a free spot beside it).
-    private void Drag(string fromPath, string toPath)
+    // Presses over the first object, holds the press still for hold seconds, moves to the second and releases there,
+    // through the camera that shows each. The second path may end in "@x,y": that far from the object in the world (a free spot beside it).
+    private void Drag(string fromPath, string toPath, float hold = 0f)
     {
         string[] at = toPath.Split('@');
         GameObject from = Find(fromPath);
@@ -95,6 +95,10 @@ public class Actions
         List<Collider> hidden = Uncover(from, a);
         InputDriver.SetMouse(a, true);
         EngineLoop.Step();
+        for (float t = hold; t > 0.001f; t -= EngineLoop.FrameTime)
+        {
+            EngineLoop.Step();
+        }
         if (a != b)
         {
             for (int i = 1; i <= 10; i++)
@@ -149,7 +153,9 @@ public class Actions
     // or made a button when the scene holds it only as a plain object.
     private static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        // An object that an earlier one of the same name on its path hides from GameObject.Find (a second shop shelf).
+        GameObject go = GameObject.Find(path) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => PathOf(t) == path)
+            .OrderBy(t => t.GetComponent<Collider>() is Collider c && c.enabled ? 0 : 1).Select(t => t.gameObject).FirstOrDefault();
         int slash = path.LastIndexOf('/');
         if (go != null && slash > 0 && !(go.GetComponent<Collider>() is Collider own && own.enabled))
         {
@@ -181,6 +187,11 @@ public class Actions
             go.AddComponent<ButtonManager>();
         }
         return go;
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
     // Prints the active objects, with their texts and sprites.
