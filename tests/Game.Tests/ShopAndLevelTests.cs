@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 
 // The shop and the player level, from the program's start.
@@ -84,6 +86,67 @@ public class ShopAndLevelTests
         }
         finally
         {
+            Directory.Delete(data, true);
+        }
+    }
+    // Level 4 through the debug menu opens two more cats: each comes down under balloons and joins the cats,
+    // and the next one costs more.
+    [Fact]
+    public void BoughtCatsArriveOneAfterTheOtherAndThePriceRises()
+    {
+        string[] buyCat = { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/NyankoShelf/NYANKO/ItemIcon", "wait 1",
+            "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen", "wait 40", "screen" };
+        string data = HostScript.NewDataDir();
+        try
+        {
+            string output = HostScript.RunWithGameClock(data, Script(HostScript.FirstStart,
+                new[] { "gui DebugMenu", "wait 1", "gui +3", "wait 3", "tap UI/DialogLevelUp/CloseButton", "wait 2" }, buyCat, buyCat));
+            string[] screens = HostScript.Screens(output, 6);
+            for (int i = 0; i < 2; i++)
+            {
+                string shop = screens[3 * i], bought = screens[3 * i + 1], arrived = screens[3 * i + 2];
+                Assert.Equal(i == 0 ? "100" : "300", HostScript.Text(shop, "UI/DialogShop/NyankoShelf/NYANKO/PriceFont"));
+                Assert.Equal(int.Parse(Money(shop)) - (i == 0 ? 100 : 300), int.Parse(Money(bought)));
+                // On the way the new cat is counted but not yet free; the balloons are gone when it has come.
+                Assert.Equal(3 + i + "/" + (4 + i), HostScript.Text(bought, "UI/CatCountText"));
+                Assert.Contains("Game/BalloonCat(Clone)/Cat/BalloonList/Balloon0\n", bought);
+                Assert.Equal(4 + i + "/" + (4 + i), HostScript.Text(arrived, "UI/CatCountText"));
+                Assert.DoesNotContain("BalloonCat", arrived);
+            }
+            Assert.Equal(5, (int)HostScript.SaveData(data)["user"]["all_cat"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    // The red flower bought and placed draws the nearest cat, which waters it.
+    [Fact]
+    public void ACatWatersTheFlowerPlacedForIt()
+    {
+        var states = new HashSet<CharacterState>();
+        System.Action watch = () =>
+        {
+            foreach (Character cat in Object.FindObjectsOfType<Character>())
+            {
+                states.Add(cat.State);
+            }
+        };
+        string data = HostScript.NewDataDir();
+        EngineLoop.FrameEnded += watch;
+        try
+        {
+            HostScript.Run(data, Script(HostScript.FirstStart, FellATree, new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2",
+                "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
+                "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1",
+                "tap UI/AssistButtons/DecideButton", "wait 40" }));
+            Assert.Contains(CharacterState.GotoDecoparts, states);
+            Assert.Contains(CharacterState.Decoparts_Flower, states);
+        }
+        finally
+        {
+            EngineLoop.FrameEnded -= watch;
             Directory.Delete(data, true);
         }
     }
