@@ -73,14 +73,25 @@ public abstract class TutorialBase
         TutorialSaveManager.SetTutorialEnd(Name);
     }
 
+    /// <summary>True once the player's level has reached the item's unlock level.</summary>
+    protected static bool IsUnlocked(ItemList item)
+    {
+        return PlayerController.GetLevel() >= GameController.sInstance.m_ItemList.Param[(int)item].UnLockLevel;
+    }
+
     /// <summary>
     /// Opens the tutorial dialog (title and text are string keys) with a copy of the prefab inside
-    /// its paper. A TutorialAnimeBase in it plays and shows the close button after one run;
-    /// otherwise the close button shows at once.
+    /// its paper (none for a step without a picture). A TutorialAnimeBase in it plays and shows the
+    /// close button after one run; otherwise the close button shows at once.
     /// </summary>
     protected void OpenDialog(string title, string text, GameObject prefab)
     {
         m_Controller.SetDialog(title, text);
+        if (prefab == null)
+        {
+            TutorialController.ActiveCloseButton();
+            return;
+        }
         m_Anime = (GameObject)Object.Instantiate(prefab);
         m_Anime.transform.parent = m_Controller.m_BgPaper.transform;
         m_Anime.transform.localPosition = new Vector3(0, 0, -1);
@@ -95,11 +106,24 @@ public abstract class TutorialBase
         }
     }
 
+    /// <summary>Points the ghost hand at the object; with none it hides the hand.</summary>
+    protected void PointAt(Component target)
+    {
+        if (target == null)
+        {
+            m_Controller.DeactiveGhostHand();
+        }
+        else
+        {
+            m_Controller.ActiveGhostHand(target.transform.position, "Tap");
+        }
+    }
+
     /// <summary>Clears what OpenDialog added, once the close button has closed the dialog.</summary>
     protected void ClearDialog()
     {
         m_Controller.m_CloseButton.gameObject.SetActive(false);
-        Object.Destroy(m_Anime);
+        if (m_Anime != null) Object.Destroy(m_Anime);
         m_Anime = null;
     }
 

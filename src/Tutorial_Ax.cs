@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// The axe, once the player has one (level 4 gives it): a dialog tells to tap a tree and drag the
+/// axe onto it; the ghost hand points at a tree, and the step ends when a cat is sent to fell one.
+/// Until then orders give no axes or pickaxes and show no presents (OrderShopCatManager,
+/// OrderLineMenu). Another tool used meanwhile does not count.
+/// </summary>
+public class Tutorial_Ax : TutorialBase
+{
+    const int EXPLAIN = 0;
+    const int TAP_TREE = 1;
+
+    public override bool CanStart()
+    {
+        return !PanelManager.IsVisible() && PlayerController.GetItemCount(ItemList.AX) > 0;
+    }
+
+    protected override void OnBegin()
+    {
+        OpenDialog("TUTORIAL_AX_TITLE", "TUTORIAL_AX_TEXT", null);
+    }
+
+    public override void OnCloseButtonOnPanel()
+    {
+        if (CurrentState != State.RUNNING || Progress != EXPLAIN) return;
+        ClearDialog();
+        Progress = TAP_TREE;
+        Transform trees = GameController.sInstance.m_TreeBox.transform;
+        PointAt(trees.childCount > 0 ? trees.GetChild(0) : null);
+    }
+
+    public override void OnTapPopupItem(string name)
+    {
+        if (Progress == TAP_TREE && name == ItemList.AX.ToString()) m_Controller.DeactiveGhostHand();
+    }
+
+    public override void OnGoCat(string type)
+    {
+        if (Progress != TAP_TREE || type != "TREEDESTROY") return;
+        m_Controller.DeactiveGhostHand();
+        Finish();
+    }
+}
