@@ -6,14 +6,13 @@ using Xunit;
 public class FarmAndAnimalTests
 {
     // With the merchant's wheat in hand: the place tapped open, the popup's item dragged onto it, and after
-    // the growing time the place tapped to collect; the three screens printed on the way.
-    static string[] Tend(string data, string place, string item, int grow)
+    // the growing time (and what the tutorial then shows) the place tapped to collect; the three screens printed on the way.
+    static string[] Tend(string data, string place, string item, int grow, params string[] grown)
     {
         string output = HostScript.RunWithGameClock(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
         {
-            "tap " + place, "wait 1", "screen", "drag " + item + " " + place, "wait 2", "screen",
-            "wait " + grow, "tap " + place, "wait 2", "screen", "quit",
-        }).ToArray());
+            "tap " + place, "wait 1", "screen", "drag " + item + " " + place, "wait 2", "screen", "wait " + grow,
+        }).Concat(grown).Concat(new[] { "tap " + place, "wait 2", "screen", "quit" }).ToArray());
         return HostScript.Screens(output, 3);
     }
 
@@ -23,7 +22,8 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
-            string[] screens = Tend(data, "Game/FieldBox/FIELD", "UI/HarvestPopUp/WHEAT", 62);
+            // The tutorial's sowing step ends and its harvest step explains the ripe field.
+            string[] screens = Tend(data, "Game/FieldBox/FIELD", "UI/HarvestPopUp/WHEAT", 62, HostScript.CloseTutorial, "wait 1");
             // The popup offers the seeds unlocked at level 1 only.
             Assert.Contains("UI/HarvestPopUp/WHEAT\n", screens[0]);
             Assert.DoesNotContain("UI/HarvestPopUp/CORN\n", screens[0]);

@@ -8,15 +8,29 @@ using UnityEngine;
 // Runs the program in-process as `dotnet run --project host` does, with a script of user actions.
 public static class HostScript
 {
-    // A first start up to the game screen: agree to the terms, start from the title, close the login bonus.
+    // Closes the tutorial's dialog once its close button shows.
+    public const string CloseTutorial = "tap TutorialController/BgPaper/CloseButton";
+
+    // A first start up to the game screen: agree to the terms, start from the title, close the login bonus
+    // and the tutorial's first dialog.
     public static readonly string[] FirstStart =
     {
         "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5",
-        "tap BootController/title/Start", "wait 20", "tap UI/DialogLoginBonus/CloseButton", "wait 2",
+        "tap BootController/title/Start", "wait 20", "tap UI/DialogLoginBonus/CloseButton", "wait 2", CloseTutorial, "wait 1",
     };
 
-    // A later start from the title up to the game screen.
-    public static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20" };
+    // A later start from the title up to the game screen, where the tutorial's step not yet done shows its dialog again.
+    public static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20", CloseTutorial, "wait 1" };
+
+    // The new player's tutorial steps before the order ones (game.json's TutorialLine), marked ended in a save
+    // of a player past them.
+    public static void EndNewPlayerSteps(JsonNode save)
+    {
+        foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts", "Ax", "UnlockOrderFormButton", "Bakery", "Beekeeping", "Banana" })
+        {
+            save["tutorial"][step] = 1;
+        }
+    }
 
     // The new player's presents: 10 rubies.
     public static readonly string[] TakePresents =

@@ -61,6 +61,7 @@ public class OrderPresentBonusTests
             save["user"]["itemcount"][0] = stock;
             save["user"]["itemcount"][1] = stock;
             save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+            HostScript.EndNewPlayerSteps(save);
         });
     }
 

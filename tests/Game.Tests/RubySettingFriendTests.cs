@@ -48,7 +48,7 @@ public class RubySettingFriendTests
         {
             string output = Play(data, HostScript.FirstStart, HostScript.MerchantWheat, new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" },
                 skip, new[] { "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogUseRuby/CloseButton", "wait 2" }, HostScript.TakePresents, skip, new[] {
-                "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
+                HostScript.CloseTutorial, "wait 1", "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
                 "tap UI/DialogChargeProtection/OKButton", "wait 3", "screen", "tap UI/DialogAddRuby/Button_item01", "wait 3",
                 "tap UI/DialogBirth/YearButton", "wait 1", "type 1990", "wait 1", "tap UI/DialogBirth/MonthButton", "wait 1", "type 5", "wait 1",
                 "tap UI/DialogBirth/OkButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3", "screen", "quit" });

@@ -27,13 +27,14 @@ public class TutorialMiniGameSaveTests
         save["user"]["itemcount"][0] = 10;
         save["user"]["itemcount"][1] = 10;
         save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+        HostScript.EndNewPlayerSteps(save);
         HostScript.WriteSaveData(data, save);
     }
 
     // A start from the title, the actions, and the screens printed (the first after 20 s, the last after the actions).
     static string[] Screens(string data, params string[] script)
     {
-        var lines = new List<string>(HostScript.NextStart) { "screen" };
+        var lines = new List<string>(HostScript.NextStart.Take(3)) { "screen" };
         lines.AddRange(script);
         lines.AddRange(new[] { "screen", "quit" });
         return ("\n" + HostScript.Run(data, lines.ToArray())).Split("\nSoundManager\n");
