@@ -83,6 +83,64 @@ public class TutorialMiniGameSaveTests
     }
 
     [Fact]
+    public void NewPlayersFirstStepsRunAreSavedAndResume()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            const string field = "Game/FieldBox/FIELD";
+            // The first start shows the sowing step; closed, its hand points at a field, and a tap on a tree leaves the
+            // step waiting. Sown, it ends; once the wheat is ripe the harvest step's dialog shows.
+            string output = HostScript.RunWithGameClock(data, HostScript.FirstStart.Take(7).Concat(new[] { "wait 2", "screen",
+                HostScript.CloseTutorial, "wait 1", "tap Game/TreeBox/TREE1", "wait 1", "screen" }).Concat(HostScript.MerchantWheat).Concat(new[] {
+                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field, "wait 62", "screen", "quit" }).ToArray());
+            string[] s = HostScript.Screens(output, 3);
+            Assert.Equal("Sowing", HostScript.Text(s[0], "TutorialController/BgPaper/TitleBg"));
+            Assert.Contains("TutorialController/BgPaper/CloseButton\n", s[0]);
+            Assert.Contains("TutorialController/TutoGhostHandParent/TutoGhostHand\n", s[1]);
+            Assert.DoesNotContain("TutorialController/BgPaper/CloseButton\n", s[1]);
+            Assert.Equal("Harvest", HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal("{\"Seed\":1}", HostScript.SaveData(data)["tutorial"].ToJsonString());
+
+            // The next start resumes at the harvest step; the harvest opens its second dialog, and closing that ends the
+            // step and begins the next.
+            output = HostScript.RunWithGameClock(data, HostScript.NextStart.Take(3).Concat(new[] { "screen", HostScript.CloseTutorial, "wait 1",
+                "tap " + field, "wait 2", "screen", HostScript.CloseTutorial, "wait 2", "screen", "quit" }).ToArray());
+            s = HostScript.Screens(output, 3);
+            Assert.Equal("Harvest", HostScript.Text(s[0], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal("Twice the crop", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal("Sow again", HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Cut"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void QuizAsksAfterTheLevelUpAndAnAnswerClosesIt()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // The felled tree's experience raises the level to 2, which has a quiz: it shows when the level-up dialog closes.
+            string output = HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.TakePresents).Concat(HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"))
+                .Concat(new[] { "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen", "tap QuizController/Window/Choice1", "wait 1", "screen", "quit" }).ToArray());
+            string[] s = HostScript.Screens(output, 3);
+            Assert.DoesNotContain("QuizController/Window\n", s[0]);
+            Assert.Equal("How much wheat does one sown wheat give back?", HostScript.Text(s[1], "QuizController/Window/Question"));
+            string[] choices = Enumerable.Range(0, 3).Select(i => HostScript.Text(s[1], "QuizController/Window/Choice" + i)).OrderBy(c => c).ToArray();
+            Assert.Equal(new[] { "One", "Three", "Two" }, choices);
+            Assert.DoesNotContain("QuizController/Window\n", s[2]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
     public void MiniGameIsPlayedToTheEnd()
     {
         string data = HostScript.NewDataDir();
