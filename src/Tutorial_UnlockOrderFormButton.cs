@@ -1,8 +1,7 @@
 /// <summary>
-/// From level 5, where visitors come and the order form button is unlocked (ShopLineManager._UnlockVisitor,
-/// GameController.DeBugAddLevel), the button is
-/// shown (TutorialController hides it until this step ends) and a dialog with the order form tells
-/// what it lists; the step ends when the dialog is closed.
+/// From level 5, where visitors come (ShopLineManager._UnlockVisitor) and GameController.DeBugAddLevel
+/// unlocks it, the order form button is shown (TutorialController hides it until this step ends) and
+/// a dialog with the order form tells what it lists; the step ends when the dialog is closed.
 /// </summary>
 public class Tutorial_UnlockOrderFormButton : TutorialBase
 {
