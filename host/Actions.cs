@@ -1,4 +1,4 @@
-// The start: the user's actions (wait, tap, drag, key, type, load, gui, screen, prefs, quit), each as a person does it.
+// The start: the user's actions (wait, tap, drag, key, type, load, pause, resume, gui, screen, prefs, quit), each as a person does it.
 using System;
 using System.Collections.Generic;
 using System.IO;
