@@ -102,7 +102,7 @@ public class Actions
                 InputDriver.SetMouse(Vector3.Lerp(a, b, i / 10f), true);
                 EngineLoop.Step();
             }
-            hidden.AddRange(Uncover(to, b));
+            hidden.AddRange(Uncover(to, b, from));
         }
         InputDriver.SetMouse(b, false);
         EngineLoop.Step();
@@ -112,8 +112,9 @@ public class Actions
         }
     }
 
-    // Nothing is laid out on the screen here, so colliders that overlap the target in front of it are set aside for the tap.
-    private static List<Collider> Uncover(GameObject target, Vector3 screen)
+    // Nothing is laid out on the screen here, so colliders that overlap the target in front of it are set aside for the tap;
+    // those of the dragged object stay, as it is what reaches the target.
+    private static List<Collider> Uncover(GameObject target, Vector3 screen, GameObject dragged = null)
     {
         var hidden = new List<Collider>();
         Camera cam = CameraFor(target);
@@ -124,7 +125,7 @@ public class Actions
         RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(screen));
         float depth = hits.Where(h => h.transform.IsChildOf(target.transform)).Select(h => h.distance).DefaultIfEmpty(float.MaxValue).Min();
         // Those at the target's own depth too: a ray cannot tell them apart.
-        foreach (RaycastHit hit in hits.Where(h => h.distance <= depth && !h.transform.IsChildOf(target.transform)))
+        foreach (RaycastHit hit in hits.Where(h => h.distance <= depth && !h.transform.IsChildOf(target.transform) && (dragged == null || !h.transform.IsChildOf(dragged.transform))))
         {
             hit.collider.enabled = false;
             hidden.Add(hit.collider);
