@@ -4,7 +4,8 @@ using UnityEngine;
 /// The first order: once a visitor cat waits at the player's shop, a dialog shows how an order is
 /// filled, the ghost hand points at the cat, and the player opens its order, fills it and closes
 /// the order dialog. Until the order is cleared (Progress 8 and below) the order dialog cannot be
-/// closed (TutorialController.PlayingOrderTutorial).
+/// closed (TutorialController.PlayingOrderTutorial), so the cat asks for order 0 and what the
+/// player lacks of it is given when its dialog opens.
 /// </summary>
 public class Tutorial_Order : TutorialBase
 {
@@ -32,6 +33,8 @@ public class Tutorial_Order : TutorialBase
     protected override void OnBegin()
     {
         m_Cat = WaitingCat();
+        // The plainest order: two wheat, the crop the merchant gives a player who has none.
+        m_Cat.m_OrderId = 0;
         OpenDialog("TUTORIAL_ORDER_TITLE", "TUTORIAL_ORDER_TEXT", m_Controller.m_animeOrderPrefab);
     }
 
@@ -56,6 +59,7 @@ public class Tutorial_Order : TutorialBase
         if (Progress != TAP_CAT && Progress != OPENING) return;
         m_Controller.DeactiveGhostHand();
         Progress = FILLING;
+        foreach (OrderUserItem item in Object.FindObjectsOfType<OrderUserItem>()) item.AddShortageItem();
     }
 
     public override void OnClearOrder()

@@ -18,15 +18,13 @@ public class TutorialMiniGameSaveTests
         return JsonNode.Parse((string)JsonNode.Parse(Regex.Unescape(reply))["saveData"]);
     }
 
-    // The save of a player who has reached level 5 (visitors come from level 5) with 10 wheat and corn, and a
-    // cat waiting at the shop for order 1 (3 wheat, 1 corn).
+    // The save of a player who has reached level 5 (visitors come from level 5) without wheat, and the first
+    // visitor waiting at the shop with the special order (2 bread, 3 eggs, 5 corn).
     static void ReachLevel5(string data)
     {
         JsonNode save = HostScript.SaveData(data);
         save["user"]["lv"] = 5;
-        save["user"]["itemcount"][0] = 10;
-        save["user"]["itemcount"][1] = 10;
-        save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+        save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":8,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
         HostScript.WriteSaveData(data, save);
     }
 
@@ -57,18 +55,18 @@ public class TutorialMiniGameSaveTests
             Assert.Contains("TutorialController/TutoGhostHandParent/TutoGhostHand\n", s[2]);
             Assert.Null(HostScript.SaveData(data)["tutorial"]["Order"]);
 
-            // Quit before the step ended, the next start begins it again. Tapping the cat opens its order, which
-            // cannot be closed before it is filled; once filled and closed, the step ends.
+            // Quit before the step ended, the next start begins it again. Tapping the cat opens its order, now 2 wheat
+            // with the 2 given, which cannot be closed before it is filled; once filled and closed, the step ends.
             s = Screens(data, close, "wait 2", cat, "wait 3", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen",
-                stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot0", stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot1",
-                stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot2", "wait 1", stock + "1/Item UI/DialogShopOrder/OrderItem1/Slot0",
-                "wait 6", "tap UI/DialogShopOrder/CloseButton", "wait 3");
+                stock + "0/Item UI/DialogShopOrder/OrderItem0/Slot0", "wait 6", "tap UI/DialogShopOrder/CloseButton", "wait 3");
             Assert.Equal("Orders", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
             Assert.DoesNotContain("TutoGhostHand", s[2]);
             Assert.Contains("UI/DialogShopOrder\n", s[2]);
+            Assert.Equal("2", HostScript.Text(s[2], "UI/DialogShopOrder/OrderItem0/Count"));
+            Assert.Equal("x2", HostScript.Text(s[2], "UI/DialogShopOrder/UserItem0/Item/CountText"));
             Assert.DoesNotContain("UI/DialogShopOrder\n", s[3]);
             Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Order"]);
-            Assert.Equal(645, (int)HostScript.SaveData(data)["user"]["money"]);
+            Assert.Equal(620, (int)HostScript.SaveData(data)["user"]["money"]);
 
             // The next start resumes after the ended step: the order dialog does not come again.
             s = Screens(data, "wait 10");
