@@ -28,8 +28,7 @@ public class OrderPresentBonusTests
         }
     }
 
-    // The first order's tutorial explains orders first; its dialog is closed, then the cat tapped.
-    static readonly string[] OpenOrder = Script(SecondStart, "tap TutorialController/BgPaper/CloseButton", "wait 1", "tap ShopLineManager/VisitorCat0", "wait 3", "screen");
+    static readonly string[] OpenOrder = Script(SecondStart, "tap ShopLineManager/VisitorCat0", "wait 3", "screen");
     const string Stock = "UI/DialogShopOrder/UserItem0/Item";
 
     // The save as PlayerPrefs keeps it; edit (if given) changes it and its backup.
@@ -50,17 +49,21 @@ public class OrderPresentBonusTests
         return save;
     }
 
-    // After a first start, the save of a level-5 player (visitors come from level 5) with this much wheat
-    // and corn, and a cat waiting at the shop for order 1: 3 wheat and 1 corn for 45 coins and 4 experience.
-    static void FirstStartWithOrderCat(string data, int stock)
+    // After a first start, the save of a level-5 player (visitors come from level 5) past the first order's tutorial, with this
+    // much wheat, corn, eggs and bread, and a cat waiting at the shop for this order with these presents (order 1: 3 wheat and
+    // 1 corn for 45 coins and 4 experience).
+    static void FirstStartWithOrderCat(string data, int stock, int order = 1, string presents = "{\"ItemId\":-1}")
     {
         HostScript.Run(data, Script(HostScript.FirstStart, "quit"));
         Save(data, save =>
         {
             save["user"]["lv"] = 5;
-            save["user"]["itemcount"][0] = stock;
-            save["user"]["itemcount"][1] = stock;
-            save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":1,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
+            foreach (ItemList item in new[] { ItemList.WHEAT, ItemList.CORN, ItemList.EGG, ItemList.BREAD })
+            {
+                save["user"]["itemcount"][(int)item] = stock;
+            }
+            save["tutorial"] = JsonNode.Parse("{\"Order\":1}");
+            save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":" + order + ",\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[" + presents + "]}]");
         });
     }
 
@@ -87,6 +90,7 @@ public class OrderPresentBonusTests
             Assert.Equal(7, (int)user["itemcount"][0]);
             Assert.Equal(9, (int)user["itemcount"][1]);
             Assert.DoesNotContain("UI/DialogShopOrder\n", screens[3]);
+            Assert.Equal(user["money"].ToString(), HostScript.Text(screens[3], "UI/MoneyText"));
         });
     }
 
@@ -98,14 +102,39 @@ public class OrderPresentBonusTests
             FirstStartWithOrderCat(data, 0);
             int money = (int)Save(data)["user"]["money"];
             // This time the order is opened from the order line.
-            string output = HostScript.Run(data, Script(SecondStart, "tap TutorialController/BgPaper/CloseButton", "wait 1",
+            string output = HostScript.Run(data, Script(SecondStart,
                 "tap UI/OrderLineButton", "wait 2", "screen", "tap UI/DialogOrderLine/ScrollObj/LineMenu_0", "wait 3",
-                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 2", "screen", "quit"));
+                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 2", "screen",
+                "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen", "quit"));
             Assert.Equal("45", HostScript.Text(output, "UI/DialogOrderLine/ScrollObj/LineMenu_0/Money/Text"));
             Assert.Equal("x0", HostScript.Text(output, Stock + "/CountText"));
             Assert.Equal("Not enough Wheat.", HostScript.Text(output, "UI/DialogCaution/CautionText"));
+            Assert.DoesNotContain("UI/DialogShopOrder\n", output.Split("\nUICamera\n")[3]);
             Assert.Equal(money, (int)Save(data)["user"]["money"]);
             Assert.Equal(0, (int)Save(data)["user"]["exp"]);
+        });
+    }
+
+    [Fact]
+    public void OrderWithPresentsPaysThemBesideItsCoinsAndExperience()
+    {
+        InNewDataDir(data =>
+        {
+            // The special order (2 bread, 3 eggs and 5 corn for 800 coins and 50 experience), whose cat brings 30 coins and an axe.
+            // The icon reaches the corn row on its last step, where the other slots are set aside for the drop: one drag a slot.
+            FirstStartWithOrderCat(data, 10, 8, "{\"ItemId\":11,\"ItemCount\":30},{\"ItemId\":44,\"ItemCount\":1}");
+            int money = (int)Save(data)["user"]["money"];
+            string[] drags = Script(new[] { "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0" },
+                Enumerable.Range(0, 5).Select(k => "drag UI/DialogShopOrder/UserItem2/Item UI/DialogShopOrder/OrderItem2/Slot" + k).ToArray());
+            string output = HostScript.Run(data, Script(Script(OpenOrder, drags), "wait 1", "screen", "wait 10", "screen", "quit"));
+            string[] screens = output.Split("\nUICamera\n");
+            Assert.Equal("30", HostScript.Text(screens[2], "UI/DialogShopOrder/GetSpecialItemObj(Clone)/CounterBase/Count"));
+            JsonNode save = Save(data);
+            Assert.Equal(money + 800 + 30, (int)save["user"]["money"]);
+            Assert.Equal(50, (int)save["user"]["exp"]);
+            Assert.Equal(1, (int)save["user"]["itemcount"][(int)ItemList.AX]);
+            Assert.DoesNotContain("\"ItemCount\":30", save["ordershop"]["visitor_data"].ToJsonString()); // the cat has left
+            Assert.Equal((money + 830).ToString(), HostScript.Text(screens[3], "UI/MoneyText"));
         });
     }
 
