@@ -24,6 +24,10 @@ namespace UnityEngine
         // The default clip.
         public AnimationClip clip;
 
+        // Plays the default clip each time the object becomes active (the engine's default is true; the scene files set it
+        // where a clip is meant to play on its own).
+        public bool playAutomatically;
+
         public AnimationState this[string name]
         {
             get { return States.Find(s => s.name == name); }

@@ -56,6 +56,13 @@ namespace UnityEngine
             {
                 b.RefreshActive();
             }
+            foreach (Animation a in activeInHierarchy ? GetComponentsInChildren<Animation>() : new Animation[0])
+            {
+                if (a.playAutomatically)
+                {
+                    a.Play();
+                }
+            }
         }
 
         private void CollectBehaviours(List<MonoBehaviour> list)
