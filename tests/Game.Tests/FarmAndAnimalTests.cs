@@ -51,6 +51,8 @@ public class FarmAndAnimalTests
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);
             Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.EGG));
+            // The egg's experience, through the coop's experience star.
+            Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["exp"]);
         }
         finally
         {

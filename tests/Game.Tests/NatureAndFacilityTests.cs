@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -34,6 +35,19 @@ public class NatureAndFacilityTests
         "tap Game/FacilityBox/BAKERY", "wait 10", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
         "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2",
         "wait 125", "tap Game/FacilityBox/BAKERY", "wait 3",
+    };
+
+    // At the next start: the dairy bought and built as the bakery is, opened, butter asked for twice, and the first
+    // collected when done.
+    static readonly string[] BuildDairyAndCookTwice =
+    {
+        "tap TutorialController/BgPaper/CloseButton", "wait 2",
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/BuildingShelf0/DAIRY/ItemIcon", "wait 1",
+        "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+        "drag Game/FacilityBox/DAIRY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 70",
+        "tap Game/FacilityBox/DAIRY", "wait 10", "tap Game/FacilityBox/DAIRY", "wait 2",
+        "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2", "tap UI/FacilityPopUp/CookButton", "wait 2", "screen",
+        "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/FacilityPopUp/CloseButton", "wait 245", "tap Game/FacilityBox/DAIRY", "wait 3", "quit",
     };
 
     static string Run(string data, params string[][] parts)
@@ -84,6 +98,35 @@ public class NatureAndFacilityTests
             Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")), int.Parse(HostScript.Text(screens[1], "UI/MoneyText")) + 200);
             Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BREAD));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void DairyCooksButterFromMilkWithItsExperienceAndOpensItsMenuAfterARestart()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            Run(data, LevelUp("+10"));
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["itemcount"][(int)ItemList.MILK] = 3;
+            HostScript.WriteSaveData(data, save);
+            string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(BuildDairyAndCookTwice).ToArray());
+            string restart = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(new[]
+                { "tap TutorialController/BgPaper/CloseButton", "wait 2", "tap Game/FacilityBox/DAIRY", "wait 2", "screen", "quit" }).ToArray());
+            // Two milk a butter: the second asked for shows the caution with the one milk missing.
+            Assert.Equal("1", HostScript.Text(output, "UI/DialogCaution/FacilityMaterialItems/Item_0/CounterBorder/CounterText"));
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.MILK));
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.BUTTER));
+            // Ten times the dairy's 20 for its opening, and 6 for the butter.
+            Assert.Equal(206, (int)HostScript.SaveData(data)["user"]["exp"]);
+            // After the restart the dairy opens its menu, with no item collected from an empty tray.
+            Assert.Contains("UI/FacilityPopUp/Menu0\n", restart);
+            Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
         }
         finally
         {
