@@ -13,7 +13,7 @@ public class BootDialogTests
         string data = HostScript.NewDataDir();
         try
         {
-            HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "tap BootController/title/Config", "wait 2",
+            HostScript.Run(data, "wait 3", "tap BootController/DialogAgreement/AgreeButton", "wait 5", "tap BootController/title/Config", "wait 2",
                 "tap BootController/DialogConfig/BGMButton", "wait 1", "quit");
             string output = HostScript.Run(data, "wait 3", "tap BootController/title/Config", "wait 2", "screen", "quit");
             Assert.Contains("BootController/DialogConfig/BGMButton/OffGroup\n", output);
@@ -34,7 +34,7 @@ public class BootDialogTests
         Console.SetOut(console);
         try
         {
-            string output = HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/TermsButton", "wait 2", "screen", "quit");
+            string output = HostScript.Run(data, "wait 3", "tap BootController/DialogAgreement/TermsButton", "wait 2", "screen", "quit");
             Assert.Contains("BootController/DialogWebView\n", output);
             // The session's first page.
             Assert.Contains("WebViewObject.LoadURL http://localhost:8110/help/terms\n", console.ToString().Replace("\r", ""));
@@ -73,10 +73,10 @@ public class BootDialogTests
         });
         try
         {
-            string output = HostScript.Run(data, "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "screen", "quit");
+            string output = HostScript.Run(data, "wait 3", "tap BootController/DialogAgreement/AgreeButton", "wait 5", "screen", "quit");
             Assert.Equal("A network error occurred.", HostScript.Text(output, "BootController/DialogNetworkError/MainText"));
             Assert.Equal("Error code:1001", HostScript.Text(output, "BootController/DialogNetworkError/ErrorCordText"));
-            Assert.Contains("BootController/AgreementDialog\n", output);
+            Assert.Contains("BootController/DialogAgreement\n", output);
         }
         finally
         {

@@ -15,7 +15,7 @@ public static class HostScript
     // and the tutorial's first dialog.
     public static readonly string[] FirstStart =
     {
-        "wait 3", "tap BootController/AgreementDialog/AgreeButton", "wait 5",
+        "wait 3", "tap BootController/DialogAgreement/AgreeButton", "wait 5",
         "tap BootController/title/Start", "wait 20", "tap UI/DialogLoginBonus/CloseButton", "wait 2", CloseTutorial, "wait 1",
     };
 

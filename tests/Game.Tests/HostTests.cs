@@ -29,14 +29,14 @@ public class HostTests
         string data = HostScript.NewDataDir();
         try
         {
-            string first = Run(data, "wait 3", "screen", "tap BootController/AgreementDialog/AgreeButton", "wait 5", "prefs",
+            string first = Run(data, "wait 3", "screen", "tap BootController/DialogAgreement/AgreeButton", "wait 5", "prefs",
                 "tap BootController/title/Start", "wait 10", "screen", "quit").Replace("\r", "");
             int created = first.IndexOf("CreateUserDataSuccess");
             Assert.True(created > 0);
             string title = first.Substring(0, created);
             string game = first.Substring(created);
             Assert.Contains("BootController/title\n", title);
-            Assert.Contains("BootController/AgreementDialog\n", title);
+            Assert.Contains("BootController/DialogAgreement\n", title);
             Assert.Contains("Game/FieldBox/FIELD", game);
             Assert.Contains("UI/ShopButton", game);
             Assert.DoesNotContain("BootController", game);
@@ -44,7 +44,7 @@ public class HostTests
             Assert.NotEqual("", UserId(game));
 
             string second = Run(data, "wait 3", "screen", "tap BootController/title/Start", "wait 10", "screen", "quit");
-            Assert.DoesNotContain("AgreementDialog", second);
+            Assert.DoesNotContain("DialogAgreement", second);
             Assert.Contains("Game/FieldBox/FIELD", second);
             Assert.Equal(Money(first), Money(second));
             // The boot scene learns the user id only when it creates the user: here it comes from the save.
