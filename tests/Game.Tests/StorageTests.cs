@@ -22,10 +22,11 @@ public class StorageTests
         try
         {
             HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Append("quit").ToArray());
-            // Level 2 opens corn; one corn seed in hand.
+            // Level 2 opens corn; one corn seed in hand; past the tutorial, whose harvest step would hold the silo shut.
             JsonNode save = HostScript.SaveData(data);
             save["user"]["lv"] = 2;
             save["user"]["itemcount"][(int)ItemList.CORN] = 1;
+            HostScript.EndNewPlayerSteps(save);
             HostScript.WriteSaveData(data, save);
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
                 .Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "tap UI/DialogSiloStrage/CloseButton", "wait 2" })
