@@ -9,10 +9,10 @@ public class StorageTests
     const string Field = "Game/FieldBox/FIELD";
     const string Silo = "UI/DialogSiloStrage/ItemList/";
 
-    // Sown from the field's popup, grown and harvested.
+    // Sown from the field's popup, grown and harvested; the tutorial's step that shows meanwhile (harvest, feeding) is closed first.
     static string[] Harvest(string seed, int grow)
     {
-        return new[] { "tap " + Field, "wait 1", "drag UI/HarvestPopUp/" + seed + " " + Field, "wait " + grow, "tap " + Field, "wait 3" };
+        return new[] { "tap " + Field, "wait 1", "drag UI/HarvestPopUp/" + seed + " " + Field, "wait " + grow, HostScript.CloseTutorial, "wait 1", "tap " + Field, "wait 3" };
     }
 
     [Fact]
@@ -27,8 +27,9 @@ public class StorageTests
             save["user"]["lv"] = 2;
             save["user"]["itemcount"][(int)ItemList.CORN] = 1;
             HostScript.WriteSaveData(data, save);
+            // The first harvest's second dialog and the sowing-again step's are closed.
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
-                .Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "tap UI/DialogSiloStrage/CloseButton", "wait 2" })
+                .Concat(new[] { HostScript.CloseTutorial, "wait 3", HostScript.CloseTutorial, "wait 1", "tap UI/SiloButton", "wait 3", "screen", "tap UI/DialogSiloStrage/CloseButton", "wait 2" })
                 .Concat(Harvest("CORN", 302)).Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "quit" }).ToArray());
             string[] screens = HostScript.Screens(output, 2);
             // Three wheat from the merchant, one sown, two harvested; one corn sown, two harvested.
