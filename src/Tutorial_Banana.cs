@@ -33,6 +33,8 @@ public class Tutorial_Banana : TutorialBase
 
     public override void OnTreeGrowStart(TreeManager tree)
     {
-        if (Progress == PLANT) Finish();
+        if (Progress != PLANT) return;
+        m_Controller.DeactiveGhostHand();
+        Finish();
     }
 }
