@@ -22,8 +22,8 @@ public static class HostScript
     // A later start from the title up to the game screen, where the tutorial's step not yet done shows its dialog again.
     public static readonly string[] NextStart = { "wait 3", "tap BootController/title/Start", "wait 20", CloseTutorial, "wait 1" };
 
-    // The new player's tutorial steps before the order ones (game.json's TutorialLine), marked ended in a save
-    // of a player past them.
+    // The new player's tutorial steps (game.json's first TutorialLine; the order steps are the second's), marked
+    // ended in a save of a player past them.
     public static void EndNewPlayerSteps(JsonNode save)
     {
         foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts", "Ax", "UnlockOrderFormButton", "Bakery", "Beekeeping", "Banana" })
