@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The quiz board: a question and choices the player taps on the field (TouchController passes
-/// each tapped object to CheckTap). A tap on a choice sounds right or wrong and closes the board.
+/// each tapped object to CheckTap). A right choice sounds right and closes the board; a wrong one sounds
+/// wrong and leaves the board for another try.
 /// </summary>
 public class QuizWindow : MonoBehaviour
 {
@@ -38,7 +39,8 @@ public class QuizWindow : MonoBehaviour
         if (sOpened == null) return;
         int index = Array.FindIndex(sOpened.m_Choices, c => c.gameObject == hitObj);
         if (index < 0) return;
-        SoundManager.GetInstance().Play(index == sOpened.m_Answer ? SoundManager.SE.QuizCorrect : SoundManager.SE.QuizUncorrect);
-        sOpened.gameObject.SetActive(false);
+        bool right = index == sOpened.m_Answer;
+        SoundManager.GetInstance().Play(right ? SoundManager.SE.QuizCorrect : SoundManager.SE.QuizUncorrect);
+        if (right) sOpened.gameObject.SetActive(false);
     }
 }
