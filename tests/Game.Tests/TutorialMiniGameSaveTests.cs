@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 // The tutorial line, the mini game and the save, each driven from the program's start.
@@ -19,13 +20,16 @@ public class TutorialMiniGameSaveTests
     }
 
     // The save of a player who has reached level 5 (visitors come from level 5) without wheat, and the first
-    // visitor waiting at the shop with the special order (2 bread, 3 eggs, 5 corn).
-    static void ReachLevel5(string data)
+    // visitor waiting at the shop with the special order (2 bread, 3 eggs, 5 corn); by default past the new player's steps.
+    static void ReachLevel5(string data, bool newPlayerStepsEnded = true)
     {
         JsonNode save = HostScript.SaveData(data);
         save["user"]["lv"] = 5;
         save["ordershop"]["visitor_data"] = JsonNode.Parse("[{\"OrderId\":8,\"x\":-20,\"y\":-10,\"z\":0,\"SpecialItems\":[{\"ItemId\":-1}]}]");
-        HostScript.EndNewPlayerSteps(save);
+        if (newPlayerStepsEnded)
+        {
+            HostScript.EndNewPlayerSteps(save);
+        }
         HostScript.WriteSaveData(data, save);
     }
 
@@ -81,6 +85,25 @@ public class TutorialMiniGameSaveTests
     }
 
     [Fact]
+    public void OrderLineRunsBesideTheNewPlayersLine()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // At level 5 with a cat waiting and the new player's first step not done, each line shows its step in turn.
+            HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
+            ReachLevel5(data, false);
+            string[] s = Screens(data, HostScript.CloseTutorial, "wait 3");
+            Assert.Equal("Sowing", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal("Orders", HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
     public void NewPlayersFirstStepsRunAreSavedAndResume()
     {
         string data = HostScript.NewDataDir();
@@ -116,21 +139,47 @@ public class TutorialMiniGameSaveTests
         }
     }
 
+    // Script lines read one at a time, so that a line can follow what the game shows by then.
+    sealed class LiveScript : TextReader
+    {
+        readonly IEnumerator<string> m_Lines;
+
+        public LiveScript(IEnumerable<string> lines) { m_Lines = lines.GetEnumerator(); }
+
+        public override string ReadLine() { return m_Lines.MoveNext() ? m_Lines.Current : null; }
+    }
+
+    // The felled tree's experience raises the level to 2, which has a quiz: it shows when the level-up dialog closes.
+    // The player reads the board, where the right answer ("Two") stands at a random place, and taps a wrong one, then it.
+    static IEnumerable<string> AnswerQuiz()
+    {
+        foreach (string line in HostScript.FirstStart.Concat(HostScript.TakePresents).Concat(HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"))
+            .Concat(new[] { "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen" }))
+        {
+            yield return line;
+        }
+        int right = Enumerable.Range(0, 3).First(i => GameObject.Find("QuizController/Window/Choice" + i).GetComponent<TextMesh>().text == "Two");
+        foreach (int choice in new[] { (right + 1) % 3, right })
+        {
+            yield return "tap QuizController/Window/Choice" + choice;
+            yield return "wait 1";
+            yield return "screen";
+        }
+    }
+
     [Fact]
-    public void QuizAsksAfterTheLevelUpAndAnAnswerClosesIt()
+    public void QuizAsksAfterTheLevelUpAndAWrongAnswerLeavesItForTheRightOne()
     {
         string data = HostScript.NewDataDir();
         try
         {
-            // The felled tree's experience raises the level to 2, which has a quiz: it shows when the level-up dialog closes.
-            string output = HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.TakePresents).Concat(HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"))
-                .Concat(new[] { "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen", "tap QuizController/Window/Choice1", "wait 1", "screen", "quit" }).ToArray());
-            string[] s = HostScript.Screens(output, 3);
+            string[] s = HostScript.Screens(HostScript.Run(data, new LiveScript(AnswerQuiz())), 4);
             Assert.DoesNotContain("QuizController/Window\n", s[0]);
             Assert.Equal("How much wheat does one sown wheat give back?", HostScript.Text(s[1], "QuizController/Window/Question"));
             string[] choices = Enumerable.Range(0, 3).Select(i => HostScript.Text(s[1], "QuizController/Window/Choice" + i)).OrderBy(c => c).ToArray();
             Assert.Equal(new[] { "One", "Three", "Two" }, choices);
-            Assert.DoesNotContain("QuizController/Window\n", s[2]);
+            Assert.Contains("QuizController/Window\n", s[2]);
+            Assert.DoesNotContain("QuizController/Window\n", s[3]);
         }
         finally
         {
