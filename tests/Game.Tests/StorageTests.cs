@@ -22,11 +22,10 @@ public class StorageTests
         try
         {
             HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Append("quit").ToArray());
-            // Level 2 opens corn; one corn seed in hand; past the tutorial, whose harvest step would hold the silo shut.
+            // Level 2 opens corn; one corn seed in hand.
             JsonNode save = HostScript.SaveData(data);
             save["user"]["lv"] = 2;
             save["user"]["itemcount"][(int)ItemList.CORN] = 1;
-            HostScript.EndNewPlayerSteps(save);
             HostScript.WriteSaveData(data, save);
             // The first harvest's second dialog and the sowing-again step's are closed.
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
