@@ -2,7 +2,7 @@
 /// The first order after the shop is extended (shop level 1): the next order the player opens
 /// brings presents for certain, a dialog tells about them, and the step ends when that order is
 /// cleared and its dialog closed. While that order is open (Progress 1) the order dialog cannot be
-/// closed (TutorialController.PlayingOrderTutorial).
+/// closed (TutorialController.PlayingOrderTutorial), so what the player lacks of it is given when it opens.
 /// </summary>
 public class Tutorial_ExtendsOrder : TutorialBase
 {
@@ -29,6 +29,7 @@ public class Tutorial_ExtendsOrder : TutorialBase
         if (Progress == FILLING)
         {
             OpenDialog("TUTORIAL_EXTENDSORDER_TITLE", "TUTORIAL_EXTENDSORDER_TEXT", m_Controller.m_orderFormPrefab);
+            foreach (OrderUserItem item in UnityEngine.Object.FindObjectsOfType<OrderUserItem>()) item.AddShortageItem();
         }
     }
 

@@ -140,6 +140,31 @@ public class OrderPresentBonusTests
     }
 
     [Fact]
+    public void ExtendsOrderStepGivesWhatItsOrderLacksSoItCanBeFilledAndClosed()
+    {
+        InNewDataDir(data =>
+        {
+            // Past the other order steps, the shop at level 1 and nothing in stock: the special order's dialog can't be closed
+            // before it is filled.
+            FirstStartWithOrderCat(data, 0, 8);
+            Save(data, save =>
+            {
+                save["tutorial"]["AddCoinCat"] = 1;
+                save["ordershop"]["shop_exp"] = 60;
+            });
+            string[] drags = Script(new[] { HostScript.CloseTutorial, "wait 2", "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0",
+                "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0" },
+                Enumerable.Range(0, 5).Select(k => "drag UI/DialogShopOrder/UserItem2/Item UI/DialogShopOrder/OrderItem2/Slot" + k).ToArray());
+            string output = HostScript.Run(data, Script(Script(OpenOrder, drags), "wait 8", "tap UI/DialogShopOrder/CloseButton", "wait 3", "screen", "quit"));
+            string[] screens = output.Split("\nUICamera\n");
+            Assert.Equal("x2", HostScript.Text(screens[1], Stock + "/CountText"));
+            Assert.Equal("x5", HostScript.Text(screens[1], "UI/DialogShopOrder/UserItem2/Item/CountText"));
+            Assert.DoesNotContain("UI/DialogShopOrder\n", screens[2]);
+            Assert.Equal(1, (int)Save(data)["tutorial"]["ExtendsOrder"]);
+        });
+    }
+
+    [Fact]
     public void LoginBonusCreditsTheDaysCoinsWhenClosedAndOnlyOnceADay()
     {
         InNewDataDir(data =>
