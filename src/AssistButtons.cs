@@ -61,9 +61,18 @@ public class AssistButtons : MonoBehaviour
             TouchController.sInstance.SetPushDisideButton(true);
             TouchController.sInstance.MovingModeEnd();
         }
-        else if (iButton.gameObject == m_CancelButton && TargetObject != null)
+        else if (iButton.gameObject == m_CancelButton && TargetObject != null && TargetObject.m_OldMapId != -1)
         {
             TouchController.sInstance.ReturnOldPosithin(TargetObject);
+        }
+        else if (iButton.gameObject == m_CancelButton && TargetObject != null)
+        {
+            // Taken from the shop's box (no old position): it goes as GameController.SavePrepare drops it, and stays in the box.
+            TouchController.sInstance.SetRepositFlag(false);
+            TargetObject.Destroy();
+            TouchController.sInstance.CloseObjectMoveAssist();
+            TouchController.sInstance.SetMovingObject(null);
+            TouchController.SetMovingModeFlag(false);
         }
         else if (iButton.gameObject == m_TurnButton && TargetObject != null)
         {

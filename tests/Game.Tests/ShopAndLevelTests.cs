@@ -89,6 +89,34 @@ public class ShopAndLevelTests
             Directory.Delete(data, true);
         }
     }
+    // A red flower in the shop's box: taken out to be placed, then cancelled, it leaves the map and stays in the box.
+    [Fact]
+    public void ADecorationTakenFromTheBoxAndCancelledStaysInTheBox()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, Script(HostScript.FirstStart));
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 2;
+            save["akindoshop"]["box_item_list3"] = JsonNode.Parse("{\"FLOWERRED\":1}");
+            save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
+            HostScript.WriteSaveData(data, save);
+            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
+                "tap UI/AssistButtons/CancelButton", "wait 2", "screen" }));
+            string[] screens = HostScript.Screens(output, 2);
+            Assert.Contains("UI/AssistButtons/CancelButton\n", screens[0]);
+            Assert.DoesNotContain("Game/FLOWERRED\n", screens[1]);
+            Assert.DoesNotContain("UI/AssistButtons\n", screens[1]);
+            Assert.Equal(1, (int)HostScript.SaveData(data)["akindoshop"]["box_item_list3"][((int)ItemList.FLOWERRED).ToString()]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
     // Level 4 through the debug menu opens two more cats: each comes down under balloons and joins the cats,
     // and the next one costs more.
     [Fact]
