@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,46 @@ public class HostTests
         }
         finally
         {
+            Directory.Delete(data, true);
+        }
+    }
+
+    // A first start, an axe bought with rubies, sowing by dragging the seed, feeding the hens and, past level 4, the fish that come to the shore after five
+    // minutes: each part that the code plays or finds by name is in the scene, so nothing is thrown or warned of.
+    [Fact]
+    public void PlayFindsEveryClipAndPartItLooksUp()
+    {
+        string data = HostScript.NewDataDir();
+        var console = new StringWriter();
+        TextWriter stdout = Console.Out;
+        var thrown = new System.Collections.Generic.List<Exception>();
+        bool fish = false;
+        Action<Exception> onThrown = thrown.Add;
+        Action watch = () => fish |= AnimalController.sInstance != null && AnimalController.sInstance.m_FishBox.childCount > 0;
+        Console.SetOut(console);
+        EngineLoop.ExceptionThrown += onThrown;
+        EngineLoop.FrameEnded += watch;
+        try
+        {
+            HostScript.RunWithGameClock(data, HostScript.FirstStart.Concat(HostScript.TakePresents).Concat(HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"))
+                .Concat(new[] { HostScript.CloseTutorial, "wait 2", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap QuizController/Window/Choice0", "wait 2" })
+                .Concat(HostScript.MerchantWheat).Concat(new[]
+            {
+                "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2",
+                "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 2",
+                "gui DebugMenu", "wait 1", "gui +10", "wait 3", "tap UI/DialogLevelUp/CloseButton", "wait 330", "quit",
+            }).ToArray());
+            Assert.Empty(thrown);
+            Assert.DoesNotContain("could not be played", console.ToString());
+            // (A cat that turns before its first animation asks for none: "no clip  on".)
+            Assert.DoesNotMatch("no clip \\S", console.ToString());
+            Assert.True(fish);
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+            EngineLoop.ExceptionThrown -= onThrown;
+            EngineLoop.FrameEnded -= watch;
             Directory.Delete(data, true);
         }
     }

@@ -26,6 +26,7 @@ public class StorageTests
             JsonNode save = HostScript.SaveData(data);
             save["user"]["lv"] = 2;
             save["user"]["itemcount"][(int)ItemList.CORN] = 1;
+            HostScript.EndNewPlayerSteps(save);
             HostScript.WriteSaveData(data, save);
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
                 .Concat(new[] { "tap UI/SiloButton", "wait 3", "screen", "tap UI/DialogSiloStrage/CloseButton", "wait 2" })
