@@ -26,7 +26,6 @@ public class StorageTests
             JsonNode save = HostScript.SaveData(data);
             save["user"]["lv"] = 2;
             save["user"]["itemcount"][(int)ItemList.CORN] = 1;
-            HostScript.EndNewPlayerSteps(save);
             HostScript.WriteSaveData(data, save);
             // The first harvest's second dialog and the sowing-again step's are closed.
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(Harvest("WHEAT", 62))
