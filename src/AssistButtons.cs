@@ -69,6 +69,7 @@ public class AssistButtons : MonoBehaviour
         {
             // Taken from the shop's box (no old position): it goes as GameController.SavePrepare drops it, and stays in the box.
             TouchController.sInstance.SetRepositFlag(false);
+            TargetObject.gameObject.SetActive(false);
             TargetObject.Destroy();
             TouchController.sInstance.CloseObjectMoveAssist();
             TouchController.sInstance.SetMovingObject(null);
@@ -81,12 +82,15 @@ public class AssistButtons : MonoBehaviour
         else if (iButton.gameObject == m_PutAwayButton && TargetObject != null)
         {
             // Back to the shop: the object leaves the map for the shop's box, from which the shop places it again.
+            // Here and on Cancel it is switched off before it goes: an Update of it this frame, no longer in hand,
+            // would put a decoration back on the cats' map (DecopartsManager), and a cat would go to it once gone.
             ObjectManager target = TargetObject;
             TouchController.sInstance.ReturnOldPosithin(target);
             MapController.SetObjectType(target.m_MapId, target.EdgeLength(), -1);
             MapController.SetEmptyMapId();
             target.ObjectPutAway();
             PlayerController.AddBoxItemList(target.m_Item);
+            target.gameObject.SetActive(false);
             target.Destroy();
         }
     }

@@ -117,6 +117,49 @@ public class ShopAndLevelTests
         }
     }
 
+    // A red flower from the box placed at level 9; at the next start a tap sends a cat to water it, and it is lifted and
+    // put away: it goes back into the box, and no cat is sent to water it once it is gone.
+    [Fact]
+    public void ADecorationPutAwayGoesToTheBoxAndNoCatGoesToItAfter()
+    {
+        bool wateredGone = false;
+        System.Action watch = () =>
+        {
+            wateredGone |= GameController.sInstance != null && GameObject.Find("Game/FLOWERRED") == null
+                && Object.FindObjectsOfType<Character>().Any(c => c.State == CharacterState.Decoparts_Flower);
+        };
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, Script(HostScript.FirstStart));
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 9;
+            HostScript.EndNewPlayerSteps(save);
+            save["tutorial"]["Order"] = 1;
+            save["akindoshop"]["box_item_list3"] = JsonNode.Parse("{\"FLOWERRED\":1}");
+            save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
+            HostScript.WriteSaveData(data, save);
+            HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3" }));
+            EngineLoop.FrameEnded += watch;
+            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap Game/FLOWERRED", "wait 2.9",
+                "drag Game/FLOWERRED Game/FieldBox/FIELD@12,-5 0.5", "wait 1", "screen", "tap UI/AssistButtons/PutAwayButton", "wait 240", "screen" }));
+            string[] screens = HostScript.Screens(output, 2);
+            Assert.Contains("UI/AssistButtons/PutAwayButton\n", screens[0]);
+            Assert.DoesNotContain("Game/FLOWERRED\n", screens[1]);
+            Assert.False(wateredGone);
+            save = HostScript.SaveData(data);
+            Assert.Equal(1, (int)save["akindoshop"]["box_item_list3"][((int)ItemList.FLOWERRED).ToString()]);
+            Assert.DoesNotContain((int)ItemList.FLOWERRED, save["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
+        }
+        finally
+        {
+            EngineLoop.FrameEnded -= watch;
+            Directory.Delete(data, true);
+        }
+    }
+
     // Level 4 through the debug menu opens two more cats: each comes down under balloons and joins the cats,
     // and the next one costs more.
     [Fact]
