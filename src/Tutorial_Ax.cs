@@ -4,7 +4,9 @@ using UnityEngine;
 /// The axe, once the player has one (level 4 gives it): a dialog tells to tap a tree and drag the
 /// axe onto it; the ghost hand points at a tree, and the step ends when a cat is sent to fell one.
 /// Until then orders give no axes or pickaxes and show no presents (OrderShopCatManager,
-/// OrderLineMenu). Another tool used meanwhile does not count.
+/// OrderLineMenu). Another tool used meanwhile does not count. Felled trees never come back, and
+/// the opening island has one tree within reach: a player who has felled it already has done what
+/// the step shows, so with no tree within reach it ends as it begins, unshown.
 /// </summary>
 public class Tutorial_Ax : TutorialBase
 {
@@ -16,8 +18,23 @@ public class Tutorial_Ax : TutorialBase
         return !PanelManager.IsVisible() && PlayerController.GetItemCount(ItemList.AX) > 0;
     }
 
+    /// <summary>A tree that can be tapped (in an opened area, its collider on), or null.</summary>
+    static Transform TreeInReach()
+    {
+        foreach (Transform tree in GameController.sInstance.m_TreeBox.transform)
+        {
+            if (tree.collider != null && tree.collider.enabled) return tree;
+        }
+        return null;
+    }
+
     protected override void OnBegin()
     {
+        if (TreeInReach() == null)
+        {
+            Finish();
+            return;
+        }
         OpenDialog("TUTORIAL_AX_TITLE", "TUTORIAL_AX_TEXT", null);
     }
 
@@ -26,8 +43,7 @@ public class Tutorial_Ax : TutorialBase
         if (CurrentState != State.RUNNING || Progress != EXPLAIN) return;
         ClearDialog();
         Progress = TAP_TREE;
-        Transform trees = GameController.sInstance.m_TreeBox.transform;
-        PointAt(trees.childCount > 0 ? trees.GetChild(0) : null);
+        PointAt(TreeInReach());
     }
 
     public override void OnTapPopupItem(string name)

@@ -104,6 +104,34 @@ public class TutorialMiniGameSaveTests
     }
 
     [Fact]
+    public void AxeStepEndsUnshownWhenTheTreeInReachWasFelledBefore()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // The one tree within reach felled with the present rubies' axe; at level 5 the player holds an axe at the axe step,
+            // which ends as it begins, and the order form step follows.
+            HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.TakePresents).Concat(HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"))
+                .Concat(new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2", "quit" }).ToArray());
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 5;
+            save["user"]["itemcount"][(int)ItemList.AX] = 1;
+            foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts" })
+            {
+                save["tutorial"][step] = 1;
+            }
+            HostScript.WriteSaveData(data, save);
+            string[] s = Screens(data);
+            Assert.Equal("Order form", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Ax"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
     public void NewPlayersFirstStepsRunAreSavedAndResume()
     {
         string data = HostScript.NewDataDir();
