@@ -117,7 +117,7 @@ public class ShopAndLevelTests
         }
     }
 
-    // A red flower from the box placed at level 9; at the next start a tap sends a cat to water it, and it is lifted and
+    // A red flower from the box placed at level 9; a tap sends a cat to water it, and in the same session it is lifted and
     // put away: it goes back into the box, and no cat is sent to water it once it is gone.
     [Fact]
     public void ADecorationPutAwayGoesToTheBoxAndNoCatGoesToItAfter()
@@ -139,11 +139,11 @@ public class ShopAndLevelTests
             save["akindoshop"]["box_item_list3"] = JsonNode.Parse("{\"FLOWERRED\":1}");
             save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
             HostScript.WriteSaveData(data, save);
-            HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
-                "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3" }));
             EngineLoop.FrameEnded += watch;
-            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap Game/FLOWERRED", "wait 2.9",
+            // Placed from the box, then lifted in the same session.
+            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3", "tap Game/FLOWERRED", "wait 2.9",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD@12,-5 0.5", "wait 1", "screen", "tap UI/AssistButtons/PutAwayButton", "wait 240", "screen" }));
             string[] screens = HostScript.Screens(output, 2);
             Assert.Contains("UI/AssistButtons/PutAwayButton\n", screens[0]);
