@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 // Farming and animal care from the program's start, with the game clock following the frame loop.
@@ -74,6 +75,31 @@ public class FarmAndAnimalTests
             HostScript.Run(data, HostScript.NextStart.Concat(new[] { "pause", "resume", "wait 1", "tap UI/ConfigButton", "wait 2",
                 "tap UI/DialogConfig/PushButton", "wait 1", "tap UI/DialogConfig/CloseButton", "wait 2", "pause", "quit" }).ToArray());
             Assert.Empty(Native.Notifications);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void WildMoleTappedGivesItsExperience()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, HostScript.FirstStart.Append("quit").ToArray());
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 5;
+            HostScript.EndNewPlayerSteps(save);
+            save["tutorial"]["Order"] = 1;
+            HostScript.WriteSaveData(data, save);
+            // From level 5 a mole may come out from the first minute on, room for one more each minute (a tapped
+            // one gives its room up): tapped each second until just before the third minute, one or two are caught.
+            HostScript.Run(data, HostScript.NextStart.Concat(Enumerable.Repeat(new[] { "tap AnimalController/MoleBox/Mole(Clone)", "wait 1" }, 150)
+                .SelectMany(a => a)).Append("quit").ToArray());
+            // A mole's experience is 1, whatever the item table says.
+            Assert.InRange((int)HostScript.SaveData(data)["user"]["exp"], 1, 2);
         }
         finally
         {
