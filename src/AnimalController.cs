@@ -183,8 +183,7 @@ public class AnimalController : MonoBehaviour
 		
 		//隣の芝生
 		bool isBig = UnityEngine.Random.value < m_BigFishRate && PlayerController.GetLevel() >= 10 && m_FishBox.FindChild("BigFish(Clone)") == null;
-		// isBig is worked out but the small fish prefab is always used.
-		FishAnimationManager fish = (FishAnimationManager)Instantiate(m_Fish);
+		FishAnimationManager fish = (FishAnimationManager)Instantiate(isBig ? m_BigFish : m_Fish);
 		fish.Setup(m_fishAnimalController);
 
 		//たーさんの魚
