@@ -30,6 +30,11 @@ public class OrderPresentBonusTests
 
     static readonly string[] OpenOrder = Script(SecondStart, "tap ShopLineManager/VisitorCat0", "wait 3", "screen");
     const string Stock = "UI/DialogShopOrder/UserItem0/Item";
+    // The special order's bread, eggs and corn: the icon reaches the corn row on its last step, where the other slots are set
+    // aside for the drop: one drag a slot.
+    static readonly string[] SpecialOrderDrags = Script(new[] { "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0",
+        "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0" },
+        Enumerable.Range(0, 5).Select(k => "drag UI/DialogShopOrder/UserItem2/Item UI/DialogShopOrder/OrderItem2/Slot" + k).ToArray());
 
     // The save as PlayerPrefs keeps it; edit (if given) changes it and its backup.
     static JsonNode Save(string data, Action<JsonNode> edit = null)
@@ -122,12 +127,9 @@ public class OrderPresentBonusTests
         InNewDataDir(data =>
         {
             // The special order (2 bread, 3 eggs and 5 corn for 800 coins and 50 experience), whose cat brings 30 coins and an axe.
-            // The icon reaches the corn row on its last step, where the other slots are set aside for the drop: one drag a slot.
             FirstStartWithOrderCat(data, 10, 8, "{\"ItemId\":11,\"ItemCount\":30},{\"ItemId\":44,\"ItemCount\":1}");
             int money = (int)Save(data)["user"]["money"];
-            string[] drags = Script(new[] { "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0" },
-                Enumerable.Range(0, 5).Select(k => "drag UI/DialogShopOrder/UserItem2/Item UI/DialogShopOrder/OrderItem2/Slot" + k).ToArray());
-            string output = HostScript.Run(data, Script(Script(OpenOrder, drags), "wait 1", "screen", "wait 10", "screen", "quit"));
+            string output = HostScript.Run(data, Script(Script(OpenOrder, SpecialOrderDrags), "wait 1", "screen", "wait 10", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("30", HostScript.Text(screens[2], "UI/DialogShopOrder/GetSpecialItemObj(Clone)/CounterBase/Count"));
             JsonNode save = Save(data);
@@ -152,15 +154,43 @@ public class OrderPresentBonusTests
                 save["tutorial"]["AddCoinCat"] = 1;
                 save["ordershop"]["shop_exp"] = 60;
             });
-            string[] drags = Script(new[] { HostScript.CloseTutorial, "wait 2", "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0",
-                "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0" },
-                Enumerable.Range(0, 5).Select(k => "drag UI/DialogShopOrder/UserItem2/Item UI/DialogShopOrder/OrderItem2/Slot" + k).ToArray());
+            string[] drags = Script(new[] { HostScript.CloseTutorial, "wait 2" }, SpecialOrderDrags);
             string output = HostScript.Run(data, Script(Script(OpenOrder, drags), "wait 8", "tap UI/DialogShopOrder/CloseButton", "wait 3", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("x2", HostScript.Text(screens[1], Stock + "/CountText"));
             Assert.Equal("x5", HostScript.Text(screens[1], "UI/DialogShopOrder/UserItem2/Item/CountText"));
             Assert.DoesNotContain("UI/DialogShopOrder\n", screens[2]);
             Assert.Equal(1, (int)Save(data)["tutorial"]["ExtendsOrder"]);
+        });
+    }
+
+    // At level 5 the shop extended for all 1000 coins (rank 2) takes 5 visitors, not 3. With 3 in line, the 4th to come brings
+    // the special order; at the next start it is filled and pays its 800 coins, the coins it brings and 50 experience.
+    [Fact]
+    public void ExtendedShopFillsItsLineToFiveAndTheFourthCatsOrderIsPaid()
+    {
+        InNewDataDir(data =>
+        {
+            FirstStartWithOrderCat(data, 10);
+            Save(data, save =>
+            {
+                save["user"]["money"] = 1000;
+                save["tutorial"]["AddCoinCat"] = 1;
+                save["tutorial"]["ExtendsOrder"] = 1;
+                save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.EXTENDSHOP + "]");
+                save["ordershop"]["visitor_data"] = JsonNode.Parse("[" + string.Join(",", new[] { 0, 1, 2 }.Select(o => "{\"OrderId\":" + o + ",\"x\":-20,\"y\":-10,\"z\":0}")) + "]");
+            });
+            HostScript.RunWithGameClock(data, Script(SecondStart, "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/BuildingShelf0/EXTENDSHOP/ExtendShop(Clone)",
+                "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 20", "quit"));
+            JsonNode visitors = Save(data)["ordershop"]["visitor_data"];
+            Assert.Equal(5, visitors.AsArray().Count);
+            Assert.Equal(8, (int)visitors[3]["OrderId"]);
+            int coins = visitors[3]["SpecialItems"].AsArray().Where(p => (int)p["ItemId"] == (int)ItemList.COIN).Sum(p => (int)p["ItemCount"]);
+            HostScript.Run(data, Script(Script(Script(SecondStart, "tap ShopLineManager/VisitorCat3", "wait 3"), SpecialOrderDrags), "wait 10", "quit"));
+            JsonNode save = Save(data);
+            Assert.Equal(800 + coins, (int)save["user"]["money"]);
+            Assert.Equal(50, (int)save["user"]["exp"]);
+            Assert.Equal(4, save["ordershop"]["visitor_data"].AsArray().Count);
         });
     }
 
