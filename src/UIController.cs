@@ -343,10 +343,11 @@ public class UIController : MonoBehaviour
         }
     }
 
-    /// <summary>Buttons of the game screen itself (not of a dialog) open their dialogs.</summary>
+    /// <summary>Buttons of the game screen itself (not of a dialog) open their dialogs, none while an object is in hand
+    /// (bought, taken from the box or lifted): it is decided, cancelled or put away first.</summary>
     public void ButtonReleased(ButtonManager iButton)
     {
-        if (iButton.GetComponentInParent<PanelManager>() != null)
+        if (iButton.GetComponentInParent<PanelManager>() != null || TouchController.GetMovingModeFlag())
         {
             return;
         }

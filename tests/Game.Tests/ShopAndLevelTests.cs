@@ -117,6 +117,33 @@ public class ShopAndLevelTests
         }
     }
 
+    // A red flower bought is in hand until decided: the shop button then opens no shop (nothing darkens the screen),
+    // the flower is still carried and decided, and the save holds it on the map.
+    [Fact]
+    public void TheShopButtonOpensNoShopWhileAPurchaseIsInHand()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, Script(HostScript.FirstStart));
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 2;
+            save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
+            HostScript.WriteSaveData(data, save);
+            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/ShopButton", "wait 3", "screen", "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1",
+                "tap UI/AssistButtons/DecideButton", "wait 3" }));
+            Assert.DoesNotContain("UI/BgParent/BackGroundAnimation/BackGround\n", output);
+            Assert.Contains("UI/AssistButtons/DecideButton\n", output);
+            Assert.Contains((int)ItemList.FLOWERRED, HostScript.SaveData(data)["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
     // A red flower from the box placed at level 9; a tap sends a cat to water it, and in the same session it is lifted and
     // put away: it goes back into the box, and no cat is sent to water it once it is gone.
     [Fact]
