@@ -26,7 +26,7 @@ public static class HostScript
     // ended in a save of a player past them.
     public static void EndNewPlayerSteps(JsonNode save)
     {
-        foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts", "Ax", "UnlockOrderFormButton", "Bakery", "Beekeeping", "Banana" })
+        foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts", "OpenPlayerShop", "Ax", "UnlockOrderFormButton", "Bakery", "Beekeeping", "Banana" })
         {
             save["tutorial"][step] = 1;
         }

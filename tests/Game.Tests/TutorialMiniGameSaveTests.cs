@@ -132,6 +132,49 @@ public class TutorialMiniGameSaveTests
     }
 
     [Fact]
+    public void PlayersShopOpensWhenTheLevelUpTo3ClosesAndNotAgain()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            // At level 2 past the steps before it, the level-up to 3: once its dialog closes the shop opens (its effect, the
+            // shop cat running to the counter, where the clerk takes over), saved open with the step ended.
+            HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 2;
+            foreach (string step in new[] { "Seed", "Cut", "Seed2", "Feedstuff", "AddDecoParts" })
+            {
+                save["tutorial"][step] = 1;
+            }
+            HostScript.WriteSaveData(data, save);
+            string[] s = HostScript.Screens(HostScript.RunWithGameClock(data, HostScript.NextStart.Take(3).Concat(new[] { "gui DebugMenu", "wait 1",
+                "gui +1", "wait 3", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen", "wait 30", "screen", "quit" }).ToArray()), 3);
+            Assert.Contains("UI/DialogLevelUp\n", s[0]);
+            Assert.DoesNotContain("OpenEffectsPrefab(Clone)", s[0]);
+            Assert.Contains("ShopOrderManager/OpenEffectsPrefab(Clone)\n", s[1]);
+            Assert.Contains("OrderShopPositionManager/Cat(Clone)\n", s[1]);
+            Assert.Contains("OrderShopPositionManager/ClerkCat\n", s[2]);
+            Assert.DoesNotContain("OrderShopPositionManager/Cat(Clone)", s[2]);
+            save = HostScript.SaveData(data);
+            Assert.True((bool)save["ordershop"]["opened"]);
+            Assert.Equal(1, (int)save["tutorial"]["OpenPlayerShop"]);
+
+            // A start at level 3 counts the shop open: a save without the step ends it unshown (no opening, none recorded).
+            save["tutorial"].AsObject().Remove("OpenPlayerShop");
+            save["tutorial"].AsObject().Remove("ShopOpen");
+            save["ordershop"]["opened"] = false;
+            HostScript.WriteSaveData(data, save);
+            Screens(data);
+            Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["OpenPlayerShop"]);
+            Assert.Null(HostScript.SaveData(data)["tutorial"]["ShopOpen"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
     public void NewPlayersFirstStepsRunAreSavedAndResume()
     {
         string data = HostScript.NewDataDir();
