@@ -106,4 +106,7 @@ public enum ItemList
     ICECREAM,
     OMELET,
     CAKE,
+    // decorations added after the goods, so no earlier value moves
+    WOODGATE,
+    TRAMPOLINE,
 }

@@ -221,4 +221,42 @@ public class ShopAndLevelTests
             Directory.Delete(data, true);
         }
     }
+
+    // The trampoline bought at level 5 and placed, with two more cats sent by taps: they come together, but jump on it
+    // one at a time.
+    [Fact]
+    public void CatsJumpOnThePlacedTrampolineOneAtATime()
+    {
+        int onIt = 0, sent = 0;
+        System.Action watch = () =>
+        {
+            Character[] cats = Object.FindObjectsOfType<Character>();
+            onIt = System.Math.Max(onIt, cats.Count(c => c.State == CharacterState.Decoparts_Trampoline));
+            sent = System.Math.Max(sent, cats.Count(c => c.State == CharacterState.Decoparts_Trampoline || c.State == CharacterState.GotoDecoparts));
+        };
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, Script(HostScript.FirstStart));
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 5;
+            HostScript.EndNewPlayerSteps(save);
+            save["tutorial"]["Order"] = 1;
+            save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.TRAMPOLINE + "]");
+            HostScript.WriteSaveData(data, save);
+            EngineLoop.FrameEnded += watch;
+            HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "tap UI/DialogShop/DecoPartShelf/TRAMPOLINE/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "drag Game/TRAMPOLINE Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 0.2",
+                "tap Game/TRAMPOLINE", "wait 0.2", "tap Game/TRAMPOLINE", "wait 30" }));
+            Assert.True(sent > 1);
+            Assert.Equal(1, onIt);
+            Assert.Contains((int)ItemList.TRAMPOLINE, HostScript.SaveData(data)["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
+        }
+        finally
+        {
+            EngineLoop.FrameEnded -= watch;
+            Directory.Delete(data, true);
+        }
+    }
 }
