@@ -81,26 +81,22 @@ public class Actions
     }
 
     // Presses over the first object, holds the press still for hold seconds, moves to the second and releases there,
-    // through the camera that shows each. The second path may end in "@x,y": that far from the object in the world (a free spot beside it).
+    // through the camera that shows each. A path may end in "@x,y": that far from the object in the world (a free spot
+    // beside it, or another object of the same path, as the second field); a press there takes what is there.
     private void Drag(string fromPath, string toPath, float hold = 0f)
     {
+        string[] fromAt = fromPath.Split('@');
         string[] at = toPath.Split('@');
-        GameObject from = Find(fromPath);
+        GameObject from = Find(fromAt[0]);
         GameObject to = Find(at[0]);
         if (from == null || to == null)
         {
             m_Out.WriteLine("no object " + (from == null ? fromPath : toPath));
             return;
         }
-        Vector3 a = ScreenPoint(from);
-        Vector3 b = ScreenPoint(to);
-        if (at.Length > 1)
-        {
-            float[] d = at[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-            Camera cam = CameraFor(to);
-            b = cam.WorldToScreenPoint(to.transform.position + new Vector3(d[0], d[1], 0f));
-        }
-        List<Collider> hidden = Uncover(from, a);
+        Vector3 a = ScreenPoint(from, fromAt);
+        Vector3 b = ScreenPoint(to, at);
+        List<Collider> hidden = fromAt.Length > 1 ? new List<Collider>() : Uncover(from, a);
         InputDriver.SetMouse(a, true);
         EngineLoop.Step();
         for (float t = hold; t > 0.001f; t -= EngineLoop.FrameTime)
@@ -152,10 +148,15 @@ public class Actions
             .OrderByDescending(c => c.depth).FirstOrDefault();
     }
 
-    private static Vector3 ScreenPoint(GameObject go)
+    private static Vector3 ScreenPoint(GameObject go, string[] at)
     {
         Camera cam = CameraFor(go);
-        return cam == null ? Vector3.zero : cam.WorldToScreenPoint(go.transform.position);
+        if (cam == null)
+        {
+            return Vector3.zero;
+        }
+        float[] d = at.Length > 1 ? at[1].Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray() : new float[2];
+        return cam.WorldToScreenPoint(go.transform.position + new Vector3(d[0], d[1], 0f));
     }
 
     // Finds an object by its path. A button that a dialog switches on by name is added under that dialog first,

@@ -41,9 +41,10 @@ public class ItemListParam : DataAsset
         public int MaterialCount_2;
         public int MaterialCount_3;
         public int MaterialCount_4;
+        // The merchant sells three of it to a player who has none (ShopDialog.FinishOpen looks at rows 0-9)
         public bool IsSiloItem;
         public bool IsBarnItem;
-        // Cats play with it (the shop notes so)
+        // Cats use it (the shop notes so)
         public bool InvolvedWithCatFalg;
         // Bonus that a placed decoration adds to coins and experience
         public float AddCoinPoint;
@@ -52,7 +53,7 @@ public class ItemListParam : DataAsset
 }
 
 /// <summary>
-/// What the shop does with an item: SHOP is a field crop, CROP is stocked but never sold.
+/// What the shop does with an item: SHOP is a field crop, CROP is stocked but never on the shelves.
 /// </summary>
 public enum ShopType
 {

@@ -73,10 +73,10 @@ public abstract class TutorialBase
         TutorialSaveManager.SetTutorialEnd(Name);
     }
 
-    /// <summary>True once the player's level has reached the item's unlock level.</summary>
+    /// <summary>True once the level shown (raised with its level-up dialog) has reached the item's unlock level.</summary>
     protected static bool IsUnlocked(ItemList item)
     {
-        return PlayerController.GetLevel() >= GameController.sInstance.m_ItemList.Param[(int)item].UnLockLevel;
+        return PlayerController.GetDummyLevel() >= GameController.sInstance.m_ItemList.Param[(int)item].UnLockLevel;
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ public class Tutorial_UnlockOrderFormButton : TutorialBase
 {
     public override bool CanStart()
     {
-        return !PanelManager.IsVisible() && PlayerController.GetLevel() >= 5;
+        return !PanelManager.IsVisible() && PlayerController.GetDummyLevel() >= 5;
     }
 
     protected override void OnBegin()

@@ -95,7 +95,7 @@ public class RubySettingFriendTests
             }
             Assert.Contains("UI/DialogConfig/StopperButton/OnGroup\n", output);
             Assert.Contains("UI/DialogConfig/SecurityButton/OnGroup\n", output);
-            Assert.Equal("The password is wrong.", HostScript.Text(output, "UI/DialogOk/Text"));
+            Assert.Equal("The password is wrong, or the two entries don't match.", HostScript.Text(output, "UI/DialogOk/Text"));
         }
         finally
         {
@@ -117,7 +117,7 @@ public class RubySettingFriendTests
                 "tap UI/DialogChargeProtection/OKButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3" },
                 Enter("neko7"), new[] { "tap UI/DialogOk/CloseButton", "wait 2" }, Enter("neko77"), new[] { "quit" });
             string[] screens = output.Split("\nGameCamera\n");
-            Assert.Equal("The passwords don't match.", HostScript.Text(screens[1], "UI/DialogOk/Text"));
+            Assert.Equal("The password is wrong.", HostScript.Text(screens[1], "UI/DialogOk/Text"));
             // The right one closes the password dialog and goes on to the birth month that a first purchase asks for.
             Assert.DoesNotContain("UI/DialogPassword\n", screens[2]);
             Assert.Contains("UI/DialogBirth\n", screens[2]);

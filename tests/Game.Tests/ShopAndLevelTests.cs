@@ -89,6 +89,29 @@ public class ShopAndLevelTests
             Directory.Delete(data, true);
         }
     }
+
+    // At level 4 with wheat and corn from the merchant, the egg is the first item of the table that the player lacks:
+    // the merchant offers it for its price and sells three.
+    [Fact]
+    public void MerchantSellsTheFirstItemLackedForItsPrice()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            string output = HostScript.RunWithGameClock(data, Script(HostScript.FirstStart, HostScript.MerchantWheat,
+                new[] { "gui DebugMenu", "wait 1", "gui +3", "wait 3", "tap UI/DialogLevelUp/CloseButton", "wait 2" }, HostScript.MerchantWheat,
+                new[] { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen" }));
+            string[] screens = HostScript.Screens(output, 2);
+            Assert.Equal("EGG", HostScript.Text(screens[0], "UI/DialogShop/AkindoSpeech/NameText"));
+            Assert.Equal("7", HostScript.Text(screens[0], "UI/DialogShop/AkindoSpeech/PriceText"));
+            Assert.Equal(int.Parse(Money(screens[0])) - 7, int.Parse(Money(screens[1])));
+            Assert.Equal(3, HostScript.ItemCount(data, ItemList.EGG));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
     // A red flower in the shop's box: taken out to be placed, then cancelled, it leaves the map and stays in the box.
     [Fact]
     public void ADecorationTakenFromTheBoxAndCancelledStaysInTheBox()
