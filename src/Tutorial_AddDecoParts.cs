@@ -13,7 +13,7 @@ public class Tutorial_AddDecoParts : TutorialBase
 
     public override bool CanStart()
     {
-        return !PanelManager.IsVisible() && PlayerController.GetLevel() >= 2;
+        return !PanelManager.IsVisible() && PlayerController.GetDummyLevel() >= 2;
     }
 
     protected override void OnBegin()
