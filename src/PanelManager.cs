@@ -196,6 +196,24 @@ public class PanelManager : MonoBehaviour
         m_State = PanelState.NONE;
         m_Touching = false;
         m_PressedButton = null;
+        HandTouchBack();
+        Action callback = m_CloseCallback;
+        m_CloseCallback = null;
+        FinishClose();
+        if (callback != null)
+        {
+            callback();
+        }
+    }
+
+    /// <summary>A dialog destroyed while current (its scene ending) hands the touch back as a closed one does.</summary>
+    void OnDestroy()
+    {
+        HandTouchBack();
+    }
+
+    void HandTouchBack()
+    {
         if (m_CurrentPanel == this)
         {
             m_CurrentPanel = null;
@@ -220,13 +238,6 @@ public class PanelManager : MonoBehaviour
                     BackGroundAnimation.sInstance.SetBg(false);
                 }
             }
-        }
-        Action callback = m_CloseCallback;
-        m_CloseCallback = null;
-        FinishClose();
-        if (callback != null)
-        {
-            callback();
         }
     }
 

@@ -113,11 +113,15 @@ public class UIController : MonoBehaviour
     // Dialogs
     //--------------------------------------------------------------------------------
 
+    /// <summary>
+    /// The latest scene's dialogs come first, so once the game scene is in, its copy of a dialog
+    /// the boot scene also holds is the one found, even in the frame the boot scene ends.
+    /// </summary>
     public static void AddDialog(GameObject dialog)
     {
         if (!DialogList.Contains(dialog))
         {
-            DialogList.Add(dialog);
+            DialogList.Insert(0, dialog);
         }
     }
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -81,6 +83,30 @@ public class BootDialogTests
         finally
         {
             failing.Close();
+            Directory.Delete(data, true);
+        }
+    }
+
+    [Fact]
+    public void ALaterStartWhileTheServerNeverAnswersShowsTheGamesNoConnectionDialogThenTakesTouches()
+    {
+        string data = HostScript.NewDataDir();
+        HostScript.Run(data, HostScript.FirstStart.Append("quit").ToArray());
+        // Something else accepts connections on the server's port and never answers.
+        GameServer.Stop();
+        var silent = new TcpListener(IPAddress.Loopback, GameServer.Port);
+        silent.Start();
+        try
+        {
+            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "screen",
+                "tap UI/DialogNetworkNoConnection/CloseButton", "wait 2", HostScript.CloseTutorial, "wait 1", "tap UI/ShopButton", "wait 2", "screen", "quit");
+            string[] screens = HostScript.Screens(output, 2);
+            Assert.Contains("UI/DialogNetworkNoConnection/LoginBonusObj\n", screens[0]);
+            Assert.Contains("UI/DialogShop\n", screens[1]);
+        }
+        finally
+        {
+            silent.Stop();
             Directory.Delete(data, true);
         }
     }
