@@ -188,8 +188,8 @@ public class PanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands the touch back to the dialog below (or to the field when none is left), then runs
-    /// FinishClose and the close callback, which may open another dialog.
+    /// Hands the touch back to the dialog below (or to the field when none is left), hides this
+    /// one, then runs FinishClose and the close callback, which may open another dialog.
     /// </summary>
     void EndClose()
     {
@@ -199,6 +199,8 @@ public class PanelManager : MonoBehaviour
         HandTouchBack();
         Action callback = m_CloseCallback;
         m_CloseCallback = null;
+        // The close hides what PlayOpenAnimation showed, so a closed dialog's colliders take no touch.
+        gameObject.SetActive(false);
         FinishClose();
         if (callback != null)
         {

@@ -84,6 +84,41 @@ public class NatureAndFacilityTests
         }
     }
 
+    // A star rock broken at an earlier start with the server's prize in it: the prize dialog's close pays the
+    // coins once; its close button, gone with the dialog, takes no further tap.
+    [Fact]
+    public void AStarRocksCoinPrizeClosedAndTappedAgainPaysOnce()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, HostScript.FirstStart.Append("quit").ToArray());
+            JsonNode first = HostScript.SaveData(data);
+            HostScript.EndNewPlayerSteps(first);
+            int money = (int)first["user"]["money"];
+            string output = "";
+            // The server draws coins or a ruby: each try opens the rock under a new id, until coins come.
+            for (int id = 2; id < 12 && HostScript.Text(output, "UI/DialogRockStarItem/ItemCountFont") != "300"; id++)
+            {
+                JsonNode save = first.DeepClone();
+                save["rockstar"]["rock_star_list"][0]["id"] = id;
+                save["rockstar"]["rock_star_list"][0]["isBroken"] = true;
+                save["rockstar"]["rock_star_list"][0]["isPresent"] = true;
+                HostScript.WriteSaveData(data, save);
+                output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "tap Game/StarRockBox/ROCKSTAR/NetworkItem", "wait 3",
+                    "screen", "tap UI/DialogRockStarItem/CloseButton", "wait 2", "tap UI/DialogRockStarItem/CloseButton", "wait 1",
+                    "tap UI/DialogRockStarItem/CloseButton", "wait 1", "screen", "quit");
+            }
+            Assert.Equal("300", HostScript.Text(output, "UI/DialogRockStarItem/ItemCountFont"));
+            Assert.Equal((money + 300).ToString(), HostScript.Text(output, "UI/MoneyText"));
+            Assert.Equal(money + 300, (int)HostScript.SaveData(data)["user"]["money"]);
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
     [Fact]
     public void BakeryBoughtAndBuiltBakesBreadFromWheat()
     {

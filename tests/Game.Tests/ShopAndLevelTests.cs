@@ -57,13 +57,13 @@ public class ShopAndLevelTests
         {
             // Level 1: the merchant offers seeds; level 2: a red flower, carried onto a free cell and decided.
             string output = HostScript.Run(data, Script(HostScript.FirstStart,
-                new[] { "screen", "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen" },
+                new[] { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen" },
                 FellATree, new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen",
                 "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
                 "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3", "screen" }));
             string[] screens = HostScript.Screens(output, 5);
-            Assert.Equal("WHEAT", HostScript.Text(screens[1], "UI/DialogShop/AkindoSpeech/NameText"));
+            Assert.Equal("WHEAT", HostScript.Text(screens[0], "UI/DialogShop/AkindoSpeech/NameText"));
             Assert.Equal(int.Parse(Money(screens[0])) - 2, int.Parse(Money(screens[1])));
             Assert.Contains("UI/AssistButtons/DecideButton\n", screens[3]);
             Assert.Equal(Money(screens[2]), Money(screens[3]));

@@ -25,6 +25,8 @@ public class TutorialTests
         PanelManager.ResetStaticValues();
         TutorialLine.ResetStaticValues();
         TutorialBase.ResetStaticValues();
+        // Past the boot scene, whatever scene a run before this one ended in.
+        BootController.QuitBootScene = true;
         TutorialSaveManager.SetSaveData(null);
         GameObject strings = new GameObject("GameString");
         strings.SetActive(false);
