@@ -188,14 +188,34 @@ public class PanelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hands the touch back to the dialog below (or to the field when none is left), then runs
-    /// FinishClose and the close callback, which may open another dialog.
+    /// Hands the touch back to the dialog below (or to the field when none is left), hides this
+    /// one, then runs FinishClose and the close callback, which may open another dialog.
     /// </summary>
     void EndClose()
     {
         m_State = PanelState.NONE;
         m_Touching = false;
         m_PressedButton = null;
+        HandTouchBack();
+        Action callback = m_CloseCallback;
+        m_CloseCallback = null;
+        // The close hides what PlayOpenAnimation showed, so a closed dialog's colliders take no touch.
+        gameObject.SetActive(false);
+        FinishClose();
+        if (callback != null)
+        {
+            callback();
+        }
+    }
+
+    /// <summary>A dialog destroyed while current (its scene ending) hands the touch back as a closed one does.</summary>
+    void OnDestroy()
+    {
+        HandTouchBack();
+    }
+
+    void HandTouchBack()
+    {
         if (m_CurrentPanel == this)
         {
             m_CurrentPanel = null;
@@ -220,13 +240,6 @@ public class PanelManager : MonoBehaviour
                     BackGroundAnimation.sInstance.SetBg(false);
                 }
             }
-        }
-        Action callback = m_CloseCallback;
-        m_CloseCallback = null;
-        FinishClose();
-        if (callback != null)
-        {
-            callback();
         }
     }
 
