@@ -41,7 +41,7 @@ public class ItemListParam : DataAsset
         public int MaterialCount_2;
         public int MaterialCount_3;
         public int MaterialCount_4;
-        // The merchant sells three of it to a player who has none (ShopDialog.FinishOpen looks at rows 0-9)
+        // Sold by the merchant three at a time, offered as run out of (ShopDialog, ShopAkindo)
         public bool IsSiloItem;
         public bool IsBarnItem;
         // Cats use it (the shop notes so)

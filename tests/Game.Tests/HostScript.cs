@@ -39,11 +39,10 @@ public static class HostScript
         "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/CloseButton", "wait 2",
     };
 
-    // The merchant's first-visit present in the shop: three wheat.
+    // The merchant's first-visit present in the shop: three wheat (buying closes the shop).
     public static readonly string[] MerchantWheat =
     {
-        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 2",
-        "tap UI/DialogShop/CloseButton", "wait 2",
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 4",
     };
 
     // Tapping the obstacle opens its tool popup; the tool dragged onto it without one in hand asks to
