@@ -207,6 +207,9 @@ public class TouchController : MonoBehaviour
 		get {
 			return m_HitObj;
 		}
+		set {
+			m_HitObj = value;
+		}
 	}
 	
 	public bool Holds {
@@ -1458,7 +1461,7 @@ public class TouchController : MonoBehaviour
 				if (m_HitObj.transform.tag == "OrderChara") {
 					endedBeginFlag = false;
 					OrderShopCatManager orderShopCatManager = m_HitObj.transform.GetComponent<OrderShopCatManager>();
-					if (orderShopCatManager != null) {
+					if (orderShopCatManager != null && ShopLineManager.sInstance.m_VisitCatList.Contains(orderShopCatManager.gameObject)) {
 						TutorialController.OnTapOrderChara();
 						UIController.OpenShopOrderDialog(orderShopCatManager);
 						int type = 0;

@@ -165,7 +165,8 @@ public class OrderPresentBonusTests
     }
 
     // At level 5 the shop extended for all 1000 coins (rank 2) takes 5 visitors, not 3. With 3 in line, the 4th to come brings
-    // the special order; at the next start it is filled and pays its 800 coins, the coins it brings and 50 experience.
+    // the special order; at the next start it is opened from the order list, filled and pays its 800 coins, the coins it brings
+    // and 50 experience, once: the cat that has left can't be served again.
     [Fact]
     public void ExtendedShopFillsItsLineToFiveAndTheFourthCatsOrderIsPaid()
     {
@@ -186,7 +187,9 @@ public class OrderPresentBonusTests
             Assert.Equal(5, visitors.AsArray().Count);
             Assert.Equal(8, (int)visitors[3]["OrderId"]);
             int coins = visitors[3]["SpecialItems"].AsArray().Where(p => (int)p["ItemId"] == (int)ItemList.COIN).Sum(p => (int)p["ItemCount"]);
-            HostScript.Run(data, Script(Script(Script(SecondStart, "tap ShopLineManager/VisitorCat3", "wait 3"), SpecialOrderDrags), "wait 10", "quit"));
+            string[] fill = Script(SpecialOrderDrags, "wait 10");
+            string[] fillAgain = Script(new[] { "tap ShopLineManager/VisitorCat3", "wait 3" }, Script(fill, "quit"));
+            HostScript.Run(data, Script(Script(Script(SecondStart, "tap UI/OrderLineButton", "wait 2", "tap UI/DialogOrderLine/ScrollObj/LineMenu_3", "wait 3"), fill), fillAgain));
             JsonNode save = Save(data);
             Assert.Equal(800 + coins, (int)save["user"]["money"]);
             Assert.Equal(50, (int)save["user"]["exp"]);

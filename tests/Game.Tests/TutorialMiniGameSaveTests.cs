@@ -151,7 +151,7 @@ public class TutorialMiniGameSaveTests
                 "gui +1", "wait 3", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen", "wait 30", "screen", "quit" }).ToArray()), 3);
             Assert.Contains("UI/DialogLevelUp\n", s[0]);
             Assert.DoesNotContain("OpenEffectsPrefab(Clone)", s[0]);
-            Assert.Contains("ShopOrderManager/OpenEffectsPrefab(Clone)\n", s[1]);
+            Assert.Contains("Game/CATHOUSE/OpenEffectsPrefab(Clone)\n", s[1]);
             Assert.Contains("OrderShopPositionManager/Cat(Clone)\n", s[1]);
             Assert.Contains("OrderShopPositionManager/ClerkCat\n", s[2]);
             Assert.DoesNotContain("OrderShopPositionManager/Cat(Clone)", s[2]);
