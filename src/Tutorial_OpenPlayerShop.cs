@@ -9,7 +9,7 @@ public class Tutorial_OpenPlayerShop : TutorialBase
 {
     public override bool CanStart()
     {
-        return !PanelManager.IsVisible() && !PlayerController.GetLvUpFlag() && PlayerController.GetDummyLevel() >= 3;
+        return !PanelManager.IsVisible() && PlayerController.GetDummyLevel() >= 3;
     }
 
     protected override void OnBegin()

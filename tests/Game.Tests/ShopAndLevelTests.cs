@@ -42,6 +42,22 @@ public class ShopAndLevelTests
             Assert.Contains("UI/DialogShop/DecoPartShelf/HAY\n", screens[2]);
             Assert.Contains("UI/DialogShop/NyankoShelf/NYANKO\n", screens[2]);
             Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["lv"]);
+
+            // A pen's level: its box shows the pen with its animal's name, the unlocks after it follow, and 300 coins are paid.
+            JsonNode save = HostScript.SaveData(data);
+            save["user"]["lv"] = 5;
+            HostScript.EndNewPlayerSteps(save);
+            foreach (string step in new[] { "Order", "AddCoinCat", "ExtendsOrder" })
+            {
+                save["tutorial"][step] = 1;
+            }
+            HostScript.WriteSaveData(data, save);
+            screens = HostScript.Screens(HostScript.RunWithGameClock(data, Script(HostScript.NextStart.Take(3).ToArray(), new[] { "gui DebugMenu",
+                "wait 1", "gui +1", "wait 3", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen" })), 2);
+            Assert.Equal("BEE", HostScript.Text(screens[0], "UI/DialogLevelUp/ItemIconBox/Item0Box/AnimalBox/Name"));
+            Assert.Equal("CAT CUSHION", HostScript.Text(screens[0], "UI/DialogLevelUp/ItemIconBox/Item3/Name"));
+            Assert.Equal("CAT", HostScript.Text(screens[0], "UI/DialogLevelUp/ItemIconBox/Item4/Name"));
+            Assert.Equal(int.Parse(Money(screens[0])) + 300, int.Parse(Money(screens[1])));
         }
         finally
         {

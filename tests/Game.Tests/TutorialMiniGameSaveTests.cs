@@ -174,29 +174,32 @@ public class TutorialMiniGameSaveTests
         }
     }
 
-    [Fact]
-    public void LevelFiveStepOpensAfterItsLevelUpDialog()
+    [Theory]
+    [InlineData(3, 179, "Ax", "The axe", "wait 0.5")]
+    [InlineData(4, 319, "UnlockOrderFormButton", "Order form", "drag Game/FieldBox/FIELD@0,4 Game/FieldBox/FIELD@0,4 3")]
+    public void StepOpensAfterItsLevelUpDialog(int level, int exp, string step, string title, string afterHarvest)
     {
         string data = HostScript.NewDataDir();
         try
         {
-            // One experience short of level 5, at the order form step: the harvest's experience star reaches the bar
-            // a moment after the experience is added; the level-up dialog shows first, the step when it is closed.
+            // One experience short of the next level, at its step: the harvest's experience star reaches the bar a moment
+            // after the experience is added (the axe is handed out with it), and with a finger held as it lands the dialog
+            // waits for the release; the level-up dialog shows first, the step when it is closed.
             HostScript.Run(data, new List<string>(HostScript.FirstStart) { "quit" }.ToArray());
             JsonNode save = HostScript.SaveData(data);
-            save["user"]["lv"] = 4;
-            save["user"]["exp"] = 319;
+            save["user"]["lv"] = level;
+            save["user"]["exp"] = exp;
             HostScript.EndNewPlayerSteps(save);
-            save["tutorial"].AsObject().Remove("UnlockOrderFormButton");
+            save["tutorial"].AsObject().Remove(step);
             HostScript.WriteSaveData(data, save);
             const string field = "Game/FieldBox/FIELD";
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Take(3).Concat(HostScript.MerchantWheat).Concat(new[] {
-                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field, "wait 62", "tap " + field, "wait 0.5", "screen", "wait 3", "screen",
+                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field, "wait 62", "tap " + field, afterHarvest, "screen", "wait 3", "screen",
                 "tap UI/DialogLevelUp/CloseButton", "wait 3", "screen", "quit" }).ToArray());
             string[] s = HostScript.Screens(output, 3);
             Assert.DoesNotContain("TutorialController/BgPaper\n", s[0] + s[1]);
             Assert.Contains("UI/DialogLevelUp\n", s[1]);
-            Assert.Equal("Order form", HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal(title, HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
         }
         finally
         {
