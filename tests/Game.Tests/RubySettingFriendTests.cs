@@ -82,12 +82,12 @@ public class RubySettingFriendTests
                 "tap UI/DialogConfig/SEButton", "wait 1", "tap UI/DialogConfig/BGMButton", "wait 1", "tap UI/DialogConfig/PushButton", "wait 1",
                 "tap UI/DialogConfig/StopperButton", "wait 2", "tap UI/DialogConfig/BackButton", "wait 1",
                 "tap UI/DialogConfig/SecurityButton", "wait 1",
-                "tap UI/DialogConfig/NewPassword", "wait 1", "type cat123", "wait 1",
-                "tap UI/DialogConfig/ConfirmPassword", "wait 1", "type cat123", "wait 1",
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/NewPassword", "wait 1", "type cat123", "wait 1",
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/ConfirmPassword", "wait 1", "type cat123", "wait 1",
                 "tap UI/DialogConfig/SetPasswordButton", "wait 2", "quit" });
             // Next start: the toggles read back; taking the password off asks for the password set before.
             string output = Play(data, HostScript.NextStart, new[] { "tap UI/ConfigButton", "wait 2", "screen",
-                "tap UI/DialogConfig/SecurityButton", "wait 1", "tap UI/DialogConfig/InputPassword", "wait 1", "type dog", "wait 1",
+                "tap UI/DialogConfig/SecurityButton", "wait 1", "tap UI/DialogConfig/SecurityGroup/InputPasswordGroup/InputPassword", "wait 1", "type dog", "wait 1",
                 "tap UI/DialogConfig/OKButton", "wait 2", "screen", "quit" });
             foreach (string off in new[] { "SEButton", "BGMButton", "PushButton" })
             {
@@ -111,7 +111,8 @@ public class RubySettingFriendTests
         {
             string[] Enter(string password) => new[] { "tap UI/DialogPassword/InputPassword", "wait 1", "type " + password, "wait 1", "tap UI/DialogPassword/OKButton", "wait 3", "screen" };
             string output = Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2", "tap UI/DialogConfig/SecurityButton", "wait 1",
-                "tap UI/DialogConfig/NewPassword", "wait 1", "type neko77", "wait 1", "tap UI/DialogConfig/ConfirmPassword", "wait 1", "type neko77", "wait 1",
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/NewPassword", "wait 1", "type neko77", "wait 1",
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/ConfirmPassword", "wait 1", "type neko77", "wait 1",
                 "tap UI/DialogConfig/SetPasswordButton", "wait 2", "tap UI/DialogConfig/CloseButton", "wait 2",
                 "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
                 "tap UI/DialogChargeProtection/OKButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3" },
@@ -140,12 +141,13 @@ public class RubySettingFriendTests
             Directory.CreateDirectory(friend);
             File.WriteAllText(Path.Combine(friend, "server-store.json"), "{\"nextUserId\":129,\"nextPresentId\":1,\"users\":[]}");
             string first = Play(friend, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "screen", "quit" });
-            string code = HostScript.Text(first, "UI/DialogFriend/FiendCodeText");
+            string code = HostScript.Text(first, "UI/DialogFriend/InviteGameObject/FiendCodeText");
             // The friend's next start backs the island up.
             string island = HostScript.Text(Play(friend, HostScript.NextStart, new[] { "wait 3", "screen", "quit" }), "UI/MoneyText");
 
             string output = Play(me, HostScript.FirstStart, new[] { "tap UI/FriendButton", "wait 3", "tap UI/DialogFriend/SerialInputButton", "wait 1",
-                "tap UI/DialogFriend/InputButton", "wait 1", "type " + code, "wait 1", "tap UI/DialogFriend/OkButton", "wait 3", "tap UI/DialogOk/CloseButton", "wait 2",
+                "tap UI/DialogFriend/InputSerialGameObject/InputButton", "wait 1", "type " + code, "wait 1",
+                "tap UI/DialogFriend/InputSerialGameObject/OkButton", "wait 3", "tap UI/DialogOk/CloseButton", "wait 2",
                 "tap UI/DialogFriend/CloseButton", "wait 2" }, HostScript.TakePresents, new[] { "screen",
                 "gui Load", "wait 15", "screen", "gui Back", "wait 15", "screen", "quit" });
             string[] screens = output.Split("\nGameCamera\n");
