@@ -298,9 +298,8 @@ public class DomesticAnimalManager : MonoBehaviour
 			{
 				if (animalChild.gameObject.activeSelf)
 				{
-					// Each active animal overwrites the result, so this is the time of the last
-					// active child in hierarchy order, not the shortest or longest.
-					remainingTime = animalChild.GetRemainingTime();
+					// The longest time of the active animals, as the notifications take for each place.
+					remainingTime = Mathf.Max(remainingTime, animalChild.GetRemainingTime());
 				}
 			}
 		}

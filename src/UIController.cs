@@ -370,7 +370,8 @@ public class UIController : MonoBehaviour
                 OpenDialog(GetDialog<FriendDialog>());
                 break;
             case "PresentButton":
-                OpenDialog(GetDialog<PresentBoxDialog>());
+                // As the settings' present box button: opened once the list is fetched, the network error dialog on a failure.
+                WebRequest.sInstance.GetPresentList(result => OpenDialog(GetDialog<PresentBoxDialog>()), () => OpenNetworkErrorDialog(null));
                 break;
             case "LevelButton":
                 OpenDialog(GetDialog<ExperienceDialog>());

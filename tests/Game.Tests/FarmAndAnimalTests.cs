@@ -62,15 +62,18 @@ public class FarmAndAnimalTests
     }
 
     [Fact]
-    public void GoingToTheBackgroundRegistersTheCropsNotificationAndComingBackCancelsIt()
+    public void GoingToTheBackgroundRegistersTheLongestTimeNotificationAndComingBackCancelsIt()
     {
         string data = HostScript.NewDataDir();
         try
         {
-            // Wheat sown (a minute to grow), then the phone goes to the background.
+            // Wheat sown (a minute to grow) and two of the three hens fed (eggs in 600 s), then the phone goes to the background:
+            // everything is ready when the eggs are.
             HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
-                { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2", "pause", "quit" }).ToArray());
-            Assert.Contains(Native.Notifications, n => n.body == "Everything is ready!" && n.afterSeconds > 0 && n.afterSeconds <= 60);
+                { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" }).Concat(Enumerable.Repeat(new[]
+                { "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 2" }, 2).SelectMany(a => a))
+                .Concat(new[] { "pause", "quit" }).ToArray());
+            Assert.Contains(Native.Notifications, n => n.body == "Everything is ready!" && n.afterSeconds > 60 && n.afterSeconds <= 600);
             // Coming back cancels what going away registered; with push off, going away registers nothing.
             HostScript.Run(data, HostScript.NextStart.Concat(new[] { "pause", "resume", "wait 1", "tap UI/ConfigButton", "wait 2",
                 "tap UI/DialogConfig/PushButton", "wait 1", "tap UI/DialogConfig/CloseButton", "wait 2", "pause", "quit" }).ToArray());

@@ -211,24 +211,28 @@ public class OrderPresentBonusTests
     }
 
     [Fact]
-    public void PresentBoxGivesEachNewUserPresentOnce()
+    public void PresentBoxGivesEachNewUserPresentOnceAndListsASerialCodesPresent()
     {
         InNewDataDir(data =>
         {
-            string output = HostScript.Run(data, Script(HostScript.FirstStart,
+            // A serial code entered in the settings first: the game screen's box fetches the list it opens with.
+            string output = HostScript.Run(data, Script(HostScript.FirstStart, "tap UI/ConfigButton", "wait 2", "tap UI/DialogConfig/SerialButton", "wait 2",
+                "tap UI/DialogSerialInput/InputButton", "wait 1", "type CATCOINS", "wait 1", "tap UI/DialogSerialInput/OkButton", "wait 3", "tap UI/DialogOk/CloseButton",
+                "wait 2", "tap UI/DialogSerialInput/CloseButton", "wait 2", "tap UI/DialogConfig/CloseButton", "wait 2",
                 "tap UI/PresentButton", "wait 3", "screen",
                 "tap UI/DialogPresentBox/Button_2", "wait 3", "screen",
                 "tap UI/DialogPresentGet/CloseButton", "wait 2", "tap UI/DialogPresentBox/Button_1", "wait 3",
                 "tap UI/DialogPresentGet/CloseButton", "wait 2", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("500Coins", HostScript.Text(screens[1], "UI/DialogPresentBox/Button_2/PresentName"));
+            Assert.Equal("1000Coins", HostScript.Text(screens[1], "UI/DialogPresentBox/Button_3/PresentName"));
             Assert.Equal("600", HostScript.Text(screens[1], "UI/MoneyText")); // 500 to start and the login bonus's 100
             Assert.StartsWith("COIN x500", HostScript.Text(screens[2], "UI/DialogPresentGet/ItemText"));
             Assert.Equal("1100", HostScript.Text(screens[2], "UI/MoneyText"));
-            Assert.Null(HostScript.Text(screens[2], "UI/DialogPresentBox/Button_2/PresentName"));
+            Assert.Equal("1000Coins", HostScript.Text(screens[2], "UI/DialogPresentBox/Button_2/PresentName")); // the taken one gone
             Assert.Equal("10", HostScript.Text(screens[3], "UI/RubyText")); // credited by the server
             Assert.Equal("1100", HostScript.Text(screens[3], "UI/MoneyText"));
-            Assert.Contains("UI/DialogPresentBox/EmptyText", screens[3]);
+            Assert.Equal("1000Coins", HostScript.Text(screens[3], "UI/DialogPresentBox/Button_1/PresentName"));
         });
     }
 }
