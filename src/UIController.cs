@@ -355,10 +355,6 @@ public class UIController : MonoBehaviour
         {
             return;
         }
-        // The dialog takes the touches from here: the seed popup and the field last tapped are let go, as a tap elsewhere
-        // closes the popup (an item dragged in the dialog is not a seed for that field).
-        AllPopUpClose();
-        TouchController.sInstance.HitObj = null;
         switch (iButton.name)
         {
             case "ShopButton":
@@ -403,7 +399,13 @@ public class UIController : MonoBehaviour
                     OpenDialog(gate);
                 }
                 break;
+            default:
+                return;
         }
+        // The dialog takes the touches from here: the seed popup and the field last tapped are let go, as a tap elsewhere
+        // closes the popup (an item dragged in the dialog is not a seed for that field).
+        AllPopUpClose();
+        TouchController.sInstance.HitObj = null;
     }
 
     //--------------------------------------------------------------------------------

@@ -125,7 +125,10 @@ public class NatureAndFacilityTests
         string data = HostScript.NewDataDir();
         try
         {
+            var thrown = new System.Collections.Generic.List<System.Exception>();
+            UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
             string output = Run(data, HostScript.MerchantWheat, LevelUp("+5"), BuildBakeryAndBake);
+            UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
             string[] screens = HostScript.Screens(output, 2);
             // Bought for 200 coins; the cat built it and it opened with its menu; cooking took the wheat.
             Assert.Contains("Game/FacilityBox/BAKERY\n", screens[0]);
@@ -133,6 +136,8 @@ public class NatureAndFacilityTests
             Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")), int.Parse(HostScript.Text(screens[1], "UI/MoneyText")) + 200);
             Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BREAD));
+            // The cook sent a cat to the bakery: the popup's buttons don't let go of it as the game screen's do.
+            Assert.Empty(thrown);
         }
         finally
         {
