@@ -44,7 +44,8 @@ public class Tutorial_Feedstuff : TutorialBase
         if (CurrentState != State.RUNNING || (Progress != EXPLAIN && Progress != COLLECT)) return;
         ClearDialog();
         if (Progress == EXPLAIN) Progress = FEED;
-        PointAt(Pen());
+        // No pen yet (the apiary is bought in the shop): the hand points at the shop button.
+        PointAt(Pen() ?? m_Controller.m_ShopButton.transform);
     }
 
     public override void OnFeed(AnimalManager animal)
