@@ -16,10 +16,10 @@ public class BootDialogTests
         try
         {
             HostScript.Run(data, "wait 3", "tap BootController/DialogAgreement/AgreeButton", "wait 5", "tap BootController/title/Config", "wait 2",
-                "tap BootController/DialogConfig/BGMButton", "wait 1", "quit");
+                "tap BootController/DialogConfig/TopGroupUS/BGMButton", "wait 1", "quit");
             string output = HostScript.Run(data, "wait 3", "tap BootController/title/Config", "wait 2", "screen", "quit");
-            Assert.Contains("BootController/DialogConfig/BGMButton/OffGroup\n", output);
-            Assert.Contains("BootController/DialogConfig/SEButton/OnGroup\n", output);
+            Assert.Contains("BootController/DialogConfig/TopGroupUS/BGMButton/OffGroup\n", output);
+            Assert.Contains("BootController/DialogConfig/TopGroupUS/SEButton/OnGroup\n", output);
         }
         finally
         {

@@ -76,7 +76,7 @@ public class FarmAndAnimalTests
             Assert.Contains(Native.Notifications, n => n.body == "Everything is ready!" && n.afterSeconds > 60 && n.afterSeconds <= 600);
             // Coming back cancels what going away registered; with push off, going away registers nothing.
             HostScript.Run(data, HostScript.NextStart.Concat(new[] { "pause", "resume", "wait 1", "tap UI/ConfigButton", "wait 2",
-                "tap UI/DialogConfig/PushButton", "wait 1", "tap UI/DialogConfig/CloseButton", "wait 2", "pause", "quit" }).ToArray());
+                "tap UI/DialogConfig/TopGroupUS/PushButton", "wait 1", "tap UI/DialogConfig/CloseButton", "wait 2", "pause", "quit" }).ToArray());
             Assert.Empty(Native.Notifications);
         }
         finally

@@ -79,7 +79,7 @@ public class RubySettingFriendTests
         try
         {
             Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2",
-                "tap UI/DialogConfig/SEButton", "wait 1", "tap UI/DialogConfig/BGMButton", "wait 1", "tap UI/DialogConfig/PushButton", "wait 1",
+                "tap UI/DialogConfig/TopGroupUS/SEButton", "wait 1", "tap UI/DialogConfig/TopGroupUS/BGMButton", "wait 1", "tap UI/DialogConfig/TopGroupUS/PushButton", "wait 1",
                 "tap UI/DialogConfig/StopperButton", "wait 2", "tap UI/DialogConfig/BackButton", "wait 1",
                 "tap UI/DialogConfig/SecurityButton", "wait 1",
                 "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/NewPassword", "wait 1", "type cat123", "wait 1",
@@ -91,7 +91,7 @@ public class RubySettingFriendTests
                 "tap UI/DialogConfig/OKButton", "wait 2", "screen", "quit" });
             foreach (string off in new[] { "SEButton", "BGMButton", "PushButton" })
             {
-                Assert.Contains("UI/DialogConfig/" + off + "/OffGroup\n", output);
+                Assert.Contains("UI/DialogConfig/TopGroupUS/" + off + "/OffGroup\n", output);
             }
             Assert.Contains("UI/DialogConfig/StopperButton/OnGroup\n", output);
             Assert.Contains("UI/DialogConfig/SecurityButton/OnGroup\n", output);
