@@ -646,11 +646,12 @@ public class SaveDataManager : MonoBehaviour
 		// yet_count_item is read here although CreateSaveDataModel writes only yet_count_item2.
 		ShopLevelController.Initialize(data.ordershop.max_shop_lv, data.ordershop.opened, data.ordershop.shop_exp, data.ordershop.yet_count_item, data.ordershop.yet_count_item2);
 		PlayerController.SetSpecialOrderVisitDate(long.Parse(data.ordershop.special_order_visit_date));
-		ShopLineManager.sInstance.m_WaitTimeList = data.ordershop.wait_time_list.ConvertAll(i => long.Parse(i));
 		foreach (var visitor in data.ordershop.visitor_data)
 		{
 			ShopLineManager.sInstance.SetVisitor(new Vector3(visitor.x, visitor.y, visitor.z), visitor.OrderId, true, new OrderShopCatManager.CatLooks(visitor.CatColor, visitor.OptionList, visitor.FlowerColor), visitor.SpecialItems);
 		}
+		// After the visitors: a restored visitor is no arrival, and SetVisitor drops the earliest timer.
+		ShopLineManager.sInstance.m_WaitTimeList = data.ordershop.wait_time_list.ConvertAll(i => long.Parse(i));
 		#endregion ordershop
 
 		#region field
