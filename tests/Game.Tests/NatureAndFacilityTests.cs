@@ -18,7 +18,7 @@ public class NatureAndFacilityTests
     // hour, and one banana picked.
     static readonly string[] GrowBananas =
     {
-        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/TreeShelf/BANANATREE/ItemIcon", "wait 1",
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/TreeShelf/BANANATREE/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
         "drag Game/ValuableTreeBox/BANANATREE Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3",
         "tap Game/ValuableTreeBox/BANANATREE", "wait 1", "drag UI/TreePopUp/WateringCan Game/ValuableTreeBox/BANANATREE", "wait 5",
@@ -29,7 +29,7 @@ public class NatureAndFacilityTests
     // its menu and cooked from the wheat.
     static readonly string[] BuildBakeryAndBake =
     {
-        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
         "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 40",
         "tap Game/FacilityBox/BAKERY", "wait 10", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
@@ -42,7 +42,7 @@ public class NatureAndFacilityTests
     static readonly string[] BuildDairyAndCookTwice =
     {
         "tap TutorialController/BgPaper/CloseButton", "wait 2",
-        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/BuildingShelf0/DAIRY/ItemIcon", "wait 1",
+        "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/DAIRY/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
         "drag Game/FacilityBox/DAIRY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 70",
         "tap Game/FacilityBox/DAIRY", "wait 10", "tap Game/FacilityBox/DAIRY", "wait 2",

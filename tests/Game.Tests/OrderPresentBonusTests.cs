@@ -181,7 +181,7 @@ public class OrderPresentBonusTests
                 save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.EXTENDSHOP + "]");
                 save["ordershop"]["visitor_data"] = JsonNode.Parse("[" + string.Join(",", new[] { 0, 1, 2 }.Select(o => "{\"OrderId\":" + o + ",\"x\":-20,\"y\":-10,\"z\":0}")) + "]");
             });
-            HostScript.RunWithGameClock(data, Script(SecondStart, "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/BuildingShelf0/EXTENDSHOP/ExtendShop(Clone)",
+            HostScript.RunWithGameClock(data, Script(SecondStart, "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/EXTENDSHOP/ExtendShop(Clone)",
                 "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 20", "quit"));
             JsonNode visitors = Save(data)["ordershop"]["visitor_data"];
             Assert.Equal(5, visitors.AsArray().Count);

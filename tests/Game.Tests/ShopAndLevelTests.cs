@@ -31,7 +31,7 @@ public class ShopAndLevelTests
                 new[] { "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap UI/ShopButton", "wait 3", "screen" }));
             string[] screens = HostScript.Screens(output, 3);
             Assert.Equal("1", HostScript.Text(screens[0], "UI/LevelText"));
-            Assert.DoesNotContain("UI/DialogShop/DecoPartShelf/HAY\n", screens[0]);
+            Assert.DoesNotContain("UI/DialogShop/ScrollObj/DecoPartShelf/HAY\n", screens[0]);
             // The dialog names the level and what it unlocks; the level text follows.
             Assert.Equal("2", HostScript.Text(screens[1], "UI/DialogLevelUp/LevelFont"));
             Assert.Equal("HAY", HostScript.Text(screens[1], "UI/DialogLevelUp/ItemIconBox/Item1/Name"));
@@ -39,8 +39,8 @@ public class ShopAndLevelTests
             Assert.Equal("2", HostScript.Text(screens[1], "UI/LevelText"));
             // Closing it pays the level's 100 coins; the shop now sells the unlocked items.
             Assert.Equal(int.Parse(Money(screens[1])) + 100, int.Parse(Money(screens[2])));
-            Assert.Contains("UI/DialogShop/DecoPartShelf/HAY\n", screens[2]);
-            Assert.Contains("UI/DialogShop/NyankoShelf/NYANKO\n", screens[2]);
+            Assert.Contains("UI/DialogShop/ScrollObj/DecoPartShelf/HAY\n", screens[2]);
+            Assert.Contains("UI/DialogShop/ScrollObj/NyankoShelf/NYANKO\n", screens[2]);
             Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["lv"]);
 
             // A pen's level: its box shows the pen with its animal's name, the unlocks after it follow, and 300 coins are paid.
@@ -75,7 +75,7 @@ public class ShopAndLevelTests
             string output = HostScript.Run(data, Script(HostScript.FirstStart,
                 new[] { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen" },
                 FellATree, new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2", "screen",
-                "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
+                "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
                 "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3", "screen" }));
             string[] screens = HostScript.Screens(output, 5);
@@ -94,7 +94,7 @@ public class ShopAndLevelTests
             save["user"]["money"] = 1;
             HostScript.WriteSaveData(data, save);
             string second = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "screen" }));
             Assert.Equal("You need 9 more coins.", HostScript.Text(second, "UI/DialogCaution/CautionText"));
             Assert.Equal("1", Money(second));
@@ -142,7 +142,7 @@ public class ShopAndLevelTests
             save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
             HostScript.WriteSaveData(data, save);
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
+                "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
                 "tap UI/AssistButtons/CancelButton", "wait 2", "screen" }));
             string[] screens = HostScript.Screens(output, 2);
             Assert.Contains("UI/AssistButtons/CancelButton\n", screens[0]);
@@ -170,7 +170,7 @@ public class ShopAndLevelTests
             save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
             HostScript.WriteSaveData(data, save);
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "tap UI/ShopButton", "wait 3", "screen", "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1",
                 "tap UI/AssistButtons/DecideButton", "wait 3" }));
             Assert.DoesNotContain("UI/BgParent/BackGroundAnimation/BackGround\n", output);
@@ -208,7 +208,7 @@ public class ShopAndLevelTests
             EngineLoop.FrameEnded += watch;
             // Placed from the box, then lifted in the same session.
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3", "tap Game/FLOWERRED", "wait 2.9",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD@12,-5 0.5", "wait 1", "screen", "tap UI/AssistButtons/PutAwayButton", "wait 240", "screen" }));
             string[] screens = HostScript.Screens(output, 2);
@@ -231,7 +231,7 @@ public class ShopAndLevelTests
     [Fact]
     public void BoughtCatsArriveOneAfterTheOtherAndThePriceRises()
     {
-        string[] buyCat = { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/NyankoShelf/NYANKO/ItemIcon", "wait 1",
+        string[] buyCat = { "tap UI/ShopButton", "wait 3", "screen", "tap UI/DialogShop/ScrollObj/NyankoShelf/NYANKO/ItemIcon", "wait 1",
             "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen", "wait 40", "screen" };
         string data = HostScript.NewDataDir();
         try
@@ -242,7 +242,7 @@ public class ShopAndLevelTests
             for (int i = 0; i < 2; i++)
             {
                 string shop = screens[3 * i], bought = screens[3 * i + 1], arrived = screens[3 * i + 2];
-                Assert.Equal(i == 0 ? "100" : "300", HostScript.Text(shop, "UI/DialogShop/NyankoShelf/NYANKO/PriceFont"));
+                Assert.Equal(i == 0 ? "100" : "300", HostScript.Text(shop, "UI/DialogShop/ScrollObj/NyankoShelf/NYANKO/MoneyButton/PriceFont"));
                 Assert.Equal(int.Parse(Money(shop)) - (i == 0 ? 100 : 300), int.Parse(Money(bought)));
                 // On the way the new cat is counted but not yet free; the balloons are gone when it has come.
                 Assert.Equal(3 + i + "/" + (4 + i), HostScript.Text(bought, "UI/CatCountText"));
@@ -275,7 +275,7 @@ public class ShopAndLevelTests
         try
         {
             HostScript.Run(data, Script(HostScript.FirstStart, FellATree, new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2",
-                "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
+                "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1",
                 "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1",
                 "tap UI/AssistButtons/DecideButton", "wait 40" }));
             Assert.Contains(CharacterState.GotoDecoparts, states);
@@ -312,7 +312,7 @@ public class ShopAndLevelTests
             HostScript.WriteSaveData(data, save);
             EngineLoop.FrameEnded += watch;
             HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/DecoPartShelf/TRAMPOLINE/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/DialogShop/ScrollObj/DecoPartShelf/TRAMPOLINE/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "drag Game/TRAMPOLINE Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 0.2",
                 "tap Game/TRAMPOLINE", "wait 0.2", "tap Game/TRAMPOLINE", "wait 30" }));
             Assert.True(sent > 1);
