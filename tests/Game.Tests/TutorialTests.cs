@@ -28,6 +28,10 @@ public class TutorialTests
         // Past the boot scene, whatever scene a run before this one ended in.
         BootController.QuitBootScene = true;
         TutorialSaveManager.SetSaveData(null);
+        // No level-up pending, whatever a run before this one left.
+        GameObject player = new GameObject("Player");
+        player.SetActive(false);
+        PlayerController.sInstance = player.AddComponent<PlayerController>();
         GameObject strings = new GameObject("GameString");
         strings.SetActive(false);
         strings.AddComponent<GameString>().Strings = new GameString.LocalStrings[0];
