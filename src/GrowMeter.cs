@@ -38,8 +38,8 @@ public class GrowMeter : MonoBehaviour
         sInstans = this;
         transform.position = uiPos;
         gameObject.SetActive(true);
-        // An animal can only be hurried while it is growing (WAIT).
-        m_SkipButton.SetActive(animalState == null || animalState == AnimalManager.AnimalState.WAIT.ToString());
+        // An animal can only be hurried while it is eating or producing (WAIT or GROWING).
+        m_SkipButton.SetActive(animalState == null || animalState == AnimalManager.AnimalState.WAIT.ToString() || animalState == AnimalManager.AnimalState.GROWING.ToString());
         Refresh();
     }
 

@@ -60,9 +60,7 @@ public class OrderLineMenu : MonoBehaviour
                 // the wait with premium currency instead of opening the order.
                 if ( m_TimeCountFlag )
                 {
-                    // GameController.GetDiffTime is passed the stored timestamp unnegated here,
-                    // while GetDiffTime() on this class returns it negated.
-                    UIController.OpenUseRubyDialog( GameController.getShortageRubyCount( GameController.GetDiffTime( m_RevisitTime ) ), gameObject, "skiptime", 0 );
+                    UIController.OpenUseRubyDialog( GameController.getShortageRubyCount( GetDiffTime() ), gameObject, "skiptime", 0 );
                     return;
                 }
                 if ( m_MovingFlag )
@@ -118,7 +116,7 @@ public class OrderLineMenu : MonoBehaviour
             case "ShortageButton":
                 if ( m_TimeCountFlag )
                 {
-                    UIController.OpenUseRubyDialog( GameController.getShortageRubyCount( GameController.GetDiffTime( m_RevisitTime ) ), gameObject, "skiptime", 0 );
+                    UIController.OpenUseRubyDialog( GameController.getShortageRubyCount( GetDiffTime() ), gameObject, "skiptime", 0 );
                 }
                 break;
         }

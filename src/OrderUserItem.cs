@@ -91,7 +91,7 @@ public class OrderUserItem : MonoBehaviour
     /// <summary>Adds what the order still lacks to the player's items (bought with rubies).</summary>
     public void AddShortageItem()
     {
-        int shortage = m_NeedCount - Remaining();
+        int shortage = m_NeedCount - PlayerController.GetItemCount(m_Item);
         if (shortage > 0)
         {
             PlayerController.AddItemCount(m_Item, shortage);

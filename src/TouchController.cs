@@ -2891,7 +2891,7 @@ public class TouchController : MonoBehaviour
 						bool paid = false;
 
 						//---
-						if (m_FieldSoundCount > 0 || PlayerController.AddMoney(-tmpPrice)) {
+						if (m_FieldSoundCount > 0 || m_RubyPurchaseFlag || PlayerController.AddMoney(-tmpPrice)) {
 							if (!m_RubyPurchaseFlag) {
 								if (forceDecide) {
 									if (objManager.m_Item == ItemList.FIELD) {

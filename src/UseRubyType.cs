@@ -5,7 +5,7 @@ public enum UseRubyType
 {
     NONE = 0,
     RUBY_PURCHASE,
-    shopitem_decoparts,
+    shopitem_decoparts = RUBY_PURCHASE,
     shortage_tools,
     shortage_material,
     shortage_orderitem,

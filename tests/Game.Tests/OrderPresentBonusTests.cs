@@ -101,23 +101,30 @@ public class OrderPresentBonusTests
     }
 
     [Fact]
-    public void OrderWithoutTheItemsSaysSoAndPaysNothing()
+    public void OrderWithoutTheItemsSaysSoSellsWhatItLacksForRubiesAndPaysNothing()
     {
         InNewDataDir(data =>
         {
-            FirstStartWithOrderCat(data, 0);
-            int money = (int)Save(data)["user"]["money"];
-            // This time the order is opened from the order line.
-            string output = HostScript.Run(data, Script(SecondStart,
-                "tap UI/OrderLineButton", "wait 2", "screen", "tap UI/DialogOrderLine/ScrollObj/LineMenu_0", "wait 3",
-                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 2", "screen",
-                "tap UI/DialogCaution/CloseButton", "wait 2", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen", "quit"));
-            Assert.Equal("45", HostScript.Text(output, "UI/DialogOrderLine/ScrollObj/LineMenu_0/Money/Text"));
-            Assert.Equal("x0", HostScript.Text(output, Stock + "/CountText"));
-            Assert.Equal("Not enough Wheat.", HostScript.Text(output, "UI/DialogCaution/CautionText"));
-            Assert.DoesNotContain("UI/DialogShopOrder\n", output.Split("\nUICamera\n")[3]);
-            Assert.Equal(money, (int)Save(data)["user"]["money"]);
+            FirstStartWithOrderCat(data, 1);
+            // A free place in the line waits 30 minutes for its cat.
+            Save(data, save => save["ordershop"]["wait_time_list"] = JsonNode.Parse("[\"" + (DateTime.Now.Ticks + 18000000000) + "\"]"));
+            // This time the order is opened from the order line, after that wait is skipped with the presents' rubies; with its
+            // one wheat placed, the two it lacks are bought with rubies.
+            string output = HostScript.Run(data, Script(Script(SecondStart, HostScript.TakePresents),
+                "tap UI/OrderLineButton", "wait 2", "screen", "tap UI/DialogOrderLine/ScrollObj/LineMenu_1", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3",
+                "tap UI/DialogOrderLine/ScrollObj/LineMenu_0", "wait 3", "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 1",
+                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot1", "wait 2", "screen", "tap UI/DialogCaution/RubyButton", "wait 2",
+                "tap UI/DialogUseRuby/ButtonOK", "wait 3", "screen", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen", "quit"));
+            string[] screens = output.Split("\nUICamera\n");
+            Assert.Equal("45", HostScript.Text(screens[1], "UI/DialogOrderLine/ScrollObj/LineMenu_0/Money/Text"));
+            Assert.Equal("x0", HostScript.Text(screens[2], Stock + "/CountText"));
+            Assert.Equal("Not enough Wheat.", HostScript.Text(screens[2], "UI/DialogCaution/CautionText"));
+            // As for a field with 30 minutes left, 3 rubies; then 1 for each wheat lacking.
+            Assert.Equal("5", HostScript.Text(screens[3], "UI/RubyText"));
+            Assert.DoesNotContain("UI/DialogShopOrder\n", screens[4]);
+            Assert.Equal(HostScript.Text(screens[1], "UI/MoneyText"), Save(data)["user"]["money"].ToString());
             Assert.Equal(0, (int)Save(data)["user"]["exp"]);
+            Assert.Equal(3, (int)Save(data)["user"]["itemcount"][(int)ItemList.WHEAT]);
         });
     }
 

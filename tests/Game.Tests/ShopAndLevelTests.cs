@@ -156,26 +156,32 @@ public class ShopAndLevelTests
         }
     }
 
-    // A red flower bought is in hand until decided: the shop button then opens no shop (nothing darkens the screen),
-    // the flower is still carried and decided, and the save holds it on the map.
+    // A hydrangea bought at level 10 for the new player's 10 rubies is in hand until decided: the shop button then opens
+    // no shop (nothing darkens the screen), the hydrangea is still carried and decided for its rubies (the coins stay),
+    // and the save holds it on the map.
     [Fact]
     public void TheShopButtonOpensNoShopWhileAPurchaseIsInHand()
     {
         string data = HostScript.NewDataDir();
         try
         {
-            HostScript.Run(data, Script(HostScript.FirstStart));
+            HostScript.Run(data, Script(HostScript.FirstStart, HostScript.TakePresents));
             JsonNode save = HostScript.SaveData(data);
-            save["user"]["lv"] = 2;
-            save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
+            save["user"]["lv"] = 10;
+            HostScript.EndNewPlayerSteps(save);
+            save["tutorial"]["Order"] = 1;
             HostScript.WriteSaveData(data, save);
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
-                "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
-                "tap UI/ShopButton", "wait 3", "screen", "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1",
-                "tap UI/AssistButtons/DecideButton", "wait 3" }));
+                "tap UI/DialogShop/ScrollObj/SeasonShelf/HYDRANGEA/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
+                "tap UI/ShopButton", "wait 3", "screen", "drag Game/HYDRANGEA Game/FieldBox/FIELD", "wait 1",
+                "tap UI/AssistButtons/DecideButton", "wait 3", "screen" }));
             Assert.DoesNotContain("UI/BgParent/BackGroundAnimation/BackGround\n", output);
             Assert.Contains("UI/AssistButtons/DecideButton\n", output);
-            Assert.Contains((int)ItemList.FLOWERRED, HostScript.SaveData(data)["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
+            Assert.Equal("0", HostScript.Text(output, "UI/RubyText"));
+            JsonNode saved = HostScript.SaveData(data);
+            Assert.Contains((int)ItemList.HYDRANGEA, saved["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
+            Assert.Equal((int)save["user"]["money"], (int)saved["user"]["money"]);
+            Assert.Equal((int)save["user"]["all_get_money"], (int)saved["user"]["all_get_money"]);
         }
         finally
         {
