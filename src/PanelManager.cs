@@ -99,7 +99,8 @@ public class PanelManager : MonoBehaviour
             m_DefaultScale = transform.localScale;
             m_DefaultScaleKnown = true;
         }
-        if (m_CurrentPanel == null)
+        // A current panel hidden by hand (the order line, as it opens an order) counts as none: this one is the first shown.
+        if (m_CurrentPanel == null || !m_CurrentPanel.gameObject.activeInHierarchy)
         {
             sTouchableBeforeOpen = TouchController.m_TouchableFlag;
             TouchController.m_TouchableFlag = false;

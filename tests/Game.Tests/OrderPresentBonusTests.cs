@@ -121,6 +121,7 @@ public class OrderPresentBonusTests
             Assert.Equal("Not enough Wheat.", HostScript.Text(screens[2], "UI/DialogCaution/CautionText"));
             // As for a field with 30 minutes left, 3 rubies; then 1 for each wheat lacking.
             Assert.Equal("5", HostScript.Text(screens[3], "UI/RubyText"));
+            Assert.Equal("x2", HostScript.Text(screens[3], Stock + "/CountText")); // bought, not yet placed
             Assert.DoesNotContain("UI/DialogShopOrder\n", screens[4]);
             Assert.Equal(HostScript.Text(screens[1], "UI/MoneyText"), Save(data)["user"]["money"].ToString());
             Assert.Equal(0, (int)Save(data)["user"]["exp"]);
