@@ -88,6 +88,13 @@ public class OrderUserItem : MonoBehaviour
         return true;
     }
 
+    /// <summary>The filled order has taken the items set in the slots from the player's stock.</summary>
+    public void ClearUsedCount()
+    {
+        m_UsedCount = 0;
+        UpdateCount();
+    }
+
     /// <summary>Adds what the order still lacks to the player's items (bought with rubies).</summary>
     public void AddShortageItem()
     {

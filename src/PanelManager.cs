@@ -264,8 +264,8 @@ public class PanelManager : MonoBehaviour
     /// <summary>
     /// Reads the first touch (or the mouse) over this dialog, when it is the current one or none
     /// is. A press goes to the nearest button inside the dialog; dragging scrolls m_ScrollObj and
-    /// reports ButtonScrolled; sliding off the button reports ButtonMoved and drops it; lifting
-    /// over it reports ButtonReleased.
+    /// reports ButtonScrolled; sliding off the button or scrolling it away reports ButtonMoved and
+    /// drops it; lifting over it reports ButtonReleased.
     /// </summary>
     protected void CheckTouch()
     {
@@ -320,12 +320,12 @@ public class PanelManager : MonoBehaviour
                 return;
             }
             m_Reverb = cam.ScreenToWorldPoint(pos) - cam.ScreenToWorldPoint(m_PrevTouchPos);
-            Scroll(m_Reverb);
+            bool scrolled = Scroll(m_Reverb);
             m_PrevTouchPos = pos;
             if (m_PressedButton != null)
             {
                 m_PressedButton.OnTouchScrollCallBack();
-                if (HitInPanel(cam, pos) != m_PressedButton.transform)
+                if (scrolled || HitInPanel(cam, pos) != m_PressedButton.transform)
                 {
                     ButtonManager slid = m_PressedButton;
                     m_PressedButton = null;
@@ -393,12 +393,12 @@ public class PanelManager : MonoBehaviour
         m_Reverb = Vector3.zero;
     }
 
-    /// <summary>Moves m_ScrollObj along its axis by a world-space offset.</summary>
-    void Scroll(Vector3 worldDelta)
+    /// <summary>Moves m_ScrollObj along its axis by a world-space offset; false when it did not move.</summary>
+    bool Scroll(Vector3 worldDelta)
     {
         if (m_ScrollObj == null || m_ScrollLimit == 0)
         {
-            return;
+            return false;
         }
         Transform scroll = m_ScrollObj.transform;
         Vector3 scale = scroll.parent != null ? scroll.parent.lossyScale : Vector3.one;
@@ -411,7 +411,9 @@ public class PanelManager : MonoBehaviour
         {
             local.x += scale.x != 0 ? worldDelta.x / scale.x : 0;
         }
+        bool moved = local != scroll.localPosition;
         scroll.localPosition = local;
+        return moved;
     }
 
     /// <summary>Keeps the scroll moving after release, slowing each frame.</summary>

@@ -264,6 +264,10 @@ public class ShopOrderManager : MonoBehaviour {
 			}
 			// Reset before the rewards so the next order starts from zero.
 			ResetItemCount ();
+			// The stock icons count from the stock that the fill has just taken from.
+			foreach (OrderUserItem userItem in m_ShopOrderDialog.m_ShopItemCount) {
+				userItem.ClearUsedCount ();
+			}
 
             m_ShopOrderDialog.SetClearAnimation();
 			var addExp = orderList.Param [m_SelectOrderId].ExperiencePoint;

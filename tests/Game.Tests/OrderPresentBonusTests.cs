@@ -78,24 +78,26 @@ public class OrderPresentBonusTests
     {
         InNewDataDir(data =>
         {
-            FirstStartWithOrderCat(data, 10);
+            FirstStartWithOrderCat(data, 4);
             int money = (int)Save(data)["user"]["money"];
+            // The wheat left in hand is still there to press while the filled order pays out.
             string output = HostScript.Run(data, Script(OpenOrder,
                 "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 1", "screen",
-                "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0", "wait 6", "screen", "quit"));
+                "drag UI/DialogShopOrder/UserItem1/Item UI/DialogShopOrder/OrderItem1/Slot0", "wait 1", "tap " + Stock, "wait 5", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("45", HostScript.Text(screens[1], "UI/DialogShopOrder/MoneyCount"));
             Assert.Equal("4", HostScript.Text(screens[1], "UI/DialogShopOrder/ExpCount"));
-            Assert.Equal("x10", HostScript.Text(screens[1], Stock + "/CountText"));
+            Assert.Equal("x4", HostScript.Text(screens[1], Stock + "/CountText"));
             // Dropped on its row, the wheat fills each open slot of it; the order waits for its corn.
-            Assert.Equal("x7", HostScript.Text(screens[2], Stock + "/CountText"));
+            Assert.Equal("x1", HostScript.Text(screens[2], Stock + "/CountText"));
             Assert.Contains("UI/DialogShopOrder/OrderItem0/Check\n", screens[2]);
             JsonNode user = Save(data)["user"];
             Assert.Equal(money + 45, (int)user["money"]);
             Assert.Equal(4, (int)user["exp"]);
-            Assert.Equal(7, (int)user["itemcount"][0]);
-            Assert.Equal(9, (int)user["itemcount"][1]);
+            Assert.Equal(1, (int)user["itemcount"][0]);
+            Assert.Equal(3, (int)user["itemcount"][1]);
             Assert.DoesNotContain("UI/DialogShopOrder\n", screens[3]);
+            Assert.DoesNotContain("UI/DialogCaution\n", screens[3]);
             Assert.Equal(user["money"].ToString(), HostScript.Text(screens[3], "UI/MoneyText"));
         });
     }
@@ -197,7 +199,9 @@ public class OrderPresentBonusTests
             int coins = visitors[3]["SpecialItems"].AsArray().Where(p => (int)p["ItemId"] == (int)ItemList.COIN).Sum(p => (int)p["ItemCount"]);
             string[] fill = Script(SpecialOrderDrags, "wait 10");
             string[] fillAgain = Script(new[] { "tap ShopLineManager/VisitorCat3", "wait 3" }, Script(fill, "quit"));
-            HostScript.Run(data, Script(Script(Script(SecondStart, "tap UI/OrderLineButton", "wait 2", "tap UI/DialogOrderLine/ScrollObj/LineMenu_3", "wait 3"), fill), fillAgain));
+            HostScript.Run(data, Script(Script(Script(SecondStart, "tap UI/OrderLineButton", "wait 2",
+                "drag UI/DialogOrderLine/ScrollObj/LineMenu_0 UI/DialogOrderLine/ScrollObj/LineMenu_0@-100,0", "wait 2",
+                "tap UI/DialogOrderLine/ScrollObj/LineMenu_3", "wait 3"), fill), fillAgain));
             JsonNode save = Save(data);
             Assert.Equal(800 + coins, (int)save["user"]["money"]);
             Assert.Equal(50, (int)save["user"]["exp"]);

@@ -156,6 +156,7 @@ public class ShopAndLevelTests
         }
     }
 
+    // A drag from a shop item scrolls the shelves and opens nothing; a tap on it does.
     // A hydrangea bought at level 10 for the new player's 10 rubies is in hand until decided: the shop button then opens
     // no shop (nothing darkens the screen), the hydrangea is still carried and decided for its rubies (the coins stay),
     // and the save holds it on the map.
@@ -172,10 +173,13 @@ public class ShopAndLevelTests
             save["tutorial"]["Order"] = 1;
             HostScript.WriteSaveData(data, save);
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+                "drag UI/DialogShop/ScrollObj/SeasonShelf/HYDRANGEA/ItemIcon UI/DialogShop/ScrollObj/SeasonShelf/HYDRANGEA/ItemIcon@0,-100", "wait 3", "screen",
                 "tap UI/DialogShop/ScrollObj/SeasonShelf/HYDRANGEA/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "tap UI/ShopButton", "wait 3", "screen", "drag Game/HYDRANGEA Game/FieldBox/FIELD", "wait 1",
                 "tap UI/AssistButtons/DecideButton", "wait 3", "screen" }));
-            Assert.DoesNotContain("UI/BgParent/BackGroundAnimation/BackGround\n", output);
+            // The drag scrolls the shelves and opens nothing: the merchant still offers his present.
+            Assert.Equal("WHEAT", HostScript.Text(HostScript.Screens(output, 3)[0], "UI/DialogShop/AkindoSpeech/NameText"));
+            Assert.DoesNotContain("UI/BgParent/BackGroundAnimation/BackGround\n", HostScript.Screens(output, 2)[0]);
             Assert.Contains("UI/AssistButtons/DecideButton\n", output);
             Assert.Equal("0", HostScript.Text(output, "UI/RubyText"));
             JsonNode saved = HostScript.SaveData(data);
