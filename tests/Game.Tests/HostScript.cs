@@ -52,7 +52,7 @@ public static class HostScript
         return new[]
         {
             "tap " + obstacle, "wait 1", "drag " + tool + " " + obstacle, "wait 2",
-            "tap UI/DialogCaution/RubyButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3",
+            "tap UI/DialogCaution/UseRubyButton/RubyButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3",
             "tap " + obstacle, "wait 1", "drag " + tool + " " + obstacle, "wait 20",
         };
     }

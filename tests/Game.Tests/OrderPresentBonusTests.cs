@@ -113,7 +113,7 @@ public class OrderPresentBonusTests
             string output = HostScript.Run(data, Script(Script(SecondStart, HostScript.TakePresents),
                 "tap UI/OrderLineButton", "wait 2", "screen", "tap UI/DialogOrderLine/ScrollObj/LineMenu_1", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3",
                 "tap UI/DialogOrderLine/ScrollObj/LineMenu_0", "wait 3", "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot0", "wait 1",
-                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot1", "wait 2", "screen", "tap UI/DialogCaution/RubyButton", "wait 2",
+                "drag " + Stock + " UI/DialogShopOrder/OrderItem0/Slot1", "wait 2", "screen", "tap UI/DialogCaution/UseRubyButton/RubyButton", "wait 2",
                 "tap UI/DialogUseRuby/ButtonOK", "wait 3", "screen", "tap UI/DialogShopOrder/CloseButton", "wait 2", "screen", "quit"));
             string[] screens = output.Split("\nUICamera\n");
             Assert.Equal("45", HostScript.Text(screens[1], "UI/DialogOrderLine/ScrollObj/LineMenu_0/Money/Text"));

@@ -78,17 +78,19 @@ public class RubySettingFriendTests
         string data = HostScript.NewDataDir();
         try
         {
-            Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2",
+            string top = Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2",
                 "tap UI/DialogConfig/TopGroupUS/SEButton", "wait 1", "tap UI/DialogConfig/TopGroupUS/BGMButton", "wait 1", "tap UI/DialogConfig/TopGroupUS/PushButton", "wait 1",
                 "tap UI/DialogConfig/StopperButton", "wait 2", "tap UI/DialogConfig/BackButton", "wait 1",
                 "tap UI/DialogConfig/SecurityButton", "wait 1",
                 "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/NewPassword", "wait 1", "type cat123", "wait 1",
                 "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/ConfirmPassword", "wait 1", "type cat123", "wait 1",
-                "tap UI/DialogConfig/SetPasswordButton", "wait 2", "quit" });
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/SetPasswordButton", "wait 2", "tap UI/DialogConfig/BackButton", "wait 1", "screen", "quit" });
+            // The password's buttons go with their page: the top page lists none.
+            Assert.DoesNotContain("PasswordButton\n", top);
             // Next start: the toggles read back; taking the password off asks for the password set before.
             string output = Play(data, HostScript.NextStart, new[] { "tap UI/ConfigButton", "wait 2", "screen",
                 "tap UI/DialogConfig/SecurityButton", "wait 1", "tap UI/DialogConfig/SecurityGroup/InputPasswordGroup/InputPassword", "wait 1", "type dog", "wait 1",
-                "tap UI/DialogConfig/OKButton", "wait 2", "screen", "quit" });
+                "tap UI/DialogConfig/SecurityGroup/InputPasswordGroup/OKButton", "wait 2", "screen", "quit" });
             foreach (string off in new[] { "SEButton", "BGMButton", "PushButton" })
             {
                 Assert.Contains("UI/DialogConfig/TopGroupUS/" + off + "/OffGroup\n", output);
@@ -113,7 +115,7 @@ public class RubySettingFriendTests
             string output = Play(data, HostScript.FirstStart, new[] { "tap UI/ConfigButton", "wait 2", "tap UI/DialogConfig/SecurityButton", "wait 1",
                 "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/NewPassword", "wait 1", "type neko77", "wait 1",
                 "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/ConfirmPassword", "wait 1", "type neko77", "wait 1",
-                "tap UI/DialogConfig/SetPasswordButton", "wait 2", "tap UI/DialogConfig/CloseButton", "wait 2",
+                "tap UI/DialogConfig/SecurityGroup/SetPasswordGroup/SetPasswordButton", "wait 2", "tap UI/DialogConfig/CloseButton", "wait 2",
                 "tap UI/AddRubyButton", "wait 2", "tap UI/DialogChargeProtection/InputAnswer", "wait 1", "type ANSWER", "wait 1",
                 "tap UI/DialogChargeProtection/OKButton", "wait 3", "tap UI/DialogAddRuby/Button_item01", "wait 3" },
                 Enter("neko7"), new[] { "tap UI/DialogOk/CloseButton", "wait 2" }, Enter("neko77"), new[] { "quit" });
