@@ -58,13 +58,14 @@ public class ShutterParentManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The pressed item carries its box's item; dropped, TrashBoxManager.DeleteItem takes one (only while
+    /// The pressed item (none while a dialog shows) carries its box's item; dropped, TrashBoxManager.DeleteItem takes one (only while
     /// its lid is open), and the item goes back to its place, empty.
     /// </summary>
     void UpdateItemDrag(Camera cam)
     {
         RaycastHit hit;
-        if (Input.GetMouseButtonDown(0) && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
+        // A shown dialog takes the press: the shutter behind it is not reached.
+        if (Input.GetMouseButtonDown(0) && !PanelManager.IsVisible() && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit))
         {
             m_DragItem = hit.transform.GetComponent<ShutterItemHitCheck>();
             if (m_DragItem != null)

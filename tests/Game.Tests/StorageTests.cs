@@ -56,11 +56,15 @@ public class StorageTests
             string output = HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
             {
                 "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox", "wait 1", "screen",
-                "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox@-200,0", "wait 1", "screen", "quit",
+                "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox@-200,0", "wait 1", "screen",
+                // With the silo's dialog shown, a drop on the trash box behind it throws nothing away.
+                "tap UI/SiloButton", "wait 3", "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox", "wait 1", "screen", "quit",
             }).ToArray());
-            string[] screens = HostScript.Screens(output, 2);
+            string[] screens = HostScript.Screens(output, 3);
             Assert.Equal("x2", HostScript.Text(screens[0], wheat + "/ItemCountText"));
             Assert.Equal("x2", HostScript.Text(screens[1], wheat + "/ItemCountText"));
+            Assert.Equal("2", HostScript.Text(screens[2], Silo + "WHEAT/CountFont"));
+            Assert.Equal("x2", HostScript.Text(screens[2], wheat + "/ItemCountText"));
             Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
         }
         finally
