@@ -58,8 +58,8 @@ public class ShutterParentManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The pressed item (none while a dialog shows) carries its box's item; dropped, TrashBoxManager.DeleteItem takes one (only while
-    /// its lid is open), and the item goes back to its place, empty.
+    /// The pressed item (none while a dialog shows) carries its box's item; dropped, TrashBoxManager.DeleteItem
+    /// takes one (only while its lid is open), and the item goes back to its place, empty.
     /// </summary>
     void UpdateItemDrag(Camera cam)
     {
