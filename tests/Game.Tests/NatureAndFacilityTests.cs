@@ -192,6 +192,8 @@ public class NatureAndFacilityTests
                 { "tap TutorialController/BgPaper/CloseButton", "wait 2", "tap Game/FacilityBox/DAIRY", "wait 2", "screen", "quit" }).ToArray());
             // Two milk a butter: the second asked for shows the caution with the one milk missing.
             Assert.Equal("1", HostScript.Text(output, "UI/DialogCaution/FacilityMaterialItems/Item_0/CounterBorder/CounterText"));
+            // The materials stand in place of the target's icon, and its counter goes with it.
+            Assert.DoesNotContain("TargetItemCount", output);
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.MILK));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BUTTER));
             // Ten times the dairy's 20 for its opening, and 6 for the butter.

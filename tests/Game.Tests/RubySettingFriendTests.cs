@@ -55,6 +55,8 @@ public class RubySettingFriendTests
             string[] screens = output.Split("\nGameCamera\n");
             // No rubies yet: the server refuses the skip.
             Assert.Equal("You need 1 more rubies.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
+            // A ruby shortage shows no hint: the hint's label goes with its icon.
+            Assert.DoesNotContain("HintIconText", screens[1]);
             Assert.Equal("0", Ruby(screens[1]));
             // The welcome present's 10 rubies, less the skip's 1.
             Assert.Equal("9", Ruby(screens[2]));

@@ -41,6 +41,9 @@ public class ShopAndLevelTests
             Assert.Equal(int.Parse(Money(screens[1])) + 100, int.Parse(Money(screens[2])));
             Assert.Contains("UI/DialogShop/ScrollObj/DecoPartShelf/HAY\n", screens[2]);
             Assert.Contains("UI/DialogShop/ScrollObj/NyankoShelf/NYANKO\n", screens[2]);
+            // The shop's badge counted the unlocked items; open, the shop takes it down with its count.
+            Assert.DoesNotContain("ShopBadge", screens[2]);
+            Assert.Equal("2", HostScript.Text(screens[1], "UI/ShopBadge/ShopBadgeText"));
             Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["lv"]);
 
             // A pen's level: its box shows the pen with its animal's name, the unlocks after it follow, and 300 coins are paid.
