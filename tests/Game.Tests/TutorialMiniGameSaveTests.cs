@@ -305,6 +305,8 @@ public class TutorialMiniGameSaveTests
             // Ten tries and four cards; taps wait until the start sprite goes.
             Assert.Contains("MiniGameController/StartSprite\n", screens[1]);
             Assert.Equal("10", HostScript.Text(screens[1], "MiniGameController/Font"));
+            // Face down, a card shows none of its item's marks.
+            Assert.DoesNotContain("Card0/Mark", screens[1]);
             // A wrong pair costs a try and turns back; two right pairs clear the box.
             Assert.Equal("9", HostScript.Text(screens[2], "MiniGameController/Font"));
             Assert.Equal("4", HostScript.Text(screens[2], "MiniGameController/CardCountFont"));
