@@ -70,12 +70,14 @@ public class GrowMeter : MonoBehaviour
         else if (Tree != null)
         {
             total = Tree.m_GrowTime;
-            done = Tree.m_FixedTime;
+            // A ripe tree's time is set back to 0: its wait is over.
+            done = Tree.m_State == TreeManager.TreeState.FINISH ? total + 1f : Tree.m_FixedTime;
         }
         else if (Facility != null)
         {
             total = Facility.m_BuildingTime;
-            done = Facility.m_BuildingFixedTime;
+            // A built facility's time is set back to 0: its wait is over.
+            done = Facility.IsBuilding ? Facility.m_BuildingFixedTime : total + 1f;
         }
         else if (ExtendField != null)
         {

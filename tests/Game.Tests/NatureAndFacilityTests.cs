@@ -22,7 +22,12 @@ public class NatureAndFacilityTests
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
         "drag Game/ValuableTreeBox/BANANATREE Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3",
         "tap Game/ValuableTreeBox/BANANATREE", "wait 1", "drag UI/TreePopUp/WateringCan Game/ValuableTreeBox/BANANATREE", "wait 5",
-        "gui DebugMenu", "wait 1", "gui +1h", "wait 5", "tap Game/ValuableTreeBox/BANANATREE/Fruits0", "wait 3",
+        // Its grow meter opened while it grows, and left open until it is ripe (30 minutes, the last one waited through).
+        "tap Game/ValuableTreeBox/BANANATREE", "wait 1", "gui DebugMenu", "wait 1", "gui +10m", "wait 1", "gui DebugMenu", "wait 1", "gui +10m",
+        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
+        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
+        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
+        "wait 60", "screen", "gui DebugMenu", "wait 1", "gui +1h", "wait 5", "tap Game/ValuableTreeBox/BANANATREE/Fruits0", "wait 3",
     };
 
     // Bought in the shop, carried beside the fields and built by a cat; tapped open, then bread chosen in
@@ -31,8 +36,8 @@ public class NatureAndFacilityTests
     {
         "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
-        "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 40",
-        "tap Game/FacilityBox/BAKERY", "wait 10", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
+        "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 5",
+        "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen", "tap Game/FacilityBox/BAKERY", "wait 10", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
         "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2",
         "wait 125", "tap Game/FacilityBox/BAKERY", "wait 3",
     };
@@ -71,7 +76,7 @@ public class NatureAndFacilityTests
                 new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2" }, HostScript.Clear("Game/RockBox/ROCK", "UI/PickaxPopUp/PICKAX"),
                 new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/CORN Game/FieldBox/FIELD", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2" },
                 LevelUp("+5"), GrowBananas);
-            string[] screens = HostScript.Screens(output, 2);
+            string[] screens = HostScript.Screens(output, 3);
             Assert.Equal("10", HostScript.Text(screens[0], "UI/RubyText"));
             // One tree and one rock gone, both tools bought with the rubies and used up.
             Assert.Equal(Count(screens[0], "Game/TreeBox/TREE1") - 1, Count(screens[1], "Game/TreeBox/TREE1"));
@@ -81,6 +86,9 @@ public class NatureAndFacilityTests
             Assert.Equal("Not enough Corn.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
             Assert.DoesNotContain("RubyCountFont", screens[1]);
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BANANA));
+            // The ripe tree's meter has gone: it showed the whole 30 minutes again, with their skip.
+            Assert.Contains("Game/ValuableTreeBox/BANANATREE/Fruits0\n", screens[2]);
+            Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
         }
         finally
         {
@@ -133,7 +141,11 @@ public class NatureAndFacilityTests
             UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
             string output = Run(data, HostScript.MerchantWheat, LevelUp("+5"), BuildBakeryAndBake);
             UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
-            string[] screens = HostScript.Screens(output, 2);
+            string[] screens = HostScript.Screens(output, 4);
+            // Tapped while built, it showed its grow meter, which went when the building was done (it showed the 30 s again).
+            Assert.Contains("UI/GrowMeter/Timer", screens[1]);
+            Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
+            screens = new[] { screens[0], screens[3] };
             // Bought for 200 coins; the cat built it and it opened with its menu; cooking took the wheat.
             Assert.Contains("Game/FacilityBox/BAKERY\n", screens[0]);
             Assert.Contains("UI/FacilityPopUp/Menu0\n", screens[1]);
