@@ -14,21 +14,26 @@ public class NatureAndFacilityTests
         return new[] { "gui DebugMenu", "wait 1", "gui " + levels, "wait 3", "tap UI/DialogLevelUp/CloseButton", "wait 2" };
     }
 
+    // The debug menu's clock button, pressed count times.
+    static string[] Clock(string button, int count)
+    {
+        return Enumerable.Repeat(new[] { "gui DebugMenu", "wait 1", "gui " + button, "wait 1" }, count).SelectMany(s => s).ToArray();
+    }
+
     // A banana tree bought in the shop and carried to free ground beside the fields, watered, grown for an
-    // hour, and one banana picked.
-    static readonly string[] GrowBananas =
+    // hour, and one banana picked. Its grow meter is opened while it grows and left open until it is ripe
+    // (30 minutes, the last one waited through).
+    static readonly string[] GrowBananas = new[]
     {
         "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/TreeShelf/BANANATREE/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
         "drag Game/ValuableTreeBox/BANANATREE Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3",
         "tap Game/ValuableTreeBox/BANANATREE", "wait 1", "drag UI/TreePopUp/WateringCan Game/ValuableTreeBox/BANANATREE", "wait 5",
-        // Its grow meter opened while it grows, and left open until it is ripe (30 minutes, the last one waited through).
-        "tap Game/ValuableTreeBox/BANANATREE", "wait 1", "gui DebugMenu", "wait 1", "gui +10m", "wait 1", "gui DebugMenu", "wait 1", "gui +10m",
-        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
-        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
-        "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m", "wait 1", "gui DebugMenu", "wait 1", "gui +1m",
+        "tap Game/ValuableTreeBox/BANANATREE", "wait 1",
+    }.Concat(Clock("+10m", 2)).Concat(Clock("+1m", 9)).Concat(new[]
+    {
         "wait 60", "screen", "gui DebugMenu", "wait 1", "gui +1h", "wait 5", "tap Game/ValuableTreeBox/BANANATREE/Fruits0", "wait 3",
-    };
+    }).ToArray();
 
     // Bought in the shop, carried beside the fields and built by a cat; tapped open, then bread chosen in
     // its menu and cooked from the wheat.
