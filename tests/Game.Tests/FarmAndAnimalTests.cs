@@ -54,9 +54,10 @@ public class FarmAndAnimalTests
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.EGG));
             // The egg's experience, through the coop's experience star.
             Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["exp"]);
-            // A hen tapped 12 s after feeding, past its eating: its 10-minute wait is skipped for 2 of the presents' rubies.
+            // A hen tapped 30 s after feeding (its cat may come from across the island), past its eating: its 10-minute wait
+            // is skipped for 2 of the presents' rubies.
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(HostScript.TakePresents).Concat(new[] {
-                "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 12",
+                "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 30",
                 "tap Game/ChickenCoopBox/CHICKENCOOP/GameObject/CHICKEN", "wait 1", "tap UI/GrowMeter/SkipButton", "wait 2",
                 "tap UI/DialogUseRuby/ButtonOK", "wait 3", "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 2", "screen", "quit" }).ToArray());
             Assert.Equal("8", HostScript.Text(output, "UI/RubyText"));
