@@ -154,6 +154,9 @@ public class NatureAndFacilityTests
             // Bought for 200 coins; the cat built it and it opened with its menu; cooking took the wheat.
             Assert.Contains("Game/FacilityBox/BAKERY\n", screens[0]);
             Assert.Contains("UI/FacilityPopUp/Menu0\n", screens[1]);
+            // The popup holds no facility of its own, nor the reserve effect it puts in a slot once cooking starts.
+            Assert.DoesNotContain("UI/FacilityPopUp/FacilityManager\n", screens[1]);
+            Assert.DoesNotContain("UI/FacilityPopUp/ReserveEffect\n", screens[1]);
             Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")), int.Parse(HostScript.Text(screens[1], "UI/MoneyText")) + 200);
             Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BREAD));
