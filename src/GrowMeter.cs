@@ -65,7 +65,8 @@ public class GrowMeter : MonoBehaviour
         else if (Animal != null)
         {
             total = Animal.GrowTime;
-            done = Animal.m_FixedTime;
+            // A finished animal's time stops at its grow time: its wait is over.
+            done = Animal.m_State == AnimalManager.AnimalState.FINISH ? total + 1f : Animal.m_FixedTime;
         }
         else if (Tree != null)
         {

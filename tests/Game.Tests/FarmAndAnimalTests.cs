@@ -55,13 +55,15 @@ public class FarmAndAnimalTests
             // The egg's experience, through the coop's experience star.
             Assert.Equal(2, (int)HostScript.SaveData(data)["user"]["exp"]);
             // A hen tapped 30 s after feeding (its cat may come from across the island), past its eating: its 10-minute wait
-            // is skipped for 2 of the presents' rubies.
-            string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(HostScript.TakePresents).Concat(new[] {
-                "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 30",
-                "tap Game/ChickenCoopBox/CHICKENCOOP/GameObject/CHICKEN", "wait 1", "tap UI/GrowMeter/SkipButton", "wait 2",
-                "tap UI/DialogUseRuby/ButtonOK", "wait 3", "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 2", "screen", "quit" }).ToArray());
+            // is skipped for 2 of the presents' rubies. Fed and tapped again, its meter goes when the egg is ready: it stood at
+            // 00:00, whose skip took a ruby for nothing.
+            string[] feed = { "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 30",
+                "tap Game/ChickenCoopBox/CHICKENCOOP/GameObject/CHICKEN", "wait 1" };
+            string[] skip = { "tap UI/GrowMeter/SkipButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3", "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 2" };
+            string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(HostScript.TakePresents).Concat(feed).Concat(skip)
+                .Concat(feed).Append("wait 600").Concat(skip).Concat(new[] { "screen", "quit" }).ToArray());
             Assert.Equal("8", HostScript.Text(output, "UI/RubyText"));
-            Assert.Equal(2, HostScript.ItemCount(data, ItemList.EGG));
+            Assert.Equal(3, HostScript.ItemCount(data, ItemList.EGG));
         }
         finally
         {
