@@ -18,7 +18,7 @@ public class TreeManager : MonoBehaviour
         DIE,
     }
     /// <summary>
-    /// NONE, WAIT and DIE are the states in which GetRemainingTime reports zero.
+    /// NONE, FINISH, WAIT and DIE are the states in which GetRemainingTime reports zero.
     /// </summary>
     public TreeState m_State;
 
@@ -413,12 +413,11 @@ public class TreeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns whole seconds left; finishing sets m_FixedTime to 0, so a FINISH tree reports the
-    /// full wait time.
+    /// Returns whole seconds left; a ripe (FINISH) tree reports 0, as a ripe field does.
     /// </summary>
     public int GetRemainingTime()
     {
-        if (m_State != TreeState.NONE && m_State != TreeState.WAIT && m_State != TreeState.DIE)
+        if (m_State != TreeState.NONE && m_State != TreeState.FINISH && m_State != TreeState.WAIT && m_State != TreeState.DIE)
         {
             int time = (int)(m_GrowTime - m_FixedTime);
 

@@ -80,7 +80,7 @@ public class NatureAndFacilityTests
             string output = Run(data, HostScript.TakePresents, new[] { "screen" }, HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"),
                 new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2" }, HostScript.Clear("Game/RockBox/ROCK", "UI/PickaxPopUp/PICKAX"),
                 new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/CORN Game/FieldBox/FIELD", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2" },
-                LevelUp("+5"), GrowBananas);
+                LevelUp("+5"), GrowBananas, new[] { "pause" });
             string[] screens = HostScript.Screens(output, 3);
             Assert.Equal("10", HostScript.Text(screens[0], "UI/RubyText"));
             // One tree and one rock gone, both tools bought with the rubies and used up.
@@ -94,6 +94,8 @@ public class NatureAndFacilityTests
             // The ripe tree's meter has gone: it showed the whole 30 minutes again, with their skip.
             Assert.Contains("Game/ValuableTreeBox/BANANATREE/Fruits0\n", screens[2]);
             Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
+            // With nothing growing, going to the background registers no "Everything is ready!": the ripe tree counted its whole wait.
+            Assert.DoesNotContain(Native.Notifications, n => n.body == "Everything is ready!");
         }
         finally
         {
