@@ -159,8 +159,8 @@ public class Actions
         return cam.WorldToScreenPoint(go.transform.position + new Vector3(d[0], d[1], 0f));
     }
 
-    // Finds an object by its path. A button that a dialog switches on by name is added under that dialog first,
-    // or made a button when the scene holds it only as a plain object.
+    // Finds an object by its path. A button that a dialog switches on by name and that the scene lacks is added
+    // under that dialog first, or made a button when the scene holds it only as a plain object.
     private static GameObject Find(string path)
     {
         // An object that an earlier one of the same name on its path hides from GameObject.Find (a second shop shelf).
@@ -185,9 +185,9 @@ public class Actions
         }
         if (go == null)
         {
-            if (parent.transform.Find(path.Substring(slash + 1)) != null)
+            if (parent.GetComponentsInChildren<Transform>(true).Any(t => t.name == path.Substring(slash + 1)))
             {
-                // One that the scene holds and the dialog has hidden can't be touched.
+                // One that the scene holds anywhere under the dialog, hidden or at another path, can't be touched here.
                 return null;
             }
             go = new GameObject(path.Substring(slash + 1));
