@@ -5,7 +5,7 @@ using UnityEngine;
 /// A line of tutorial steps, put on the TutorialController object. m_Steps names the steps in
 /// order (step "Order" is the class Tutorial_Order). Steps the save marks as ended are skipped, so
 /// the line resumes at the step where it stopped. The current step begins once StopTutorial is
-/// off, no level-up is still to be shown and the step's CanStart allows; when it finishes the line
+/// off, no level-up is still to be shown, no object is held for placing and the step's CanStart allows; when it finishes the line
 /// moves on, and after its last step it leaves TutorialController.
 /// </summary>
 public class TutorialLine : MonoBehaviour
@@ -78,6 +78,8 @@ public class TutorialLine : MonoBehaviour
         if (m_Controller == null || IsEnded() || StopTutorial || !BootController.QuitBootScene) return;
         // Nor while a level-up is still to be shown: its star not yet landed, or its dialog not yet opened.
         if (PlayerController.GetLvUpFlag() || PlayerController.GetDummyLevel() < PlayerController.GetLevel()) return;
+        // Nor while an object is held for placing, until it is decided or put back.
+        if (TouchController.GetMovingModeFlag()) return;
         if (CurrentTutorial.CurrentState == TutorialBase.State.WAIT && CurrentTutorial.CanStart())
         {
             CurrentTutorial.Begin(m_Controller);

@@ -66,7 +66,15 @@ public class TutorialTests
         tc.m_ShopButton = Child(root, "ShopButton");
         tc.m_OrderLineButton = Child(root, "OrderLineButton");
         tc.m_animeOrderPrefab = new GameObject("AnimeOrder");
+        // An object held for placing holds the step back until it is decided.
+        GameObject touch = new GameObject("TouchController");
+        touch.SetActive(false);
+        TouchController.sInstance = touch.AddComponent<TouchController>();
+        TouchController.SetMovingModeFlag(true);
         root.SetActive(true);
+        EngineLoop.Step();
+        Assert.Equal(TutorialBase.State.WAIT, line.CurrentTutorial.CurrentState);
+        TouchController.SetMovingModeFlag(false);
         EngineLoop.Step();
 
         Tutorial_Order order = Assert.IsType<Tutorial_Order>(line.CurrentTutorial);
