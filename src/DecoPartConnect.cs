@@ -55,8 +55,9 @@ public class DecoPartConnect : MonoBehaviour
         return false;
     }
 
+    // A part switched off is leaving the map (put away into the shop's box).
     bool _IsPartAt(DecoPartConnect part, int mapId)
     {
-        return part != null && part != this && part.objManager.m_Item == objManager.m_Item && part.objManager.m_MapId == mapId;
+        return part != null && part != this && part.gameObject.activeSelf && part.objManager.m_Item == objManager.m_Item && part.objManager.m_MapId == mapId;
     }
 }

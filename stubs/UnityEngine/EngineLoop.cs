@@ -37,18 +37,26 @@ namespace UnityEngine
             Time.Advance(FrameTime);
             Input.BeginFrame();
             Physics.SendTriggers();
-            MonoBehaviour[] scripts = s_Behaviours.ToArray();
-            foreach (MonoBehaviour b in scripts)
+            // Scripts made by a Start are started too before any Update of the frame.
+            MonoBehaviour[] scripts;
+            bool started;
+            do
             {
-                if (b.m_Live && !b.m_Started)
+                started = false;
+                scripts = s_Behaviours.ToArray();
+                foreach (MonoBehaviour b in scripts)
                 {
-                    b.m_Started = true;
-                    if (LifeCycle.Call(b, "Start") is IEnumerator routine)
+                    if (b.m_Live && !b.m_Started)
                     {
-                        b.StartCoroutine(routine);
+                        b.m_Started = started = true;
+                        if (LifeCycle.Call(b, "Start") is IEnumerator routine)
+                        {
+                            b.StartCoroutine(routine);
+                        }
                     }
                 }
             }
+            while (started);
             CallStarted(scripts, "Update");
             foreach ((MonoBehaviour target, string method, float due) inv in s_Invokes.ToArray())
             {

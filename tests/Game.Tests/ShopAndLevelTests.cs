@@ -197,7 +197,8 @@ public class ShopAndLevelTests
     }
 
     // A red flower from the box placed at level 9; a tap sends a cat to water it, and in the same session it is lifted and
-    // put away: it goes back into the box, and no cat is sent to water it once it is gone.
+    // put away: it goes back into the box, and no cat is sent to water it once it is gone. Two wooden fences side by side
+    // and a black one below them join only each other, and the one put away leaves the other unjoined.
     [Fact]
     public void ADecorationPutAwayGoesToTheBoxAndNoCatGoesToItAfter()
     {
@@ -217,19 +218,34 @@ public class ShopAndLevelTests
             save["tutorial"]["Order"] = 1;
             save["akindoshop"]["box_item_list3"] = JsonNode.Parse("{\"FLOWERRED\":1}");
             save["akindoshop"]["unlocked_shop_item_list"] = JsonNode.Parse("[" + (int)ItemList.FLOWERRED + "]");
+            // Cells 79 and 80 of the grid's third row, and 110 below 80 (cells with nothing on them are not in the save).
+            JsonArray ids = save["map"]["grid2"]["mapIdAndExtended"].AsArray(), types = save["map"]["grid2"]["type"].AsArray();
+            foreach ((int cell, ItemList fence) in new[] { (79, ItemList.WOODFENCE), (80, ItemList.WOODFENCE), (110, ItemList.BLACKFENCE) })
+            {
+                int i = ids.TakeWhile(id => System.Math.Abs((int)id) < cell).Count();
+                ids.Insert(i, cell);
+                types.Insert(i, (int)fence);
+            }
             HostScript.WriteSaveData(data, save);
             EngineLoop.FrameEnded += watch;
             // Placed from the box, then lifted in the same session.
-            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "tap UI/ShopButton", "wait 3",
+            string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "screen",
+                "drag Game/ConnectDecoPart/WOODFENCE Game/ConnectDecoPart/WOODFENCE 0.5", "wait 1", "tap UI/AssistButtons/PutAwayButton", "wait 3", "screen",
+                "tap UI/ShopButton", "wait 3",
                 "tap UI/DialogShop/ScrollObj/DecoPartShelf/FLOWERRED/ItemIcon", "wait 1", "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 3", "tap Game/FLOWERRED", "wait 2.9",
                 "drag Game/FLOWERRED Game/FieldBox/FIELD@12,-5 0.5", "wait 1", "screen", "tap UI/AssistButtons/PutAwayButton", "wait 240", "screen" }));
-            string[] screens = HostScript.Screens(output, 2);
-            Assert.Contains("UI/AssistButtons/PutAwayButton\n", screens[0]);
-            Assert.DoesNotContain("Game/FLOWERRED\n", screens[1]);
+            string[] screens = HostScript.Screens(output, 4);
+            Assert.Equal(new[] { "WOODFENCE/Connectors1", "WOODFENCE/Connectors3" },
+                System.Text.RegularExpressions.Regex.Matches(screens[0], @"^Game/ConnectDecoPart/(\w+/Connectors\d)$", System.Text.RegularExpressions.RegexOptions.Multiline).Select(m => m.Groups[1].Value));
+            Assert.DoesNotContain("Connectors", screens[1]);
+            Assert.Contains("Game/ConnectDecoPart/WOODFENCE\n", screens[1]);
+            Assert.Contains("UI/AssistButtons/PutAwayButton\n", screens[2]);
+            Assert.DoesNotContain("Game/FLOWERRED\n", screens[3]);
             Assert.False(wateredGone);
             save = HostScript.SaveData(data);
             Assert.Equal(1, (int)save["akindoshop"]["box_item_list3"][((int)ItemList.FLOWERRED).ToString()]);
+            Assert.Equal(1, (int)save["akindoshop"]["box_item_list3"][((int)ItemList.WOODFENCE).ToString()]);
             Assert.DoesNotContain((int)ItemList.FLOWERRED, save["map"]["grid2"]["type"].AsArray().Select(t => (int)t));
         }
         finally
