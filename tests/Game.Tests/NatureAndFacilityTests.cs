@@ -79,7 +79,8 @@ public class NatureAndFacilityTests
             // The felled tree's experience raises the level to 2.
             string output = Run(data, HostScript.TakePresents, new[] { "screen" }, HostScript.Clear("Game/TreeBox/TREE1", "UI/AXPopUp/AX"),
                 new[] { "tap UI/DialogLevelUp/CloseButton", "wait 2" }, HostScript.Clear("Game/RockBox/ROCK", "UI/PickaxPopUp/PICKAX"),
-                new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/CORN Game/FieldBox/FIELD", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2" },
+                new[] { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/CORN Game/FieldBox/FIELD", "wait 2", "tap UI/DialogCaution/RubyButton", "wait 1", "screen",
+                    "tap UI/DialogCaution/CloseButton", "wait 2" },
                 LevelUp("+5"), GrowBananas, new[] { "pause" });
             string[] screens = HostScript.Screens(output, 3);
             Assert.Equal("10", HostScript.Text(screens[0], "UI/RubyText"));
@@ -87,7 +88,9 @@ public class NatureAndFacilityTests
             Assert.Equal(Count(screens[0], "Game/TreeBox/TREE1") - 1, Count(screens[1], "Game/TreeBox/TREE1"));
             Assert.Equal(Count(screens[0], "Game/RockBox/ROCK") - 1, Count(screens[1], "Game/RockBox/ROCK"));
             Assert.Equal("0", HostScript.Text(screens[1], "UI/RubyText"));
-            // No corn to plant: the caution offers no rubies, and shows no count left from the pickaxe's.
+            // No corn to plant: the caution offers no rubies, and shows no count left from the pickaxe's; a tap at its ruby
+            // button's old path finds nothing, and the caution stays.
+            Assert.Contains("no object UI/DialogCaution/RubyButton\n", output);
             Assert.Equal("Not enough Corn.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
             Assert.DoesNotContain("RubyCountFont", screens[1]);
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BANANA));
