@@ -5,8 +5,8 @@ using UnityEngine;
 /// A line of tutorial steps, put on the TutorialController object. m_Steps names the steps in
 /// order (step "Order" is the class Tutorial_Order). Steps the save marks as ended are skipped, so
 /// the line resumes at the step where it stopped. The current step begins once StopTutorial is
-/// off, no level-up is still to be shown, no object is held for placing and the step's CanStart allows; when it finishes the line
-/// moves on, and after its last step it leaves TutorialController.
+/// off, no level-up is still to be shown, no object is held for placing and the step's CanStart
+/// allows; when it finishes the line moves on, and after its last step it leaves TutorialController.
 /// </summary>
 public class TutorialLine : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -228,7 +229,7 @@ public class ShopAndLevelTests
             }
             HostScript.WriteSaveData(data, save);
             EngineLoop.FrameEnded += watch;
-            // Placed from the box, then lifted in the same session.
+            // The first wooden fence lifted and put away; the flower placed from the box, then lifted in the same session.
             string output = HostScript.Run(data, Script(HostScript.NextStart, new[] { "screen",
                 "drag Game/ConnectDecoPart/WOODFENCE Game/ConnectDecoPart/WOODFENCE 0.5", "wait 1", "tap UI/AssistButtons/PutAwayButton", "wait 3", "screen",
                 "tap UI/ShopButton", "wait 3",
@@ -237,7 +238,7 @@ public class ShopAndLevelTests
                 "drag Game/FLOWERRED Game/FieldBox/FIELD@12,-5 0.5", "wait 1", "screen", "tap UI/AssistButtons/PutAwayButton", "wait 240", "screen" }));
             string[] screens = HostScript.Screens(output, 4);
             Assert.Equal(new[] { "WOODFENCE/Connectors1", "WOODFENCE/Connectors3" },
-                System.Text.RegularExpressions.Regex.Matches(screens[0], @"^Game/ConnectDecoPart/(\w+/Connectors\d)$", System.Text.RegularExpressions.RegexOptions.Multiline).Select(m => m.Groups[1].Value));
+                Regex.Matches(screens[0], @"^Game/ConnectDecoPart/(\w+/Connectors\d)$", RegexOptions.Multiline).Select(m => m.Groups[1].Value));
             Assert.DoesNotContain("Connectors", screens[1]);
             Assert.Contains("Game/ConnectDecoPart/WOODFENCE\n", screens[1]);
             Assert.Contains("UI/AssistButtons/PutAwayButton\n", screens[2]);
