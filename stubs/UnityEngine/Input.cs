@@ -174,10 +174,11 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_KeyPresses = new HashSet<KeyCode>();
         internal static readonly List<KeyValuePair<int, (Vector2 pos, bool down)>> s_Fingers = new List<KeyValuePair<int, (Vector2, bool)>>();
 
-        // Moves the mouse (screen pixels, origin bottom left) and holds or releases a button (0 left, 1 right, 2 middle).
+        // Moves the mouse (screen pixels, origin bottom left; z is 0, as in the engine) and holds or releases a button
+        // (0 left, 1 right, 2 middle).
         public static void SetMouse(Vector3 position, bool pressed, int button = 0)
         {
-            s_MousePosition = position;
+            s_MousePosition = new Vector3(position.x, position.y, 0f);
             s_MouseButtons[button] = pressed;
         }
 

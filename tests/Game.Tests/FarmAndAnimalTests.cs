@@ -1,18 +1,19 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Farming and animal care from the program's start, with the game clock following the frame loop.
 public class FarmAndAnimalTests
 {
-    // With the merchant's wheat in hand: the place tapped open, the popup's item dragged onto it, and after
-    // the growing time (and what the tutorial then shows) the place tapped to collect; the three screens printed on the way.
-    static string[] Tend(string data, string place, string item, int grow, params string[] grown)
+    // With the merchant's wheat in hand: the place tapped open, the popup's item dragged onto it (at the spot aimed at),
+    // and after the growing time (and what the tutorial then shows) the place tapped to collect; the three screens printed on the way.
+    static string[] Tend(string data, string place, string aim, string item, int grow, params string[] grown)
     {
         string output = HostScript.RunWithGameClock(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
         {
-            "tap " + place, "wait 1", "screen", "drag " + item + " " + place, "wait 2", "screen", "wait " + grow,
+            "tap " + place, "wait 1", "screen", "drag " + item + " " + place + aim, "wait 2", "screen", "wait " + grow,
         }).Concat(grown).Concat(new[] { "tap " + place, "wait 2", "screen", "quit" }).ToArray());
         return HostScript.Screens(output, 3);
     }
@@ -23,17 +24,18 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
-            // The tutorial's sowing step ends and its harvest step explains the ripe field.
-            string[] screens = Tend(data, "Game/FieldBox/FIELD", "UI/HarvestPopUp/WHEAT", 62, HostScript.CloseTutorial, "wait 1");
+            // The tutorial's sowing step ends and its harvest step explains the ripe field. The seed is dragged on over
+            // the field above (the first field's upper right).
+            string[] screens = Tend(data, "Game/FieldBox/FIELD", "@1,2", "UI/HarvestPopUp/WHEAT", 62, HostScript.CloseTutorial, "wait 1");
             // The popup offers the seeds unlocked at level 1 only.
             Assert.Contains("UI/HarvestPopUp/WHEAT\n", screens[0]);
             Assert.DoesNotContain("UI/HarvestPopUp/CORN\n", screens[0]);
-            // Sown: the crop shows and a cat went to work on it; ripe and tapped: the field is empty again.
-            Assert.Contains("Game/FieldBox/FIELD/CropSprite\n", screens[1]);
+            // Both fields sown: their crops show and a cat went to work on them; the first ripe and tapped: it is empty again.
+            Assert.Equal(2, Regex.Matches(screens[1], "Game/FieldBox/FIELD/CropSprite\n").Count);
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);
-            Assert.DoesNotContain("Game/FieldBox/FIELD/CropSprite\n", screens[2]);
-            // Three seeds from the merchant, one sown, two harvested.
-            Assert.Equal(4, HostScript.ItemCount(data, ItemList.WHEAT));
+            Assert.Equal(1, Regex.Matches(screens[2], "Game/FieldBox/FIELD/CropSprite\n").Count);
+            // Three seeds from the merchant, two sown, two harvested.
+            Assert.Equal(3, HostScript.ItemCount(data, ItemList.WHEAT));
         }
         finally
         {
@@ -47,7 +49,7 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
-            string[] screens = Tend(data, "Game/ChickenCoopBox/CHICKENCOOP", "UI/AnimalPopUp/Food", 605);
+            string[] screens = Tend(data, "Game/ChickenCoopBox/CHICKENCOOP", "/GameObject/CHICKEN@-0.5,-0.5", "UI/AnimalPopUp/Food", 605);
             Assert.Contains("UI/AnimalPopUp/Food\n", screens[0]);
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);
             Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
@@ -57,7 +59,12 @@ public class FarmAndAnimalTests
             // A hen tapped 30 s after feeding (its cat may come from across the island), past its eating: its 10-minute wait
             // is skipped for 2 of the presents' rubies. Fed and tapped again, its meter goes when the egg is ready: it stood at
             // 00:00, whose skip took a ruby for nothing.
-            string[] feed = { "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 30",
+            // Only that hen is left in the coop: the hen fed walks about and may stand on another, and food dropped there feeds both.
+            JsonNode save = HostScript.SaveData(data);
+            save["animal"]["time"][1] = "0,0,1,0,0";
+            save["animal"]["time"][2] = "0,0,2,0,0";
+            HostScript.WriteSaveData(data, save);
+            string[] feed = { "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP/GameObject/CHICKEN", "wait 30",
                 "tap Game/ChickenCoopBox/CHICKENCOOP/GameObject/CHICKEN", "wait 1" };
             string[] skip = { "tap UI/GrowMeter/SkipButton", "wait 2", "tap UI/DialogUseRuby/ButtonOK", "wait 3", "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 2" };
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(HostScript.TakePresents).Concat(feed).Concat(skip)
@@ -80,7 +87,7 @@ public class FarmAndAnimalTests
             // Wheat sown (a minute to grow) and two of the three hens fed (eggs in 600 s), then the phone goes to the background:
             // everything is ready when the eggs are.
             HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
-                { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD", "wait 2" }).Concat(Enumerable.Repeat(new[]
+                { "tap Game/FieldBox/FIELD", "wait 1", "drag UI/HarvestPopUp/WHEAT Game/FieldBox/FIELD@-1,0", "wait 2" }).Concat(Enumerable.Repeat(new[]
                 { "tap Game/ChickenCoopBox/CHICKENCOOP", "wait 1", "drag UI/AnimalPopUp/Food Game/ChickenCoopBox/CHICKENCOOP", "wait 2" }, 2).SelectMany(a => a))
                 .Concat(new[] { "pause", "quit" }).ToArray());
             Assert.Contains(Native.Notifications, n => n.body == "Everything is ready!" && n.afterSeconds > 60 && n.afterSeconds <= 600);

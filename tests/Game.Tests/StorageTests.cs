@@ -9,10 +9,11 @@ public class StorageTests
     const string Field = "Game/FieldBox/FIELD";
     const string Silo = "UI/DialogSiloStrage/ItemList/";
 
-    // Sown from the field's popup, grown and harvested; the tutorial's step that shows meanwhile (harvest, feeding) is closed first.
+    // Sown from the field's popup (dropped on its left part, clear of the fields beside it), grown and harvested; the tutorial's
+    // step that shows meanwhile (harvest, feeding) is closed first.
     static string[] Harvest(string seed, int grow)
     {
-        return new[] { "tap " + Field, "wait 1", "drag UI/HarvestPopUp/" + seed + " " + Field, "wait " + grow, HostScript.CloseTutorial, "wait 1", "tap " + Field, "wait 3" };
+        return new[] { "tap " + Field, "wait 1", "drag UI/HarvestPopUp/" + seed + " " + Field + "@-1,0", "wait " + grow, HostScript.CloseTutorial, "wait 1", "tap " + Field, "wait 3" };
     }
 
     [Fact]
