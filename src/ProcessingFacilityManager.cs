@@ -473,6 +473,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
         ItemList item = (ItemList)(int)System.Enum.Parse( typeof( ItemList ), this.name );
         // Opening a facility gives ten times its item experience value.
         PlayerController.AddExperience( li.Param[(int)item].ExperiencePoint * 10 );
+        PlayerController.AddDummyExperience( li.Param[(int)item].ExperiencePoint * 10 );
         m_BuildingCompletionFlag = false;
         StartCoroutine( OpenFacility() );
     }

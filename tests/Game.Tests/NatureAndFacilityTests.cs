@@ -35,14 +35,16 @@ public class NatureAndFacilityTests
         "wait 60", "screen", "gui DebugMenu", "wait 1", "gui +1h", "wait 5", "tap Game/ValuableTreeBox/BANANATREE/Fruits0", "wait 3",
     }).ToArray();
 
-    // Bought in the shop, carried beside the fields and built by a cat; tapped open, then bread chosen in
-    // its menu and cooked from the wheat.
+    // Bought in the shop, carried beside the fields and built by a cat; with 700 of level 6's 720 experience points,
+    // tapped open (its opening's 100 cross the level: the level-up dialog, closed), then bread chosen in its menu and
+    // cooked from the wheat.
     static readonly string[] BuildBakeryAndBake =
     {
         "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
         "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 5",
-        "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen", "tap Game/FacilityBox/BAKERY", "wait 10", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
+        "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen", "gui DebugMenu", "wait 1", "gui +500", "wait 1",
+        "gui DebugMenu", "wait 1", "gui +100", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1", "tap Game/FacilityBox/BAKERY", "wait 10", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
         "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2",
         "wait 125", "tap Game/FacilityBox/BAKERY", "wait 3",
     };
@@ -151,18 +153,21 @@ public class NatureAndFacilityTests
             UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
             string output = Run(data, HostScript.MerchantWheat, LevelUp("+5"), BuildBakeryAndBake);
             UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
-            string[] screens = HostScript.Screens(output, 4);
+            string[] screens = HostScript.Screens(output, 5);
             // Tapped while built, it showed its grow meter, which went when the building was done (it showed the 30 s again).
             Assert.Contains("UI/GrowMeter/Timer", screens[1]);
             Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
-            screens = new[] { screens[0], screens[3] };
+            // Its opening reached level 7 on the screen too; the dialog's close paid the level's coins once.
+            Assert.Equal("7", HostScript.Text(screens[3], "UI/DialogLevelUp/LevelFont"));
+            Assert.Equal((int)HostScript.SaveData(data)["user"]["money"], int.Parse(HostScript.Text(screens[4], "UI/MoneyText")));
+            Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")) - 200, int.Parse(HostScript.Text(screens[2], "UI/MoneyText")));
+            screens = new[] { screens[0], screens[4] };
             // Bought for 200 coins; the cat built it and it opened with its menu; cooking took the wheat.
             Assert.Contains("Game/FacilityBox/BAKERY\n", screens[0]);
             Assert.Contains("UI/FacilityPopUp/Menu0\n", screens[1]);
             // The popup holds no facility of its own, nor the reserve effect it puts in a slot once cooking starts.
             Assert.DoesNotContain("UI/FacilityPopUp/FacilityManager\n", screens[1]);
             Assert.DoesNotContain("UI/FacilityPopUp/ReserveEffect\n", screens[1]);
-            Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")), int.Parse(HostScript.Text(screens[1], "UI/MoneyText")) + 200);
             Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
             Assert.Equal(1, HostScript.ItemCount(data, ItemList.BREAD));
             // The cook sent a cat to the bakery: the popup's buttons don't let go of it as the game screen's do.
