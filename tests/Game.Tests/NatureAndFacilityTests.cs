@@ -195,7 +195,11 @@ public class NatureAndFacilityTests
             Assert.Equal(6, Count(screens[2], "Game/Cat(Clone)"));
             Assert.Contains("BushBox/BushList0\n", screens[2]);
             Assert.DoesNotContain("BushBox/BushList0\n", screens[3]);
-            // Opened for good: the next start shows it open and the signboard offers the next area.
+            // Opened for good: the next start shows it open and the signboard offers the next area. The order steps are
+            // ended first, so that a visitor already waiting there doesn't open their dialog over the signboard.
+            JsonNode save = HostScript.SaveData(data);
+            save["tutorial"]["Order"] = 1;
+            HostScript.WriteSaveData(data, save);
             output = HostScript.Run(data, HostScript.NextStart.Concat(new[] { "tap MapController/Kanban0", "wait 2", "screen", "quit" }).ToArray());
             Assert.DoesNotContain("BushBox/BushList0\n", output);
             Assert.Equal("10000", HostScript.Text(output, "UI/DialogExtendField/PriceFont"));
@@ -215,7 +219,9 @@ public class NatureAndFacilityTests
         {
             Run(data, LevelUp("+10"));
             JsonNode save = HostScript.SaveData(data);
+            // Three milk in hand, and the order steps ended, so that no visitor's dialog opens over the building.
             save["user"]["itemcount"][(int)ItemList.MILK] = 3;
+            save["tutorial"]["Order"] = 1;
             HostScript.WriteSaveData(data, save);
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(BuildDairyAndCookTwice).ToArray());
             string restart = HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(new[]

@@ -191,6 +191,7 @@ public class TutorialMiniGameSaveTests
             save["user"]["exp"] = exp;
             HostScript.EndNewPlayerSteps(save);
             save["tutorial"].AsObject().Remove(step);
+            save["tutorial"]["Order"] = 1;
             HostScript.WriteSaveData(data, save);
             const string field = "Game/FieldBox/FIELD";
             string output = HostScript.RunWithGameClock(data, HostScript.NextStart.Take(3).Concat(HostScript.MerchantWheat).Concat(new[] {
