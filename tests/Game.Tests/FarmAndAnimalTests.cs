@@ -25,7 +25,7 @@ public class FarmAndAnimalTests
         try
         {
             // The tutorial's sowing step ends and its harvest step explains the ripe field. The seed is dragged on over
-            // the field above (the first field's upper right).
+            // the field up and right of the first.
             string[] screens = Tend(data, "Game/FieldBox/FIELD", "@1,2", "UI/HarvestPopUp/WHEAT", 62, HostScript.CloseTutorial, "wait 1");
             // The popup offers the seeds unlocked at level 1 only.
             Assert.Contains("UI/HarvestPopUp/WHEAT\n", screens[0]);
@@ -49,6 +49,7 @@ public class FarmAndAnimalTests
         string data = HostScript.NewDataDir();
         try
         {
+            // The food dropped on the first hen's lower left, clear of the other two.
             string[] screens = Tend(data, "Game/ChickenCoopBox/CHICKENCOOP", "/GameObject/CHICKEN@-0.5,-0.5", "UI/AnimalPopUp/Food", 605);
             Assert.Contains("UI/AnimalPopUp/Food\n", screens[0]);
             Assert.Contains("CatController/workingBox/Cat(Clone)\n", screens[1]);

@@ -43,8 +43,9 @@ public class NatureAndFacilityTests
         "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
         "tap UI/DialogShop/AkindoSpeech/PurchaseButton", "wait 3", "screen",
         "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 5",
-        "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen", "gui DebugMenu", "wait 1", "gui +500", "wait 1",
-        "gui DebugMenu", "wait 1", "gui +100", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1", "tap Game/FacilityBox/BAKERY", "wait 10", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
+        "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen",
+        "gui DebugMenu", "wait 1", "gui +500", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1",
+        "tap Game/FacilityBox/BAKERY", "wait 10", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
         "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2",
         "wait 125", "tap Game/FacilityBox/BAKERY", "wait 3",
     };
