@@ -185,12 +185,13 @@ public class Actions
         }
         if (go == null)
         {
-            if (parent.GetComponentsInChildren<Transform>(true).Any(t => t.name == path.Substring(slash + 1)))
+            string button = path.Substring(slash + 1);
+            if (parent.GetComponentsInChildren<Transform>(true).Any(t => t.name == button))
             {
                 // One that the scene holds anywhere under the dialog, hidden or at another path, can't be touched here.
                 return null;
             }
-            go = new GameObject(path.Substring(slash + 1));
+            go = new GameObject(button);
             go.tag = "Button";
             go.layer = parent.layer;
             go.transform.parent = parent.transform;

@@ -100,7 +100,7 @@ public class NatureAndFacilityTests
             // The ripe tree's meter has gone: it showed the whole 30 minutes again, with their skip.
             Assert.Contains("Game/ValuableTreeBox/BANANATREE/Fruits0\n", screens[2]);
             Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
-            // With nothing growing, going to the background registers no "Everything is ready!": the ripe tree counted its whole wait.
+            // With nothing growing (the tree ripe counts no time left), going to the background registers no "Everything is ready!".
             Assert.DoesNotContain(Native.Notifications, n => n.body == "Everything is ready!");
         }
         finally
