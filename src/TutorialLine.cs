@@ -78,8 +78,8 @@ public class TutorialLine : MonoBehaviour
         if (m_Controller == null || IsEnded() || StopTutorial || !BootController.QuitBootScene) return;
         // Nor while a level-up is still to be shown: its star not yet landed, or its dialog not yet opened.
         if (PlayerController.GetLvUpFlag() || PlayerController.GetDummyLevel() < PlayerController.GetLevel()) return;
-        // Nor while an object is held for placing, until it is decided or put back.
-        if (TouchController.GetMovingModeFlag()) return;
+        // Nor while an object is held for placing, until it is decided or put back, nor while a touch is down.
+        if (TouchController.GetMovingModeFlag() || TouchController.GetTouchingFlag()) return;
         if (CurrentTutorial.CurrentState == TutorialBase.State.WAIT && CurrentTutorial.CanStart())
         {
             CurrentTutorial.Begin(m_Controller);

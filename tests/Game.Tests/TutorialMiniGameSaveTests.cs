@@ -216,10 +216,10 @@ public class TutorialMiniGameSaveTests
         {
             const string field = "Game/FieldBox/FIELD";
             // The first start shows the sowing step; closed, its hand points at a field, and a tap on a tree leaves the
-            // step waiting. Sown, it ends; once the wheat is ripe the harvest step's dialog shows.
+            // step waiting. Sown (the first field alone), it ends; once the wheat is ripe the harvest step's dialog shows.
             string output = HostScript.RunWithGameClock(data, HostScript.FirstStart.Take(7).Concat(new[] { "wait 2", "screen",
                 HostScript.CloseTutorial, "wait 1", "tap Game/TreeBox/TREE1", "wait 1", "screen" }).Concat(HostScript.MerchantWheat).Concat(new[] {
-                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field, "wait 62", "screen", "quit" }).ToArray());
+                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field + "@-1,0", "wait 62", "screen", "quit" }).ToArray());
             string[] s = HostScript.Screens(output, 3);
             Assert.Equal("Sowing", HostScript.Text(s[0], "TutorialController/BgPaper/TitleBg"));
             Assert.Contains("TutorialController/BgPaper/CloseButton\n", s[0]);
@@ -229,14 +229,18 @@ public class TutorialMiniGameSaveTests
             Assert.Equal("{\"Seed\":1}", HostScript.SaveData(data)["tutorial"].ToJsonString());
 
             // The next start resumes at the harvest step; the harvest opens its second dialog, and closing that ends the
-            // step and begins the next.
+            // step and begins the next. One drag of the seed across all four fields sows them all, and the next step's
+            // dialog opens after the release.
             output = HostScript.RunWithGameClock(data, HostScript.NextStart.Take(3).Concat(new[] { "screen", HostScript.CloseTutorial, "wait 1",
-                "tap " + field, "wait 2", "screen", HostScript.CloseTutorial, "wait 2", "screen", "quit" }).ToArray());
-            s = HostScript.Screens(output, 3);
+                "tap " + field, "wait 2", "screen", HostScript.CloseTutorial, "wait 2", "screen", HostScript.CloseTutorial, "wait 1",
+                "tap " + field, "wait 1", "drag UI/HarvestPopUp/WHEAT " + field + "@5.5,0", "wait 2", "screen", "quit" }).ToArray());
+            s = HostScript.Screens(output, 4);
             Assert.Equal("Harvest", HostScript.Text(s[0], "TutorialController/BgPaper/TitleBg"));
             Assert.Equal("Twice the crop", HostScript.Text(s[1], "TutorialController/BgPaper/TitleBg"));
             Assert.Equal("Sow again", HostScript.Text(s[2], "TutorialController/BgPaper/TitleBg"));
+            Assert.Equal("Feeding the hens", HostScript.Text(s[3], "TutorialController/BgPaper/TitleBg"));
             Assert.Equal(1, (int)HostScript.SaveData(data)["tutorial"]["Cut"]);
+            Assert.Equal("[0,0,0,0]", HostScript.SaveData(data)["field"]["item"].ToJsonString());
         }
         finally
         {
