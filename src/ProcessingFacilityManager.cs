@@ -473,9 +473,10 @@ public class ProcessingFacilityManager : MonoBehaviour {
         ItemList item = (ItemList)(int)System.Enum.Parse( typeof( ItemList ), this.name );
         // Opening a facility gives ten times its item experience value.
         PlayerController.AddExperience( li.Param[(int)item].ExperiencePoint * 10 );
-        PlayerController.AddDummyExperience( li.Param[(int)item].ExperiencePoint * 10 );
         m_BuildingCompletionFlag = false;
         StartCoroutine( OpenFacility() );
+        // Shown once the opening has turned touch off, so a level-up's dialog waits for the effect's end.
+        PlayerController.AddDummyExperience( li.Param[(int)item].ExperiencePoint * 10 );
     }
 
     IEnumerator OpenFacility() {
@@ -498,9 +499,12 @@ public class ProcessingFacilityManager : MonoBehaviour {
         // 完成時の演出
         m_ThisSprite.SetSprite( m_ThisSprite.atlas, m_ThisSprite.atlas.GetIndexByName( m_SpriteName ) );
         ChildObjectAllActive();
-        // Hides completion icons that ChildObjectAllActive just turned on.
+        // Hides completion icons and experience stars that ChildObjectAllActive just turned on.
         for( int i = 0; i < m_CompletionItem.Length; i++ ) {
             m_CompletionItem[i].gameObject.SetActive( false );
+        }
+        foreach( GameObject star in m_ExpStarList ) {
+            star.SetActive( false );
         }
         StopWorking();
         StopWorkingCat();

@@ -77,12 +77,12 @@ namespace UnityEngine
 
         // Brings m_Time up to now and fires the clip events passed on the way. A clip that plays
         // once stops at its end (or at 0 when played backwards) and rewinds; Loop, PingPong and
-        // ClampForever play on until stopped.
+        // ClampForever play on until stopped. An inactive object's clip waits, its events unfired.
         internal void Advance()
         {
             float now = Time.time;
             float from = m_Time;
-            if (!m_Enabled || now == m_Since)
+            if (!m_Enabled || now == m_Since || !m_Owner.gameObject.activeInHierarchy)
             {
                 m_Since = now;
                 return;

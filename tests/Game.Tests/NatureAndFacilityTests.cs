@@ -36,8 +36,8 @@ public class NatureAndFacilityTests
     }).ToArray();
 
     // Bought in the shop, carried beside the fields and built by a cat; with 700 of level 6's 720 experience points,
-    // tapped open (its opening's 100 cross the level: the level-up dialog, closed), then bread chosen in its menu and
-    // cooked from the wheat.
+    // tapped open (its opening's 100 cross the level: the level-up dialog once the effect has ended, closed), then bread
+    // chosen in its menu and cooked from the wheat.
     static readonly string[] BuildBakeryAndBake =
     {
         "tap UI/ShopButton", "wait 3", "tap UI/DialogShop/ScrollObj/BuildingShelf0/BAKERY/ItemIcon", "wait 1",
@@ -45,7 +45,7 @@ public class NatureAndFacilityTests
         "drag Game/FacilityBox/BAKERY Game/FieldBox/FIELD@12,-5", "wait 1", "tap UI/AssistButtons/DecideButton", "wait 5",
         "tap Game/FacilityBox/BAKERY", "wait 1", "screen", "wait 34", "screen",
         "gui DebugMenu", "wait 1", "gui +500", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1", "gui DebugMenu", "wait 1", "gui +100", "wait 1",
-        "tap Game/FacilityBox/BAKERY", "wait 10", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
+        "tap Game/FacilityBox/BAKERY", "wait 2", "screen", "wait 8", "screen", "tap UI/DialogLevelUp/CloseButton", "wait 2", "tap Game/FacilityBox/BAKERY", "wait 2", "screen",
         "tap UI/FacilityPopUp/Menu0", "wait 1", "tap UI/FacilityPopUp/CookButton", "wait 2",
         "wait 125", "tap Game/FacilityBox/BAKERY", "wait 3",
     };
@@ -154,15 +154,19 @@ public class NatureAndFacilityTests
             UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
             string output = Run(data, HostScript.MerchantWheat, LevelUp("+5"), BuildBakeryAndBake);
             UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
-            string[] screens = HostScript.Screens(output, 5);
+            string[] screens = HostScript.Screens(output, 6);
             // Tapped while built, it showed its grow meter, which went when the building was done (it showed the 30 s again).
             Assert.Contains("UI/GrowMeter/Timer", screens[1]);
             Assert.DoesNotContain("UI/GrowMeter\n", screens[2]);
-            // Its opening reached level 7 on the screen too; the dialog's close paid the level's coins once.
-            Assert.Equal("7", HostScript.Text(screens[3], "UI/DialogLevelUp/LevelFont"));
-            Assert.Equal((int)HostScript.SaveData(data)["user"]["money"], int.Parse(HostScript.Text(screens[4], "UI/MoneyText")));
+            // Its opening reached level 7 on the screen too, its dialog shown once the effect had ended; the dialog's close
+            // paid the level's coins once, and the experience shown is the save's.
+            Assert.DoesNotContain("UI/DialogLevelUp\n", screens[3]);
+            Assert.Equal("7", HostScript.Text(screens[4], "UI/DialogLevelUp/LevelFont"));
+            JsonNode user = HostScript.SaveData(data)["user"];
+            Assert.Equal((int)user["money"], int.Parse(HostScript.Text(screens[5], "UI/MoneyText")));
+            Assert.Equal((int)user["exp"], PlayerController.GetDummyExperience());
             Assert.Equal(int.Parse(HostScript.Text(screens[0], "UI/MoneyText")) - 200, int.Parse(HostScript.Text(screens[2], "UI/MoneyText")));
-            screens = new[] { screens[0], screens[4] };
+            screens = new[] { screens[0], screens[5] };
             // Bought for 200 coins; the cat built it and it opened with its menu; cooking took the wheat.
             Assert.Contains("Game/FacilityBox/BAKERY\n", screens[0]);
             Assert.Contains("UI/FacilityPopUp/Menu0\n", screens[1]);
