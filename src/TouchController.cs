@@ -2310,6 +2310,7 @@ public class TouchController : MonoBehaviour
 							if (!Property.release) {
 								Debug.Log("Free cat is not enough!!");
 							}
+							return;
 						}	
 					}
 				}
@@ -2384,6 +2385,7 @@ public class TouchController : MonoBehaviour
 						if (!Property.release) {
 							Debug.Log("Free cat is not enough!!");
 						}
+						return;
 					}
 				}
 				//水やり

@@ -184,6 +184,42 @@ public class NatureAndFacilityTests
         }
     }
 
+    // With no cat free, the axe dragged onto a tree and the pickaxe onto a rock each bring the caution and go back:
+    // nothing is thrown, and both tools, the tree and the rock are still there.
+    [Fact]
+    public void ToolsWithNoFreeCatShowTheCautionAndAreKept()
+    {
+        string data = HostScript.NewDataDir();
+        try
+        {
+            HostScript.Run(data, HostScript.FirstStart.Append("quit").ToArray());
+            JsonNode save = HostScript.SaveData(data);
+            HostScript.EndNewPlayerSteps(save);
+            save["user"]["all_cat"] = 0;
+            save["user"]["itemcount"][(int)ItemList.AX] = 1;
+            save["user"]["itemcount"][(int)ItemList.PICKAX] = 1;
+            HostScript.WriteSaveData(data, save);
+            var thrown = new System.Collections.Generic.List<System.Exception>();
+            UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
+            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "screen",
+                "tap Game/TreeBox/TREE1", "wait 1", "drag UI/AXPopUp/AX Game/TreeBox/TREE1", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2",
+                "tap Game/RockBox/ROCK", "wait 1", "drag UI/PickaxPopUp/PICKAX Game/RockBox/ROCK", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2", "quit");
+            UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
+            string[] screens = HostScript.Screens(output, 3);
+            Assert.Empty(thrown);
+            Assert.Equal("No cat is free.", HostScript.Text(screens[1], "UI/DialogCaution/CautionText"));
+            Assert.Equal("No cat is free.", HostScript.Text(screens[2], "UI/DialogCaution/CautionText"));
+            Assert.Equal(Count(screens[0], "Game/TreeBox/TREE1"), Count(screens[2], "Game/TreeBox/TREE1"));
+            Assert.Equal(Count(screens[0], "Game/RockBox/ROCK"), Count(screens[2], "Game/RockBox/ROCK"));
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.AX));
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.PICKAX));
+        }
+        finally
+        {
+            Directory.Delete(data, true);
+        }
+    }
+
     [Fact]
     public void SignboardOpensTheNextAreaAtItsLevelForItsPriceAfterItsBuildTime()
     {
