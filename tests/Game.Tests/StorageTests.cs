@@ -67,6 +67,21 @@ public class StorageTests
             Assert.Equal("2", HostScript.Text(screens[2], Silo + "WHEAT/CountFont"));
             Assert.Equal("x2", HostScript.Text(screens[2], wheat + "/ItemCountText"));
             Assert.Equal(2, HostScript.ItemCount(data, ItemList.WHEAT));
+
+            // With fifteen kinds held the fifth row starts below the screen: a drag up the shutter's scroller moves the list
+            // up to its limit (186), where the row's last item (bacon, at UI 278, -394) is dragged out and thrown away.
+            JsonNode save = HostScript.SaveData(data);
+            HostScript.EndNewPlayerSteps(save);
+            foreach (ItemList item in Enumerable.Range(0, 11).Select(i => (ItemList)i).Concat(new[] { ItemList.BREAD, ItemList.BUTTER, ItemList.DONUT, ItemList.BACON }))
+            {
+                save["user"]["itemcount"][(int)item] = 2;
+            }
+            HostScript.WriteSaveData(data, save);
+            const string scroller = "UI/ShutterParentManager/Scroller";
+            HostScript.Run(data, HostScript.NextStart.Concat(new[] { "drag " + scroller + "@0,-200 " + scroller + "@0,200", "wait 1",
+                "drag " + scroller + "@-22,-145 UI/ShutterNormalManager/TrashBox", "wait 1", "quit" }).ToArray());
+            Assert.Equal(1, HostScript.ItemCount(data, ItemList.BACON));
+            Assert.Equal(2, HostScript.ItemCount(data, ItemList.DONUT));
         }
         finally
         {
