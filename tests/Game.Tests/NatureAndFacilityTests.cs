@@ -201,9 +201,9 @@ public class NatureAndFacilityTests
             HostScript.WriteSaveData(data, save);
             var thrown = new System.Collections.Generic.List<System.Exception>();
             UnityEngine.EngineLoop.ExceptionThrown += thrown.Add;
-            string output = HostScript.Run(data, "wait 3", "tap BootController/title/Start", "wait 20", "screen",
+            string output = HostScript.Run(data, HostScript.NextStart.Take(3).Concat(new[] { "screen",
                 "tap Game/TreeBox/TREE1", "wait 1", "drag UI/AXPopUp/AX Game/TreeBox/TREE1", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2",
-                "tap Game/RockBox/ROCK", "wait 1", "drag UI/PickaxPopUp/PICKAX Game/RockBox/ROCK", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2", "quit");
+                "tap Game/RockBox/ROCK", "wait 1", "drag UI/PickaxPopUp/PICKAX Game/RockBox/ROCK", "wait 2", "screen", "tap UI/DialogCaution/CloseButton", "wait 2", "quit" }).ToArray());
             UnityEngine.EngineLoop.ExceptionThrown -= thrown.Add;
             string[] screens = HostScript.Screens(output, 3);
             Assert.Empty(thrown);
