@@ -59,7 +59,7 @@ public class ShutterParentManager : MonoBehaviour
 
     /// <summary>
     /// The pressed item (none while a dialog shows) carries its box's item; dropped, TrashBoxManager.DeleteItem
-    /// takes one (only while its lid is open), and the item goes back to its place, empty.
+    /// takes one (only while its lid is open) and shuts the lid, and the item goes back to its place, empty.
     /// </summary>
     void UpdateItemDrag(Camera cam)
     {
@@ -85,6 +85,7 @@ public class ShutterParentManager : MonoBehaviour
             if (trash != null)
             {
                 trash.DeleteItem(m_DragItem.m_Item);
+                trash.CloseUI();
             }
             m_DragItem.transform.localPosition = m_DragItemHome;
             m_DragItem.SetItem(ItemList.NONE);

@@ -57,7 +57,8 @@ public class StorageTests
             string output = HostScript.Run(data, HostScript.FirstStart.Concat(HostScript.MerchantWheat).Concat(new[]
             {
                 "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox", "wait 1", "screen",
-                "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox@-200,0", "wait 1", "screen",
+                // Once thrown, the item is not thrown again by a tap, nor by a drop beside the box.
+                "tap " + wheat + "/Item", "wait 1", "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox@-200,0", "wait 1", "screen",
                 // With the silo's dialog shown, a drop on the trash box behind it throws nothing away.
                 "tap UI/SiloButton", "wait 3", "drag " + wheat + "/Item UI/ShutterNormalManager/TrashBox", "wait 1", "screen", "quit",
             }).ToArray());
