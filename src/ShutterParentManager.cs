@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The item shutter: a panel that slides open while m_ShutterState is OPEN (touching it opens it)
 /// and closed otherwise. AutoClose also locks it shut until SetSlideParam(true). A drag that starts
-/// on it scrolls its item list (m_ItemList) between 0 and the limit SetLimit gives. A shutter item
+/// on it (no dialog shown) scrolls its item list (m_ItemList) between 0 and the limit SetLimit gives. A shutter item
 /// (ShutterItemHitCheck) pressed follows the pointer and, dropped, goes to the trash box it last touched.
 /// </summary>
 public class ShutterParentManager : MonoBehaviour
@@ -97,7 +97,7 @@ public class ShutterParentManager : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            m_Dragging = m_ShutterState == ShutterState.OPEN && IsUnderPointer();
+            m_Dragging = m_ShutterState == ShutterState.OPEN && !PanelManager.IsVisible() && IsUnderPointer();
             m_PrevMouse = Input.mousePosition;
         }
         else if (Input.GetMouseButton(0) && m_Dragging)
