@@ -49,8 +49,11 @@ public class CatController : MonoBehaviour {
 
 	void _Work(CharacterState state, Vector3 position, object param, bool checkAlreadyWorking = false){
 
-		// Returns null when no free cat exists, and that null is passed on as the worker.
+		// Returns null when no free cat exists, and then no work is started.
 		Character tCharacter = _GetNearFreeCat(position);
+		if(tCharacter == null){
+			return;
+		}
 		_Work (tCharacter, state, param, checkAlreadyWorking);
 	}
 
