@@ -416,11 +416,14 @@ public class CharacterAnimeManager : MonoBehaviour
     {
         spriteAnime.Stop ();
         _StopOtherAnime ();
+        animeState = null;
         _CallOnPlayCompleted ();
         // Cleared after the callback runs, so the callback still sees the finished animation as
         // CurrentAnime.
-        anime = CharaAnime.None;
-        _Clear ();
+        if (animeState == null) {
+            anime = CharaAnime.None;
+            _Clear ();
+        }
     }
 
     private void _Clear ()
@@ -494,7 +497,7 @@ public class CharacterAnimeManager : MonoBehaviour
             }
             // Option clips are picked when played, not here, so the current animation does not
             // switch to this option until it replays.
-            innerTable.Add (anime, pair.Value);
+            innerTable [anime] = pair.Value;
 
             List<CharaAnime> list;
             if (!obj2optionAnime.TryGetValue (anime, out list)) {
