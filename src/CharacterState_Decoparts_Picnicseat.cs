@@ -12,7 +12,7 @@ public class CharacterState_Decoparts_Picnicseat : CharacterState_DecopartsBase
     int sleepIndex = -1;    
     public override void OnFinished() {
         base.OnFinished();
-        ((Picnicseat)decoparts).Finish(sleepIndex);
+        if (decoparts != null) ((Picnicseat)decoparts).Finish(sleepIndex);
     }
     protected override IEnumerator DecopartsRoutine(object param_, bool resumed)
     {
