@@ -102,6 +102,7 @@ public class CharacterState_Farming : CharacterStateBase
 
 				nonWateredField.Clear();
 				nonWateredField.AddRange( fieldSet );
+				yield return null;
 				continue;
 			}
 
