@@ -128,6 +128,7 @@ public class CharacterState_Walk : CharacterStateBase
         }
         if(size == 0) {
             outJump = false;
+            beforeDirectionIndex = -1;
             return -1;
         }
 
