@@ -350,8 +350,10 @@ public class ConfigDialog : PanelManager {
 				}
 			},
 			() => {
-				// On a network failure the toggle and saved preference are left in the requested
-				// state, unlike the error-code branch.
+				// On a network failure the toggle and saved preference are restored, as in the
+				// error-code branch.
+				m_StopperButton.toggle();
+				PrefsAccessor.SetUseStopper(m_StopperButton.m_IsOn);
 				UIController.OpenNetworkErrorDialog (null);
 			});
 		}else{
@@ -371,6 +373,8 @@ public class ConfigDialog : PanelManager {
 				}
 			},
 			() => {
+				m_StopperButton.toggle();
+				PrefsAccessor.SetUseStopper(m_StopperButton.m_IsOn);
 				UIController.OpenNetworkErrorDialog (null);
 			});
 		}
