@@ -51,6 +51,7 @@ public class FacilityDialog : PanelManager {
 		// empty instead of appending to the previous facility's entries.
 		m_ItemList = new List <ItemList>();
 		m_MaterialList = new List <ItemList>();
+		m_ClearMaterial = new bool [6];
 	}
 #endregion
 
@@ -104,6 +105,8 @@ public class FacilityDialog : PanelManager {
 		// contiguously in ItemList order.
 		int	itemIconIndex = atlas.GetIndexByName("Item000");
 		int i = 0;
+		m_MaterialList.Clear();
+		m_ClearMaterial = new bool [6];
 
 		if (list.Param[ (int)parentItem].Material_0 != ItemList.NONE) {
 			for(int j = 0; j < list.Param[ (int)parentItem].MaterialCount_0; j++) {
