@@ -158,6 +158,7 @@ public class FriendIslandController : MonoBehaviour
     /// </summary>
     void OnGUI()
     {
+        if (!Debug.isDebugBuild) return;
         GUILayout.BeginArea(new Rect(100, 0, 200, 200));
         if (GUILayout.Button("Load"))
         {

@@ -6,5 +6,7 @@ namespace UnityEngine
         public static void Log(object message) { System.Console.WriteLine(message); }
         public static void LogWarning(object message) { System.Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { System.Console.WriteLine("Error: " + message); }
+        // The host runs the scenes as the editor's Play does, where the engine answers true.
+        public static bool isDebugBuild { get { return true; } }
     }
 }
