@@ -98,12 +98,12 @@ public class FriendIslandSwitch : MonoBehaviour
 		}
 		
         //ダイアログがあったら閉じるのを待つ
-        if (PanelManager.IsVisible()) StartCoroutine(WaitForCloseDialog());
+        if (PanelManager.IsVisible()) yield return StartCoroutine(WaitForCloseDialog());
 
         // An empty or unparsable response cancels the visit, so the home island loads instead.
         if (!success)
         {
-			StartCoroutine(this.WaitForCloseDialog());
+			yield return StartCoroutine(this.WaitForCloseDialog());
 			FriendIslandController.CancelMoveIsland();
 		}
 
