@@ -354,7 +354,7 @@ public class GameCamera : MonoBehaviour {
 			"onupdatetarget", gameObject,
 			"onupdate", "_UpdateZoomOutShopExpEffect",
 			"oncompletetarget", gameObject,
-			"oncomplete", "_OnCompleteZoomShopExpEffect"
+			"oncomplete", "_OnCompleteZoomOutShopExpEffect"
 			));
 	}
 	
