@@ -153,7 +153,7 @@ public class HTTP : Singleton<HTTP>
 
             if (wwwMultiRequestProgress != null)
             {
-                totalProgress = Enumerable.Sum<HTTPRequest>(MultiRequestList, s => s.www.progress);
+                totalProgress = Enumerable.Sum<HTTPRequest>(MultiRequestList, s => s.www != null ? s.www.progress : 0f);
                 wwwMultiRequestProgress(totalProgress / (float)MultiRequestList.Count);
             }
 
