@@ -282,6 +282,10 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
                 }
             }
         }
+        else if (failedCallBack != null)
+        {
+            failedCallBack();
+        }
     }
 
 
@@ -320,7 +324,7 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
         {
             if (assetName.StartsWith(prefix))
             {
-                return m_RoutingRules[prefix];
+                return "/" + m_RoutingRules[prefix] + "/";
             }
         }
 
