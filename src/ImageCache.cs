@@ -76,5 +76,9 @@ public static class ImageCache
         {
             File.Delete(tmpPath);
         }
+        if (action != null)
+        {
+            action();
+        }
     }
 }
