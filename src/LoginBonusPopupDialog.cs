@@ -122,7 +122,10 @@ public class LoginBonusPopupDialog : PanelManager
 		{
 			// The icon is taken from the atlas by the index set by the main dialog. An index of -1
 			// comes from an item type with no sprite.
-			m_ItemIcon.SetSprite( m_MainAtlas, m_IconSpriteIndex );
+			if( m_IconSpriteIndex >= 0 )
+			{
+				m_ItemIcon.SetSprite( m_MainAtlas, m_IconSpriteIndex );
+			}
 		}
 	}
 
