@@ -37,8 +37,8 @@ public class MeshCombination2 : MonoBehaviour
  
 		Dictionary<string ,Rect> dictTexName2Rect = new Dictionary<string, Rect> ();
 		for (int i = 0; i < m.Length; i++) {
-			// Keyed by texture name, so two renderers sharing a texture name make Add throw.
-			dictTexName2Rect.Add (m [i].material.mainTexture.name, uvlist [i]);
+			// Keyed by texture name, so renderers sharing a texture name share one rect.
+			dictTexName2Rect [m [i].material.mainTexture.name] = uvlist [i];
 		}
  
 		foreach (MeshRenderer r in m) {
