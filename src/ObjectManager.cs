@@ -345,7 +345,7 @@ public class ObjectManager : MonoBehaviour {
                 }
             } else {
                 m_PuttingScaleDeltaTime = 0;
-                m_OldScale = objectSprite.scale;
+                m_OldScale = new Vector2(Mathf.Abs(objectSprite.scale.x), objectSprite.scale.y);
                 m_TargetHeightScale = m_TargetHeightScaleList[m_AnimationCounter];
             }
 
