@@ -216,7 +216,7 @@ public class OrderTool : MonoBehaviour
 								                   + unlockLevel + "\t"
 								                   + (this.level) + "\t0\t0\t1\t"
 								                   + ia.ObjectName + "\t1\t" +  ib.ObjectName + "\t1\t"
-								                   + ic.ObjectName + "\t0\t"
+								                   + ic.ObjectName + "\t1\t"
 								                   + "NONE\t0\tNONE\t0\t\t"
 								                   + waitTime
 								                   + "\t" + (unlockLevel) );
