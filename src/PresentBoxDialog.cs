@@ -359,6 +359,7 @@ public class PresentBoxDialog : PanelManager
             var acceptedItems = PlayerController.GetPresentIds();
             // Presents whose ids are already recorded locally are filtered out before paging.
             presentList = presentList.Where(c => !acceptedItems.Contains(c.id)).ToList();
+            m_NowPageNum = Mathf.Min(m_NowPageNum, m_ButtonList.Length > 0 ? Mathf.Max(0, presentList.Count - 1) / m_ButtonList.Length : 0);
 
             for (int i = 0; i < m_ButtonList.Length; i++)
             {
