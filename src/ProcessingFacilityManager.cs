@@ -229,7 +229,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
 
     /// <summary>
     /// itemIndex is both the table row and the ItemList value. Materials are deducted slot by slot
-    /// and stop at the first failed deduction; earlier deductions are not restored here.
+    /// and stop at the first failed deduction; earlier deductions are then restored.
     /// </summary>
     public bool SetItem( int itemIndex ) {
         ItemListParam li = GameController.sInstance.m_ItemList;
@@ -237,24 +237,30 @@ public class ProcessingFacilityManager : MonoBehaviour {
         Dictionary<ItemList, int> itemDic = new Dictionary<ItemList, int>();
         if( li.Param[itemIndex].Material_0 != ItemList.NONE ) {
             execute = PlayerController.AddItemCount( li.Param[itemIndex].Material_0, -li.Param[itemIndex].MaterialCount_0 );
-            itemDic.Add( li.Param[itemIndex].Material_0, li.Param[itemIndex].MaterialCount_0 );
+            if( execute ) { itemDic.Add( li.Param[itemIndex].Material_0, li.Param[itemIndex].MaterialCount_0 ); }
         }
 
         if( execute && li.Param[itemIndex].Material_1 != ItemList.NONE ) {
             execute = PlayerController.AddItemCount( li.Param[itemIndex].Material_1, -li.Param[itemIndex].MaterialCount_1 );
-            itemDic.Add( li.Param[itemIndex].Material_1, li.Param[itemIndex].MaterialCount_1 );
+            if( execute ) { itemDic.Add( li.Param[itemIndex].Material_1, li.Param[itemIndex].MaterialCount_1 ); }
         }
         if( execute && li.Param[itemIndex].Material_2 != ItemList.NONE ) {
             execute = PlayerController.AddItemCount( li.Param[itemIndex].Material_2, -li.Param[itemIndex].MaterialCount_2 );
-            itemDic.Add( li.Param[itemIndex].Material_2, li.Param[itemIndex].MaterialCount_2 );
+            if( execute ) { itemDic.Add( li.Param[itemIndex].Material_2, li.Param[itemIndex].MaterialCount_2 ); }
         }
         if( execute && li.Param[itemIndex].Material_3 != ItemList.NONE ) {
             execute = PlayerController.AddItemCount( li.Param[itemIndex].Material_3, -li.Param[itemIndex].MaterialCount_3 );
-            itemDic.Add( li.Param[itemIndex].Material_3, li.Param[itemIndex].MaterialCount_3 );
+            if( execute ) { itemDic.Add( li.Param[itemIndex].Material_3, li.Param[itemIndex].MaterialCount_3 ); }
         }
 
         // シャッター内素材減らす 
-        ShutterNormalManager.sInstance.SetInnerShutter( itemDic );
+        if( execute ) {
+            ShutterNormalManager.sInstance.SetInnerShutter( itemDic );
+        } else {
+            foreach( var pair in itemDic ) {
+                PlayerController.AddItemCount( pair.Key, pair.Value );
+            }
+        }
 
 
         if( execute ) {
@@ -295,7 +301,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
         }
         // SetShortTimeFlag forces the head item to finish on the next tick regardless of elapsed
         // time.
-        if( m_DeltaTime >= m_WaitTime || m_ShortTimeFlag ) {
+        if( ( m_DeltaTime >= m_WaitTime || m_ShortTimeFlag ) && m_CompletionItemList.Count < 9 ) {
             m_CountDownStartFlag = false;
             m_DeltaTime = 0;
 

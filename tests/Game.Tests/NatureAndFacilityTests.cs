@@ -278,6 +278,19 @@ public class NatureAndFacilityTests
             // After the restart the dairy opens its menu, with no item collected from an empty tray.
             Assert.Contains("UI/FacilityPopUp/Menu0\n", restart);
             Assert.Equal(0, HostScript.ItemCount(data, ItemList.WHEAT));
+            // A butter done an hour ago while nine wait in the dairy's tray (its id is 2) stays queued, and takes the
+            // place of the one collected.
+            save = HostScript.SaveData(data);
+            save["facility"]["time"] = new JsonArray("2,0,False," + System.DateTime.Now.AddHours(-1).Ticks);
+            save["facility"]["item"] = new JsonArray("2,0," + (int)ItemList.BUTTER);
+            save["facility"]["completion_item"] = new JsonArray(Enumerable.Range(0, 9).Select(i => (JsonNode)("2," + (int)ItemList.BUTTER)).ToArray());
+            HostScript.WriteSaveData(data, save);
+            HostScript.RunWithGameClock(data, HostScript.NextStart.Concat(new[]
+                { "tap TutorialController/BgPaper/CloseButton", "wait 2", "tap Game/FacilityBox/DAIRY", "wait 3", "quit" }).ToArray());
+            JsonNode facility = HostScript.SaveData(data)["facility"];
+            Assert.Equal(9, facility["completion_item"].AsArray().Count);
+            Assert.Empty(facility["item"].AsArray());
+            Assert.Equal(2, HostScript.ItemCount(data, ItemList.BUTTER));
         }
         finally
         {
