@@ -143,8 +143,7 @@ public class ShopLevelController : MonoBehaviour
 	/// </summary>
 	public static void AddShopExperience(int point)
 	{
-		sInstance.totalExperience += point;
-		sInstance._SetExperience(sInstance.totalExperience);
+		sInstance._SetExperience(sInstance.totalExperience + point);
 	}
 
 	private static void _OnDummyLevelUp(int level)
