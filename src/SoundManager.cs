@@ -170,6 +170,7 @@ public class SoundManager : EL_Singleton<SoundManager>
 	string			currentJingleFile = string.Empty;
 	Action			callBackJingle = null;
 	bool			isBGMVolumeResume;
+	float			jingleBGMVolume = 1.0f;
 
 	/// <summary>
 	/// Holds one slot per SE id. Playing the same id again overwrites the slot, so only the newest
@@ -401,14 +402,15 @@ public class SoundManager : EL_Singleton<SoundManager>
 		// 以前のジングルを削除
 		if (currentJingle != null)
 		{
-			// A jingle that was cut off never calls its completion, so this flag makes the next
-			// completion skip the volume restore and the callback.
-			isBGMVolumeResume = true;
+			// A jingle that was cut off never calls its completion, so the next completion
+			// restores the volume saved before the first jingle.
+			isBGMVolumeResume = false;
 
 			Destroy(currentJingle);
 			currentJingle = null;
 		} else {
 			isBGMVolumeResume = false;
+			jingleBGMVolume = currentBGMVolume;
 		}
 		
 		Debug.Log("Play" + path);
@@ -420,12 +422,12 @@ public class SoundManager : EL_Singleton<SoundManager>
 		oscomp.SE = clip;
 
 		{
-			float oldBgmVolume = currentBGMVolume;
+			float oldBgmVolume = jingleBGMVolume;
 			// Lowers the music to a quarter while the jingle plays, e.g. 1.0 becomes 0.25. The
 			// captured value is the level restored afterwards.
 			SetBGMVolume(oldBgmVolume * 0.25F);
-			// oldBgmVolume is read after any earlier ducking. If a jingle interrupts another, the
-			// captured value is already the lowered level.
+			// oldBgmVolume is the level saved before any earlier ducking, so a jingle that
+			// interrupts another still restores the original level.
 			oscomp.SetCompleteDelegate(() => OnCompleteJingle(oldBgmVolume));
 		}
 
