@@ -95,8 +95,9 @@ public class Trampoline : DecopartsManager
 
         // Compared in local space, so character and trampoline are assumed to share a parent.
         Vector3 charaPos = chara.transform.localPosition - transform.localPosition;
+        Vector3[] points = RevisionTurn(entryPoint);
 
-        foreach (var point in entryPoint)
+        foreach (var point in points)
         {
             // 0.2 is a squared distance, so a character must stand within about 0.45 units of an
             // entry point.
@@ -110,8 +111,8 @@ public class Trampoline : DecopartsManager
             use = true;
 
             var param = new RoutineParam();
-            // Passes the unrotated points, unlike GetEntryPoints which applies RevisionTurn.
-            param.entryPoint = entryPoint;
+            // Passes the rotated points, as GetEntryPoints does with RevisionTurn.
+            param.entryPoint = points;
             param.jumpPosition = jumpPosition;
             return CreateParam(CharacterState.Decoparts_Trampoline, param);
         }
