@@ -224,10 +224,13 @@ public class WebRequest:MonoBehaviour{
 		Singleton<HTTPRequest2>.I.RequestAPI<BackupModel>("/save/backuppre", 
 				new APISuccess<BackupModel>(result => {
 			m_VisibleConnectingPanel = true;
-			// If the seed is missing, only a log is written. Neither successAct nor falidAct runs,
-			// so the caller gets no callback at all.
+			// If the seed is missing, a log is written and falidAct runs instead of successAct,
+			// when one is given.
 			if (result.seed == null) {
 				Debug.LogError("SaveBackup pre. seed is null");
+				if(falidAct != null) {
+					falidAct();
+				}
 				return;
 			}
 			successAct(result);
@@ -369,8 +372,11 @@ public class WebRequest:MonoBehaviour{
 					return;			
 				}), () =>{
 					UIController.OpenNetworkErrorDialog(null);
+					UIController.GetDialog<UseRubyDialog>().ResetDoubleTouch();
 					return;	
 				});
+		} else {
+			UIController.GetDialog<UseRubyDialog>().ResetDoubleTouch();
 		}
 	}
 	
