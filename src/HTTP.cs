@@ -242,9 +242,9 @@ public class HTTP : Singleton<HTTP>
     public static string URLToAssetBundleName(string assetURL)
     {
         string option = ".android";
-        var stub = new System.Uri(assetURL);
-        Debug.Log(stub.Segments[stub.Segments.Length - 1].Replace(option + ".unity3d", String.Empty));
-        return stub.Segments[stub.Segments.Length - 1].Replace(option + ".unity3d", String.Empty);
+        var uri = new System.Uri(assetURL);
+        Debug.Log(uri.Segments[uri.Segments.Length - 1].Replace(option + ".unity3d", String.Empty));
+        return uri.Segments[uri.Segments.Length - 1].Replace(option + ".unity3d", String.Empty);
     }
 
     public static string GetHost()

@@ -118,19 +118,19 @@ public class HTTPRequest2 : Singleton<HTTPRequest2>
 
     private void ReqesutAPISuccess<T>(WWW www, APISuccess<T> successCallBack) where T : BaseModel<T>, new()
     {
-        var stub = Regex.Unescape(www.text);
+        var json = Regex.Unescape(www.text);
         T ret;
-        if (stub == "[]" || string.IsNullOrEmpty(stub))
+        if (json == "[]" || string.IsNullOrEmpty(json))
         {
             ret = new T();
         }
         else if ((typeof(T) == typeof(FriendIslandGetIslandModel)))
         {
-            ret = Nyanko.JSONSerializer.Deserialize<T>(stub);
+            ret = Nyanko.JSONSerializer.Deserialize<T>(json);
         }
         else
         {
-            ret = JSONSerializer.Deserialize<T>(stub);
+            ret = JSONSerializer.Deserialize<T>(json);
         }
         successCallBack(ret);
         

@@ -8,16 +8,16 @@ public static class ImageCache
 
     public static string URLToFileUrl(string url)
     {
-        Uri stub = new Uri(url);
-        return string.Format("file://{0}/{1}", CACHE_PATH, string.Join("", stub.Segments));
+        Uri uri = new Uri(url);
+        return string.Format("file://{0}/{1}", CACHE_PATH, string.Join("", uri.Segments));
     }
 
     public static string URLToFilePath(string url)
     {
         if (url.StartsWith("http"))
         {
-            Uri stub = new Uri(url);
-            return CACHE_PATH + string.Join("", stub.Segments);
+            Uri uri = new Uri(url);
+            return CACHE_PATH + string.Join("", uri.Segments);
         }
         else
         {
@@ -52,11 +52,11 @@ public static class ImageCache
             return;
         }
         string cachePath = URLToFilePath(url);
-        Uri stub = new Uri(cachePath);
+        Uri uri = new Uri(cachePath);
         string dirPath = string.Empty;
-        for (int i = 0; i < stub.Segments.Length - 1; ++i)
+        for (int i = 0; i < uri.Segments.Length - 1; ++i)
         {
-            dirPath += stub.Segments[i];
+            dirPath += uri.Segments[i];
             if (Directory.Exists(dirPath) == false)
             {
                 Directory.CreateDirectory(dirPath);
