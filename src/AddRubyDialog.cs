@@ -160,7 +160,7 @@ public class AddRubyDialog : PanelManager
 
 		case "Button_item01":
 			Native.TrackPageView("/RubyShop/item01");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item01", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item01", null) + "]");
 			// Button index maps to goldItems order; PurchaseItem ignores presses before the list
 			// loads.
 			PurchaseItem(0);
@@ -168,38 +168,38 @@ public class AddRubyDialog : PanelManager
 
 		case "Button_item02":
 			Native.TrackPageView("/RubyShop/item02");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item02", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item02", null) + "]");
 			PurchaseItem(1);
 			break;
 			
 		case "Button_item03":
 			Native.TrackPageView("/RubyShop/item03");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item03", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item03", null) + "]");
 			PurchaseItem(2);
 			break;
 
 		case "Button_item04":
 			Native.TrackPageView("/RubyShop/item04");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item04", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item04", null) + "]");
 			PurchaseItem(3);
 			break;
 			
 		case "Button_item05":
 			Native.TrackPageView("/RubyShop/item05");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item05", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item05", null) + "]");
 			PurchaseItem(4);
 			break;
 
 		case "Button_item06":
 			Native.TrackPageView("/RubyShop/item06");
-			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/RubyShop/item06", null) + "]");
+			WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/RubyShop/item06", null) + "]");
 			PurchaseItem(5);
 			break;
 
 		case "TokuteiButton":
 			if (GameController.IsInGameScene())
 			{
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/Ruby/commercialtransactions", null) + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Ruby/commercialtransactions", null) + "]");
 			}
 			Native.TrackPageView("/Ruby/commercialtransactions");
 			UIController.OpenWebView("/help/commercialtransactions");
@@ -208,7 +208,7 @@ public class AddRubyDialog : PanelManager
 		case "ShikinButton":
 			if (GameController.IsInGameScene())
 			{
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/Ruby/paymenthelp", null) + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Ruby/paymenthelp", null) + "]");
 			}
 			Native.TrackPageView("/Ruby/paymenthelp");
 			UIController.OpenWebView("/help/paymenthelp");
@@ -217,7 +217,7 @@ public class AddRubyDialog : PanelManager
 		case "RubyButton":
 			if (GameController.IsInGameScene())
 			{
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/Ruby/termsgold", null) + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Ruby/termsgold", null) + "]");
 			}
 			Native.TrackPageView("/Ruby/termsgold");
 			UIController.OpenWebView("/help/termsgold");

@@ -306,7 +306,7 @@ public class CatController : MonoBehaviour {
 				check[cur] = true;
 				list.Add (cur);
 
-				int[] pm = new [] {1, -1, 30, -30};
+				int[] pm = new [] {1, -1, MapController.m_MapColumn, -MapController.m_MapColumn};
 				foreach(int dir in pm){
 					int next = cur + dir;
 					// Only the index range is checked, so ±1 steps can wrap between rows unless

@@ -1234,7 +1234,7 @@ public class CharacterStateBase
     static ObjectCacheManager<NODE> nodePool = new ObjectCacheManager<NODE>();
     static ObjectCacheManager<VISITED> visitedPool = new ObjectCacheManager<VISITED>();
 
-    protected static readonly int MapColumn = 30;
+    protected static readonly int MapColumn = MapController.m_MapColumn;
     protected static readonly int[] DirectionGridIdOffset4 = new int[]
     {
         -MapColumn,

@@ -150,7 +150,7 @@ public class ChargeProtectionDialog : PanelManager {
 				// Server log is skipped while the game is still booting; the page-view tracking
 				// above is still sent.
 				if(GameController.IsStartBoot()==false){
-					WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/InputParentalGateSccess/Ruby") + "]");
+					WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/InputParentalGateSccess/Ruby") + "]");
 				}
 				AddRubyDialog addRubyDialog = UIController.GetDialog<AddRubyDialog>();
 				if(addRubyDialog != null){
@@ -160,7 +160,7 @@ public class ChargeProtectionDialog : PanelManager {
 			case "DialogConfig":
 				Native.TrackPageView("/InputParentalGateSccess/Config");
 				if(GameController.IsStartBoot()==false){
-					WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/InputParentalGateSccess/Config") + "]");
+					WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/InputParentalGateSccess/Config") + "]");
 				}
 				UIController.OpenDialog("DialogConfig");
 				break;
@@ -182,7 +182,7 @@ public class ChargeProtectionDialog : PanelManager {
 		QuestionTextSet ();
 
 		Native.TrackPageView("/InputParentalGateFailure");
-		WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/InputParentalGateFailure") + "]");
+		WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/InputParentalGateFailure") + "]");
 	}
 	
 }

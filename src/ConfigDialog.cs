@@ -141,7 +141,7 @@ public class ConfigDialog : PanelManager {
 		case "SecurityButton":
 			Native.TrackPageView("/Config/Security");
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/Security") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/Security") + "]");
 			}
 			// The toggle shows the requested state; it is saved only after the server accepts the
 			// password in SaveSecurityStatus.
@@ -226,7 +226,7 @@ public class ConfigDialog : PanelManager {
 		case "UseButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/terms") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/terms") + "]");
 			}
 			
 			Native.TrackPageView("/Config/terms");
@@ -235,7 +235,7 @@ public class ConfigDialog : PanelManager {
 			
 		case "RubyButton":
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/termsgold") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/termsgold") + "]");
 			}
 			Native.TrackPageView("/Config/termsgold");
 			UIController.OpenWebView("/help/termsgold");
@@ -244,7 +244,7 @@ public class ConfigDialog : PanelManager {
 		case "PrivacyButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/privacy") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/privacy") + "]");
 			}
 			Native.TrackPageView("/Config/privacy");
 			Native.OpenURL("http://www.publisher.example/app/privacypolicy/hoshinyan/en.html");
@@ -253,7 +253,7 @@ public class ConfigDialog : PanelManager {
 		case "TokuteiButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/commercialtransactions") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/commercialtransactions") + "]");
 			}
 			Native.TrackPageView("/Config/commercialtransactions");
 			UIController.OpenWebView("/help/commercialtransactions");
@@ -262,7 +262,7 @@ public class ConfigDialog : PanelManager {
 		case "ShikinButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/paymenthelp") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/paymenthelp") + "]");
 			}
 			Native.TrackPageView("/Config/paymenthelp");
 			UIController.OpenWebView("/help/paymenthelp");
@@ -271,7 +271,7 @@ public class ConfigDialog : PanelManager {
 		case "HelpButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/inquiry") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/inquiry") + "]");
 			}
 			Native.TrackPageView("/Config/inquiry");
 			UIController.OpenWebView("/help/inquiry");
@@ -285,7 +285,7 @@ public class ConfigDialog : PanelManager {
 			});
 		
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/license") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/license") + "]");
 			}
 			Native.TrackPageView("/Config/license");
 			UIController.OpenWebView("/help/license");
@@ -294,7 +294,7 @@ public class ConfigDialog : PanelManager {
 		case "ItemizeButton":
 			
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/havingruby") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/havingruby") + "]");
 			}
 			Native.TrackPageView("/Config/havingruby");
 			UIController.OpenWebView("/help/havingruby");
@@ -303,7 +303,7 @@ public class ConfigDialog : PanelManager {
 		case "PresentBoxButton":
 
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/PresentBoxButton") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/PresentBoxButton") + "]");
 			}
 			Native.TrackPageView("/Config/PresentBoxButton");
 			// The present box opens only after the list is fetched; a failure shows the network
@@ -318,7 +318,7 @@ public class ConfigDialog : PanelManager {
 		case "SerialButton":
 
 			if(GameController.IsInGameScene () == true){
-				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson (7, 0, 0, "/Config/SerialButton") + "]");
+				WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson ((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/Config/SerialButton") + "]");
 			}
 			Native.TrackPageView("/Config/SerialButton");
 			UIController.OpenDialog("DialogSerialInput");

@@ -330,7 +330,7 @@ public class GameController : MonoBehaviour
 
             // ゲーム起動時の行動ログ
             WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(
-                7,
+                (int)LogController.LOGTYPE.PAGEVIEW,
                 0,
                 0,
                 "/BootStartButton/Lv" + PlayerController.GetLevel() //attribute
@@ -1194,7 +1194,7 @@ public class GameController : MonoBehaviour
             {
                 //畑
                 GameObject fieldObject;
-                itemId = 13;
+                itemId = (int)ItemList.FIELD;
                 // The four starter fields get ids 0 to 3 in this order, at cells 72, 73, 102 and
                 // 103.
                 for (int fieldCount = 0; fieldCount < 4; fieldCount++)
@@ -1235,7 +1235,7 @@ public class GameController : MonoBehaviour
             if (objDentarou.transform.name == "CHICKENCOOP")
             {
                 //鶏小屋
-                itemId = 14;
+                itemId = (int)ItemList.CHICKENCOOP;
                 mapsId = 252;
                 GameObject chickenInstances = (GameObject)Instantiate(objDentarou);
                 chickenInstances.transform.parent = m_ChickenCoopBox.transform;
@@ -1256,7 +1256,7 @@ public class GameController : MonoBehaviour
             if (objDentarou.transform.name == "ROCK")
             {
                 //岩
-                itemId = 38;
+                itemId = (int)ItemList.ROCK;
 
                 //開始時に岩を広げられるようにするマップID
                 int[] rockMapIds = new int[]
@@ -1326,7 +1326,7 @@ public class GameController : MonoBehaviour
 
             if (objDentarou.transform.name == "ROCKSTAR")
             {
-                itemId = 43;
+                itemId = (int)ItemList.ROCKSTAR;
                 mapsId = 764;
 
                 GameObject rockObjet = (GameObject)Instantiate(objDentarou);

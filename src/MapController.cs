@@ -135,52 +135,52 @@ public class MapController : MonoBehaviour
     {
         for(int i = 0; i < 12; i++)
         {
-            for(int j = 0; j < 30; j++)
+            for(int j = 0; j < m_MapColumn; j++)
             {
                 if (j == 14 || j == 15)
                 {
-                    m_MapGrid[j + i * 30].m_ObjectType = -1002;
+                    m_MapGrid[j + i * m_MapColumn].m_ObjectType = -1002;
                 }
                 if(j > 9 && j < EXTEND_AREA_COUNT)
                 {
-                    m_MapGrid[j + i * 30].m_IsExtended = true;
+                    m_MapGrid[j + i * m_MapColumn].m_IsExtended = true;
                 }
                 else
                 {
-                    m_MapGrid[j + i * 30].m_ObjectType = -1000;
+                    m_MapGrid[j + i * m_MapColumn].m_ObjectType = -1000;
                 }
             }
         }
-        for(int i = 12; i < 30; i++)
+        for(int i = 12; i < m_MapRow; i++)
         {
-            for(int j = 0; j < 30; j++)
+            for(int j = 0; j < m_MapColumn; j++)
             {
-                m_MapGrid[j + i * 30].m_ObjectType = -1000;
+                m_MapGrid[j + i * m_MapColumn].m_ObjectType = -1000;
             }
         }
 
         // Tiles 130-133, 160-163 and 190-193 are columns 10-13 of rows 4, 5 and 6.
-        m_MapGrid[130].m_ObjectType = -1001;
-        m_MapGrid[131].m_ObjectType = -1001;
-        m_MapGrid[132].m_ObjectType = -1001;
-        m_MapGrid[133].m_ObjectType = -1001;
+        m_MapGrid[130].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[131].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[132].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[133].m_ObjectType = (int)ObjectType.ToyBox;
 
-        m_MapGrid[160].m_ObjectType = -1001;
-        m_MapGrid[161].m_ObjectType = -1001;
-        m_MapGrid[162].m_ObjectType = -1001;
-        m_MapGrid[163].m_ObjectType = -1001;
+        m_MapGrid[160].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[161].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[162].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[163].m_ObjectType = (int)ObjectType.ToyBox;
 
-        m_MapGrid[190].m_ObjectType = -1001;
-        m_MapGrid[191].m_ObjectType = -1001;
-        m_MapGrid[192].m_ObjectType = -1001;
-        m_MapGrid[193].m_ObjectType = -1001;
+        m_MapGrid[190].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[191].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[192].m_ObjectType = (int)ObjectType.ToyBox;
+        m_MapGrid[193].m_ObjectType = (int)ObjectType.ToyBox;
 
         for (int i = 0; i < 30; i++)
         {
-            // The last column of every row and the last row (870-899) get -1005, overwriting
+            // The last column of every row and the last row (870-899) are blocked, overwriting
             // earlier values.
-            m_MapGrid[(i + 1) * 30 - 1].m_ObjectType = -1005;
-            m_MapGrid[899 - i].m_ObjectType = -1005;
+            m_MapGrid[(i + 1) * m_MapColumn - 1].m_ObjectType = (int)MapGridData.ObjectTypeList.BLOCK;
+            m_MapGrid[899 - i].m_ObjectType = (int)MapGridData.ObjectTypeList.BLOCK;
         }
 
         SetExtendView();
@@ -195,7 +195,7 @@ public class MapController : MonoBehaviour
         var type = m_MapGrid[mapId].m_ObjectType;
         m_MapGrid[mapId].m_IsExtended = true;
         if (type == -1000) m_MapGrid[mapId].m_ObjectType = -1;
-        else if (type == 38)
+        else if (type == (int)ItemList.ROCK)
         {
             foreach (Transform child in GameController.sInstance.m_RockBox.transform)
             {
@@ -206,7 +206,7 @@ public class MapController : MonoBehaviour
                 }
             }
         }
-        else if (type == 40 || type == 41 || type == 42)
+        else if (type == (int)ItemList.TREE1 || type == (int)ItemList.TREE2 || type == (int)ItemList.TREE3)
         {
             foreach (Transform child in GameController.sInstance.m_TreeBox.transform)
             {
@@ -217,7 +217,7 @@ public class MapController : MonoBehaviour
                 }
             }
         }
-        else if (type == 43)
+        else if (type == (int)ItemList.ROCKSTAR)
         {
             foreach (Transform child in GameController.sInstance.m_StarRockBox.transform)
             {
@@ -238,11 +238,11 @@ public class MapController : MonoBehaviour
         int xMax = 10 - phase * 2;
         for (int i = 0; i < 12; i++)
         {
-            for (int j = 0; j < 30; j++)
+            for (int j = 0; j < m_MapColumn; j++)
             {
                 if (xMax <= j && j < 10)
                 {
-                    sInstance.OpenAreaCheck(j + i * 30);
+                    sInstance.OpenAreaCheck(j + i * m_MapColumn);
                 }
             }
         }
@@ -255,11 +255,11 @@ public class MapController : MonoBehaviour
         int xMax = EXTEND_AREA_COUNT + phase * 2;
         for (int i = 0; i < 12; i++)
         {
-            for (int j = 0; j < 30; j++)
+            for (int j = 0; j < m_MapColumn; j++)
             {
                 if (EXTEND_AREA_COUNT <= j && j < xMax)
                 {
-                    sInstance.OpenAreaCheck(j + i * 30);
+                    sInstance.OpenAreaCheck(j + i * m_MapColumn);
                 }
             }
         }
@@ -271,11 +271,11 @@ public class MapController : MonoBehaviour
         int xMax = 10 - phase * 2;
         for (int i = 15; i < 29; i++)
         {
-            for (int j = 0; j < 30; j++)
+            for (int j = 0; j < m_MapColumn; j++)
             {
                 if (xMax <= j && j < 10)
                 {
-                    sInstance.OpenAreaCheck(j + i * 30);
+                    sInstance.OpenAreaCheck(j + i * m_MapColumn);
                 }
             }
         }
@@ -287,11 +287,11 @@ public class MapController : MonoBehaviour
         int xMax = EXTEND_AREA_COUNT + phase * 2;
         for (int i = 15; i < 29; i++)
         {
-            for (int j = 0; j < 30; j++)
+            for (int j = 0; j < m_MapColumn; j++)
             {
                 if (EXTEND_AREA_COUNT <= j && j < xMax)
                 {
-                    sInstance.OpenAreaCheck(j + i * 30);
+                    sInstance.OpenAreaCheck(j + i * m_MapColumn);
                 }
             }
         }
@@ -304,11 +304,11 @@ public class MapController : MonoBehaviour
         if (phase == 0) return;
         for (int i = 15; i < 29; i++)
         {
-            for (int j = 0; j < 30; j++)
+            for (int j = 0; j < m_MapColumn; j++)
             {
                 if (j >= 10 && j < EXTEND_AREA_COUNT)
                 {
-                    sInstance.OpenAreaCheck(j + i * 30);
+                    sInstance.OpenAreaCheck(j + i * m_MapColumn);
                 }
             }
         }
@@ -317,7 +317,7 @@ public class MapController : MonoBehaviour
         // lanes so IsThroughObject lets a character cross between them.
         for (int i = 12; i < 15; i++)
         {
-            int index = 14 + i * 30;
+            int index = 14 + i * m_MapColumn;
             m_MapGrid[index].m_ObjectType = -1003;
             m_MapGrid[index].m_ObjectId = 0;
             m_MapGrid[index+1].m_ObjectType = -1003;
@@ -325,12 +325,12 @@ public class MapController : MonoBehaviour
         }
 
         // Tile 764 (row 25, column 14) is skipped and keeps the type it got from OpenAreaCheck.
-        int bridgeIndex = 14 + 25 * 30;
+        int bridgeIndex = 14 + 25 * m_MapColumn;
         for (int i = 0; 15 + i < 29; i++)
         {
             for (int j = 0; j < 2; j++)
             {
-                int index = 14 + j + (15 + i) * 30;
+                int index = 14 + j + (15 + i) * m_MapColumn;
                 if (index == bridgeIndex) continue;
                 m_MapGrid[index].m_ObjectType = -1002;
             }

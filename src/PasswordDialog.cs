@@ -76,7 +76,7 @@ public class PasswordDialog : PanelManager
             {
                 //OK
                 Native.TrackPageView("/InputPasswordSccess");
-                WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/InputPasswordSccess", null) + "]");
+                WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/InputPasswordSccess", null) + "]");
 
                 CheckSuccess();
             }
@@ -86,7 +86,7 @@ public class PasswordDialog : PanelManager
                 UIController.OpenOkDialogStartCoroutine (null,  GameString.GetString ("SAFETY_ERROR_PASSWORD_COMPARE", false, true), null, null, false);
                 
                 Native.TrackPageView("/InputPasswordFailure");
-                WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson(7, 0, 0, "/InputPasswordFailure", null) + "]");
+                WebRequest.sInstance.sendLogData("[" + LogController.GenerateLogDataJson((int)LogController.LOGTYPE.PAGEVIEW, 0, 0, "/InputPasswordFailure", null) + "]");
             }
         },
         () =>

@@ -853,7 +853,7 @@ public class PlayerController : MonoBehaviour
         if (newMoney != 0)
         {
             LogController.I.SendCoinLogData(
-                    0, newMoney, "LevelUp", null);
+                    LogController.CoinGetHistoryTable.LevelUp, newMoney, "LevelUp", null);
         }
     }
 

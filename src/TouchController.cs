@@ -2058,7 +2058,7 @@ public class TouchController : MonoBehaviour
 
 			//Find self
 			Vector2Int coordinate = MapController.GetCoordinateByMapId(Count);
-			if (MapController.GetGrid(coordinate).m_ObjectType == -1005) {
+			if (MapController.GetGrid(coordinate).m_ObjectType == (int)MapGridData.ObjectTypeList.BLOCK) {
 				continue;
 			}
 
@@ -2072,7 +2072,7 @@ public class TouchController : MonoBehaviour
 				//Size取る
 				Vector2Int objEndPoint = coordinate + new Vector2Int(-maskSize, maskSize);
 
-				if (!MapController.Inside(objEndPoint) || MapController.GetGrid(objEndPoint).m_ObjectType == -1005)
+				if (!MapController.Inside(objEndPoint) || MapController.GetGrid(objEndPoint).m_ObjectType == (int)MapGridData.ObjectTypeList.BLOCK)
 				{
 					continue;
 				}
@@ -3128,37 +3128,37 @@ public class TouchController : MonoBehaviour
 				case 4:
 					args.Add(om.m_MapId);
 					args.Add(om.m_MapId - 1);
-					args.Add(om.m_MapId + 30);
-					args.Add(om.m_MapId + 30 - 1);
+					args.Add(om.m_MapId + MapController.m_MapColumn);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 1);
 					break;
 				case 9:
 					args.Add(om.m_MapId);
 					args.Add(om.m_MapId - 1);
 					args.Add(om.m_MapId - 2);
-					args.Add(om.m_MapId + 30);
-					args.Add(om.m_MapId + 30 - 1);
-					args.Add(om.m_MapId + 30 - 2);
-					args.Add(om.m_MapId + 60);
-					args.Add(om.m_MapId + 60 - 1);
-					args.Add(om.m_MapId + 60 - 2);
+					args.Add(om.m_MapId + MapController.m_MapColumn);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 1);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 2);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn - 1);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn - 2);
 					break;
 				case 16:
 					args.Add(om.m_MapId);
 					args.Add(om.m_MapId - 1);
 					args.Add(om.m_MapId - 2);
 					args.Add(om.m_MapId - 3);
-					args.Add(om.m_MapId + 30);
-					args.Add(om.m_MapId + 30 - 1);
-					args.Add(om.m_MapId + 30 - 2);
-					args.Add(om.m_MapId + 30 - 3);
-					args.Add(om.m_MapId + 60);
-					args.Add(om.m_MapId + 60 - 1);
-					args.Add(om.m_MapId + 60 - 2);
-					args.Add(om.m_MapId + 60 - 3);
-					args.Add(om.m_MapId + 90);
-					args.Add(om.m_MapId + 90 - 1);
-					args.Add(om.m_MapId + 90 - 2);
-					args.Add(om.m_MapId + 90 - 3);
+					args.Add(om.m_MapId + MapController.m_MapColumn);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 1);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 2);
+					args.Add(om.m_MapId + MapController.m_MapColumn - 3);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn - 1);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn - 2);
+					args.Add(om.m_MapId + 2 * MapController.m_MapColumn - 3);
+					args.Add(om.m_MapId + 3 * MapController.m_MapColumn);
+					args.Add(om.m_MapId + 3 * MapController.m_MapColumn - 1);
+					args.Add(om.m_MapId + 3 * MapController.m_MapColumn - 2);
+					args.Add(om.m_MapId + 3 * MapController.m_MapColumn - 3);
 					break;
 			}
 			for (int i = 0; i < args.Count; i ++) {

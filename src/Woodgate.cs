@@ -20,7 +20,7 @@ public class Woodgate : DecopartsManager
         int thisId = objManager.m_MapId;
         // The map grid is treated as 30 cells wide, so thisId + width is one row over and thisId -
         // 1 one column over.
-        int width = 30;
+        int width = MapController.m_MapColumn;
         MapGridController[] mapGrid = MapController.m_MapGrid;
         int fenceId = thisId;
         // Cells marked with passId (thisId + 1) count as passable; fenceId cells block.
