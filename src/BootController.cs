@@ -373,7 +373,7 @@ public class BootController : MonoBehaviour
 		// Touch input stays off from the start of LoadingStart until the UI has settled.
 		TouchController.m_TouchableFlag = true;
 		
-		((exPlane)GameObject.Find("BgParent").GetComponentsInChildren<exSpriteBorder>(true)[0]).renderCamera = uiCamera.camera;
+		GameObject.Find("BgParent").GetComponentsInChildren<exSpriteBorder>(true)[0].renderCamera = uiCamera.camera;
 
 		_DestoryTitleObject();
 		
@@ -456,11 +456,11 @@ public class BootController : MonoBehaviour
 			
 			// 押下開始
 			if (phase == TouchPhase.Began) {
-				ButtonManager button = ((Component)hit.transform).GetComponent<ButtonManager> ();
+				ButtonManager button = hit.transform.GetComponent<ButtonManager> ();
 				if (Input.touchCount > 0)
 					m_PrevInputPosition = inputPosition;
 
-				switch (((Component)hit.transform).tag)
+				switch (hit.transform.tag)
                 {
 				    case "Button":
 				    case "ScrollerButton":
@@ -487,9 +487,9 @@ public class BootController : MonoBehaviour
 					    break;
 				}
 			} else if (phase == TouchPhase.Ended) {	// リリース
-				ButtonManager button = ((Component)hit.transform).GetComponent<ButtonManager> ();
+				ButtonManager button = hit.transform.GetComponent<ButtonManager> ();
 				
-				switch (((Component)hit.transform).tag) {
+				switch (hit.transform.tag) {
 				case "Button":
 					if (button != null) {
 						ButtonCheck (button, "Ended", false);

@@ -155,7 +155,7 @@ public class DomesticAnimalManager : MonoBehaviour
 			if(!child.gameObject.activeSelf)
 			{
 				child.gameObject.SetActive(true);
-				AnimalManager animal = child.GetComponent<AnimalManager>() as AnimalManager;
+				AnimalManager animal = child.GetComponent<AnimalManager>();
 				if(animal != null)
 				{
 					animal.SetStart();

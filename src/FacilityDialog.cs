@@ -208,7 +208,7 @@ public class FacilityDialog : PanelManager {
 			if( itemParam.Param[i].FacilityId == m_FacilityId) {
 				m_FacilityIconList[count].SetSprite(atlas, itemIconIndex + (int)itemParam.Param[i].ObjectName);
 				m_FacilityTimeList[count].text = GameController.sInstance.ConvertTimer((int)itemParam.Param[i].WaitTime);
-				m_ItemList.Add((ItemList)itemParam.Param[i].ObjectName);
+				m_ItemList.Add(itemParam.Param[i].ObjectName);
 				count++;
 			}
 		}

@@ -7,7 +7,7 @@ public static class GameObjectExtension {
 	/// </summary>
 	public static T GetComponentInParents <T> (this GameObject go) where T : Component {
 		if (go == null) {
-			return (T)null;
+			return null;
 		}
 		T res = go.GetComponent<T>();
 		if (res == null) {

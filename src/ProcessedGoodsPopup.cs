@@ -138,17 +138,17 @@ public class ProcessedGoodsPopup : MonoBehaviour {
 	private string ConvertTimer(int s) {
 		int sec, min, hour;
 		sec = s;
-		min = (int)sec / 60;
+		min = sec / 60;
 		
 		if (sec < 60) {
 			return "00:" + ZeroCheck(s);
 		} else if (sec < 3600) {
-			return ZeroCheck(min) + ":" + ZeroCheck((int)(sec - 60 * min));
+			return ZeroCheck(min) + ":" + ZeroCheck(sec - 60 * min);
 		} else {
-			hour = (int)min / 60;
+			hour = min / 60;
 			min -= 60 * hour;
 			
-			return ZeroCheck(hour) + ":" + ZeroCheck(min) + ":" + ZeroCheck((int)(sec - 3600 * hour - 60 * min));
+			return ZeroCheck(hour) + ":" + ZeroCheck(min) + ":" + ZeroCheck(sec - 3600 * hour - 60 * min);
 		}
 	}
 	

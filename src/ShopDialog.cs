@@ -2066,7 +2066,7 @@ public class ShopDialog : PanelManager
 			{
 				return x.m_UnLockLevel - y.m_UnLockLevel;
 			}
-			return (int)(x.m_ItemList - y.m_ItemList);
+			return x.m_ItemList - y.m_ItemList;
 		}
 	}
 

@@ -99,11 +99,11 @@ public class ShopLevelDialog : PanelManager
 		if (shopLevel < ShopLevelController.GetLimitLevel())
 		{
 			this.m_CountObjects.SetActive(true);
-			((Component)(object)this.m_MaxText).gameObject.SetActive(false);
+			this.m_MaxText.gameObject.SetActive(false);
 		}
 		else if (shopLevel == ShopLevelController.GetLimitLevel())
 		{
-			((Component)(object)this.m_MaxText).gameObject.SetActive(true);
+			this.m_MaxText.gameObject.SetActive(true);
 			this.m_CountObjects.SetActive(false);
 			this.m_NextOpenObjects.SetActive(false);
 			this.m_MaxText.SetTextByKeyString("SHOPLEVEL_MAX", true);

@@ -200,7 +200,7 @@ public class UseRubyDialog : PanelManager {
 				m_UISprite.gameObject.SetActive(true);
 				m_ShortageItemSprites.SetActive(false);
 				m_CoinCountText.gameObject.SetActive(true);
-				m_CoinCountText.SetText(((int)coin_count).ToString() + " "+GameString.GetString("COIN_COUNT", false, true));
+				m_CoinCountText.SetText(coin_count.ToString() + " "+GameString.GetString("COIN_COUNT", false, true));
 
 				m_UISprite.SetSprite( m_MainAtlas, m_MainAtlas.GetIndexByName("Item000") + (int)m_TargetItemList[0], false );
 				m_UISprite.scale = new Vector2(2,2);
