@@ -232,9 +232,7 @@ public class AnimalAction : MonoBehaviour
     /// </summary>
     public void SetStart()
     {
-        State state = ConvertState(animalManager.m_State);
-
-        _Start(state);
+        _Start(ConvertState(animalManager.m_State));
     }
 
     /// <summary>

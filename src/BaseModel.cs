@@ -63,9 +63,7 @@ public class BaseModel<T> where T : BaseModel<T>
 
     public string GetErrorMessage(HTTPLogicError erroCode)
     {
-        string message = erroCode.ToString();
-
-        return message;
+        return erroCode.ToString();
     }
 
     public virtual void UpdateCache()

@@ -339,7 +339,6 @@ public class CharacterAnimeManager : MonoBehaviour
 
     private void _SetAnime ()
     {
-        CharaAnime anime = this.anime;
         string animeName = _GetAnimeName (anime, Direction);
 
         // Tool sprites are stopped and hidden first, because the new animation may use a different

@@ -78,8 +78,7 @@ public class CharacterState_Walk : CharacterStateBase
             if(g < 0) {
                 continue;
             }
-            var info = MapController.m_MapGrid[g];
-            if(!MapController.IsThroughObject(info)) {
+            if(!MapController.IsThroughObject(MapController.m_MapGrid[g])) {
                 return false;
             }
         }

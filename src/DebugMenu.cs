@@ -115,8 +115,7 @@ public class DebugMenu : MonoBehaviour
             // the map, which keeps it out of ordinary play.
             if(campos.x < -50.0f && campos.y < -25.0f)
             {
-                Rect    temp = new Rect(0.0f, 270.0f, 50.0f, 50.0f);
-                if (GUI.Button(temp, ""))
+                if (GUI.Button(new Rect(0.0f, 270.0f, 50.0f, 50.0f), ""))
                 {
                     this.show = this.show ^ true;
                 }

@@ -102,10 +102,7 @@ public class FriendDialog : PanelManager
 			case "LineButton":
 
 				// The share text template takes the invite code as its {0} argument.
-				var lineText = string.Empty;
-				lineText = string.Format(GameString.GetString("LINETEXT"), m_InviteCode);
-
-				Native.PostLine(lineText);
+				Native.PostLine(string.Format(GameString.GetString("LINETEXT"), m_InviteCode));
 
 				break;
 			case "FaceBookButton":

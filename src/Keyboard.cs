@@ -126,8 +126,7 @@ public class Keyboard : MonoBehaviour {
     public bool CheckAlpabet()
     {
         // Only ASCII letters, digits and underscore are allowed; an empty text passes.
-        bool result = Regex.IsMatch(m_cachedTextMesh.text, @"^[a-zA-Z0-9_]*$");
-        return result;
+        return Regex.IsMatch(m_cachedTextMesh.text, @"^[a-zA-Z0-9_]*$");
     }
 
 

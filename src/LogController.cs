@@ -26,8 +26,7 @@ public class LogController : MonoBehaviour {
 
 	public static string GetUnixTime()
 	{
-		DateTime unixTime = DateTime.Now.ToUniversalTime();
-		return unixTime.ToString();
+		return DateTime.Now.ToUniversalTime().ToString();
 	}
 		
 	public static string GenerateLogDataJson( int type , int param , int count , string detail = "" , string actedAt = null )

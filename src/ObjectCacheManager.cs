@@ -18,9 +18,7 @@ public class ObjectCacheManager<T>
 		
 		free -= 1;
 		// The slot is not cleared, so the list keeps its reference until overwritten.
-		T item = list[free];
-
-        return item;		
+        return list[free];
 	}
 	
 	public void Release(T item) {

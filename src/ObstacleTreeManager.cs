@@ -95,8 +95,7 @@ public class ObstacleTreeManager : MonoBehaviour {
                 
                 var objectManager = GetComponent<ObjectManager>();
                 if (objectManager != null) {
-                    var mapID = objectManager.m_MapId;
-                    MapController.SetObjectType(mapID, 1, -1);
+                    MapController.SetObjectType(objectManager.m_MapId, 1, -1);
                 }
 
                 StartCoroutine(Destroy());

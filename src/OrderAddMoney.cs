@@ -44,9 +44,7 @@ public class OrderAddMoney : MonoBehaviour {
         }
 
         m_AlreadyAddMoneyFlag = true;
-        int AddMoney = ShopOrderManager.sInstance.GetOrderMoney();
-
-        PlayerController.AddDummyMoney(AddMoney, true);
+        PlayerController.AddDummyMoney(ShopOrderManager.sInstance.GetOrderMoney(), true);
         
         Transform coinIcon = UIController.sInstance.m_CoinIcon.transform;
         coinIcon.animation.Play("CoinShake");

@@ -253,8 +253,7 @@ public class OrderShopCatManager : MonoBehaviour
         {
             return 0f;
         }
-        float rate = paramInner.RateList[shoplevel];
-        return rate;
+        return paramInner.RateList[shoplevel];
     }
 
     /// <summary>

@@ -95,9 +95,7 @@ public class OrderTool : MonoBehaviour
 			{
 				if( (index = System.Array.IndexOf( facilities, itemParam.ObjectName.ToString() )) != -1 )
 				{
-					FacilityInfo	obi = facilityInfoes[index];
-					
-					obi.self = itemParam;
+					facilityInfoes[index].self = itemParam;
 
 					continue;
 				}

@@ -323,8 +323,7 @@ public class PlayerController : MonoBehaviour
     {
         // Derived rather than read from m_FreeCatCount. For example, 12 cats with 5 working gives
         // 7.
-        int FreeCatCount = GetAllCatCount() - GetWarkingCatCount();
-        return FreeCatCount;
+        return GetAllCatCount() - GetWarkingCatCount();
     }
 
     public static bool UpdateRuby( int count, bool sound = true )
@@ -419,15 +418,13 @@ public class PlayerController : MonoBehaviour
     public static int GetNextLevelExperience()
     {
         //レベル
-        int nextLevelExp = sInstance.m_LvController.Param[GetLevel()].Experience;
-        return nextLevelExp;
+        return sInstance.m_LvController.Param[GetLevel()].Experience;
     }
 
     public static int GetDummyNextLevelExperience()
     {
         //レベル
-        int nextLevelExp = sInstance.m_LvController.Param[GetDummyLevel()].Experience;
-        return nextLevelExp;
+        return sInstance.m_LvController.Param[GetDummyLevel()].Experience;
     }
 
     public static void SetNextLevelExperience(int exp)

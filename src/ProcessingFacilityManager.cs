@@ -122,8 +122,7 @@ public class ProcessingFacilityManager : MonoBehaviour {
             SetBuildingCover( false );
             // Remembers the character doing the work so FinishGoBack can send it back with
             // EndFacilityWorking.
-            var waitingChara = CatController.ResumeFacility(this.gameObject );
-            m_WaitingChara = waitingChara;
+            m_WaitingChara = CatController.ResumeFacility(this.gameObject );
             // 工場への移動をスキップする
             StopRunAnimation();
         } else {

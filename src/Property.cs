@@ -66,8 +66,7 @@ public static class Property
 
 	public static string SaveVersion ()
 	{
-		string		saveVer = "_" + SAVE_VERSION;
-		return saveVer;
+		return "_" + SAVE_VERSION;
 	}
 
 	static Property ()

@@ -424,11 +424,9 @@ public class RockManager : MonoBehaviour
     /// </summary>
     public void RemoveRock()
     {
-        int mapId = 0;
-        mapId = m_ObjectManager.m_MapId;
         // Sets the map tile's object type to -1, the value this class writes when a rock is
         // cleared.
-        MapController.SetObjectType(mapId, 1, -1);
+        MapController.SetObjectType(m_ObjectManager.m_MapId, 1, -1);
         StartCoroutine(DestroyFlagSet());
     }
 }

@@ -104,8 +104,7 @@ public class SaveDataManager : MonoBehaviour
 	/// </summary>
 	public static void write(SaveDataModel data)
 	{
-		string serializedStr = JSONSerializer.Serialize(data);
-		PlayerPrefs.SetString(SAVE_DATA_KEY, serializedStr);
+		PlayerPrefs.SetString(SAVE_DATA_KEY, JSONSerializer.Serialize(data));
 	}
 
 	/// <summary>
@@ -113,8 +112,7 @@ public class SaveDataManager : MonoBehaviour
 	/// </summary>
 	public static SaveDataModel read()
 	{
-		string serializedOldStr = PlayerPrefs.GetString(SAVE_DATA_KEY, string.Empty);
-		return JSONSerializer.Deserialize<SaveDataModel>(serializedOldStr);
+		return JSONSerializer.Deserialize<SaveDataModel>(PlayerPrefs.GetString(SAVE_DATA_KEY, string.Empty));
 	}
 	public static void DebugMethod()
 	{

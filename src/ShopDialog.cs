@@ -739,13 +739,11 @@ public class ShopDialog : PanelManager
 			// locked keep the locked look but show their count.
 			if (PlayerController.InBox(m_LockDecoShopManagerList[i].m_ItemList) && PlayerController.GetUnlockedShopLineItemList().Contains(m_LockDecoShopManagerList[i].m_ItemList))
 			{
-				int countInBox = PlayerController.GetCountInBox(m_LockDecoShopManagerList[i].m_ItemList);
-				m_LockDecoShopManagerList[i].Hold(countInBox);
+				m_LockDecoShopManagerList[i].Hold(PlayerController.GetCountInBox(m_LockDecoShopManagerList[i].m_ItemList));
 			}
 			else if (PlayerController.InBox(m_LockDecoShopManagerList[i].m_ItemList) && !PlayerController.GetUnlockedShopLineItemList().Contains(m_LockDecoShopManagerList[i].m_ItemList))
 			{
-				int countInBox2 = PlayerController.GetCountInBox(m_LockDecoShopManagerList[i].m_ItemList);
-				m_LockDecoShopManagerList[i].NextOpen(countInBox2);
+				m_LockDecoShopManagerList[i].NextOpen(PlayerController.GetCountInBox(m_LockDecoShopManagerList[i].m_ItemList));
 			}
 		}
 		// Removal is done after the loop because the loop indexes into m_LockDecoShopManagerList.
@@ -767,8 +765,7 @@ public class ShopDialog : PanelManager
 			}
 			if (PlayerController.InBox(shopItemManager.m_ItemList))
 			{
-				int countInBox3 = PlayerController.GetCountInBox(shopItemManager.m_ItemList);
-				shopItemManager.Hold(countInBox3);
+				shopItemManager.Hold(PlayerController.GetCountInBox(shopItemManager.m_ItemList));
 			}
 		}
 		StartOverDecoShelfSet();
