@@ -173,9 +173,7 @@ public class TutorialAnime_AddDecoParts : TutorialAnimeBase
 	public void TapAndSE()
 	{
 		Tap();
-		SoundManager.SE s = SoundManager.SE.CommonTap;
-		var instance = EL_Singleton<SoundManager>.GetInstance();
-		instance.Play(s);
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CommonTap);
 	}
 
 

@@ -95,9 +95,7 @@ public class TutorialAnime_Beekeeping : TutorialAnimeBase
 		m_icon.SetActive(true);
 		m_popupIcon.SetActive(false);
 
-		SoundManager.SE s = SoundManager.SE.PopUpTap;
-		var instance = EL_Singleton<SoundManager>.GetInstance();
-		instance.Play(s);
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.PopUpTap);
 	}
 
 

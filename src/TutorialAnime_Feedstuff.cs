@@ -57,8 +57,6 @@ public class TutorialAnime_Feedstuff : TutorialAnimeBase
 	{
 		popupIcon.SetActive(false);
 		wheatIcon.SetActive(true);
-		SoundManager.SE s = SoundManager.SE.PopUpTap;
-		var instance = EL_Singleton<SoundManager>.GetInstance();
-		instance.Play(s);
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.PopUpTap);
 	}
 }

@@ -46,8 +46,6 @@ public class TutorialAnime_Seed : TutorialAnimeBase
 		m_PopupWheatIcon.SetActive(false);
 		m_WheatIcon.SetActive(true);
 
-		SoundManager.SE s = SoundManager.SE.PopUpTap;
-		var instance = EL_Singleton<SoundManager>.GetInstance();
-		instance.Play(s);
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.PopUpTap);
 	}
 }
