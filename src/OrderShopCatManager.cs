@@ -619,7 +619,7 @@ public class OrderShopCatManager : MonoBehaviour
                 }
             }
 
-            string eyeName = "HAT";
+            string excludedPartName = "HAT";
 
             // The value is 1 or 2, because the int overload excludes the upper bound.
             var sex = UnityEngine.Random.Range(1, 3);
@@ -678,7 +678,7 @@ public class OrderShopCatManager : MonoBehaviour
                 {
                     eyeTotal += eye.m_PartRate;
                     // A part named "HAT" is never taken here.
-                    if (rndEye < eyeTotal && eye.name != eyeName)
+                    if (rndEye < eyeTotal && eye.name != excludedPartName)
                     {
                         if (eye.m_PartSexType != CatOptionManager.PartSexType.BOTH && eye.m_PartSexType != sex)
                         {
@@ -704,7 +704,7 @@ public class OrderShopCatManager : MonoBehaviour
                 foreach (var mouth in allOption.Where(i => i.m_OptionType == CatOptionManager.PartType.MOUTH))
                 {
                     mouthTotal += mouth.m_PartRate;
-                    if (rndMouth < mouthTotal && mouth.name != eyeName)
+                    if (rndMouth < mouthTotal && mouth.name != excludedPartName)
                     {
                         if (mouth.m_PartSexType != CatOptionManager.PartSexType.BOTH && mouth.m_PartSexType != sex)
                         {

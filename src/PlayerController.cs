@@ -704,7 +704,7 @@ public class PlayerController : MonoBehaviour
         int level = GetLevel();
         int newMoney = 0;
         LevelController levelController = GameController.sInstance.m_LevelController;
-        ItemListParam itemList2 = GameController.sInstance.m_ItemList;
+        ItemListParam itemList = GameController.sInstance.m_ItemList;
         List<ItemList> levelUpNewShopList = new List<ItemList>();
 
         // Each slot repeats the same three checks. A change to one slot's handling must be copied
@@ -718,9 +718,9 @@ public class PlayerController : MonoBehaviour
         if (levelController.Param[level].LevelUnLockItem_0 != ItemList.NONE)
         {
             // The enum value indexes the item table directly, so its order must match the rows.
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_0].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_0].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_0].ShopType 
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_0].ShopType 
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_0);
@@ -741,9 +741,9 @@ public class PlayerController : MonoBehaviour
         }
         if (levelController.Param[level].LevelUnLockItem_1 != ItemList.NONE)
         {
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_1].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_1].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_1].ShopType
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_1].ShopType
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_1);
@@ -762,9 +762,9 @@ public class PlayerController : MonoBehaviour
         }
         if (levelController.Param[level].LevelUnLockItem_2 != ItemList.NONE)
         {
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_2].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_2].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_2].ShopType
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_2].ShopType
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_2);
@@ -783,9 +783,9 @@ public class PlayerController : MonoBehaviour
         }
         if (levelController.Param[level].LevelUnLockItem_3 != ItemList.NONE)
         {
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_3].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_3].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_3].ShopType
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_3].ShopType
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_3);
@@ -809,9 +809,9 @@ public class PlayerController : MonoBehaviour
         }
         if (levelController.Param[level].LevelUnLockItem_4 != ItemList.NONE)
         {
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_4].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_4].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_4].ShopType
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_4].ShopType
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_4);
@@ -830,9 +830,9 @@ public class PlayerController : MonoBehaviour
         }
         if (levelController.Param[level].LevelUnLockItem_5 != ItemList.NONE)
         {
-            if (itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_5].ShopType
+            if (itemList.Param[(int)levelController.Param[level].LevelUnLockItem_5].ShopType
                     != ShopType.NONE
-                    && itemList2.Param[(int)levelController.Param[level].LevelUnLockItem_5].ShopType
+                    && itemList.Param[(int)levelController.Param[level].LevelUnLockItem_5].ShopType
                     != ShopType.ITEM)
             {
                 AddNewShopItemList(levelController.Param[level].LevelUnLockItem_5);
@@ -917,14 +917,14 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void SeasenDecoAdd()
     {
-        for (int i_1 = 0; i_1 < m_ItemList.Param.Length; ++i_1)
+        for (int i = 0; i < m_ItemList.Param.Length; ++i)
         {
-            if (m_ItemList.Param[i_1].ShopType
+            if (m_ItemList.Param[i].ShopType
                     == ShopType.SEASON ||
-                m_ItemList.Param[i_1].ShopType
+                m_ItemList.Param[i].ShopType
                     == ShopType.NONSEASON)
             {
-                AddShopLineItemList(m_ItemList.Param[i_1].ObjectName);
+                AddShopLineItemList(m_ItemList.Param[i].ObjectName);
             }
         }
     }

@@ -356,9 +356,9 @@ public class PresentBoxDialog : PanelManager
                         : null;
         if (presentList != null && presentList.Count > 0)
         {
-            var acceptedItems = PlayerController.GetPresentIds();
+            var acceptedIds = PlayerController.GetPresentIds();
             // Presents whose ids are already recorded locally are filtered out before paging.
-            presentList = presentList.Where(c => !acceptedItems.Contains(c.id)).ToList();
+            presentList = presentList.Where(c => !acceptedIds.Contains(c.id)).ToList();
             m_NowPageNum = Mathf.Min(m_NowPageNum, m_ButtonList.Length > 0 ? Mathf.Max(0, presentList.Count - 1) / m_ButtonList.Length : 0);
 
             for (int i = 0; i < m_ButtonList.Length; i++)

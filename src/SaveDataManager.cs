@@ -394,10 +394,9 @@ public class SaveDataManager : MonoBehaviour
 			tm = child.GetComponent<TreeManager>();
 			if (tm != null)
 			{
-				// Despite its name, this variable holds the harvest count. Record format is "map
-				// id,harvest count,plant time,fruit0,...,fruitN". With 8 fruit slots that makes 11
-				// fields.
-				var mapId = tm.m_HarvestCount;
+				// Record format is "map id,harvest count,plant time,fruit0,...,fruitN". With 8 fruit
+				// slots that makes 11 fields.
+				var harvestCount = tm.m_HarvestCount;
 				remainingFruits = tm.m_RemainingFruits;
 				for (int id = 0; id < remainingFruits.Length; id++ )
 				{
@@ -406,7 +405,7 @@ public class SaveDataManager : MonoBehaviour
 				}
 				remainingFruitsSeq = remainingFruitsSeq.TrimEnd(',');
 				var plantTime = tm.m_PlantTime.ToString();
-				tree.tree_time.Add(tm.m_ThisObjectManager.m_MapId + "," + mapId + "," + plantTime + "," + remainingFruitsSeq);
+				tree.tree_time.Add(tm.m_ThisObjectManager.m_MapId + "," + harvestCount + "," + plantTime + "," + remainingFruitsSeq);
 			}
 		}
 		#endregion tree

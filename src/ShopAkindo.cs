@@ -122,19 +122,19 @@ public class ShopAkindo : MonoBehaviour
 			m_PriceText.SetText(m_Price.ToString());
 			m_NameText.SetTextByKeyString(itemList.Param[(int)item].ObjectName.ToString());
 			m_NameText.transform.localPosition = new Vector3(140f, 60f, -2f);
-			int indexByName = m_IconTexture.atlas.GetIndexByName("Item000");
+			int iconBaseIndex = m_IconTexture.atlas.GetIndexByName("Item000");
 			// Icon sprites are assumed to sit in the atlas consecutively after Item000 in ItemList
 			// order.
-			m_IconTexture.SetSprite(m_IconTexture.atlas, indexByName + (int)item);
+			m_IconTexture.SetSprite(m_IconTexture.atlas, iconBaseIndex + (int)item);
 			m_IconTexture.color = Color.white;
 			GameController.ColorVariationDeco(item, m_IconTexture);
-			float num = 0f;
-			float num2 = 0f;
+			float longerSide = 0f;
+			float iconScale = 0f;
 			// Scale so the larger side of the sprite becomes 180 units; for a 90x60 sprite the
 			// factor is 2.
-			num = ((!(m_IconTexture.width - m_IconTexture.height < 0f)) ? m_IconTexture.width : m_IconTexture.height);
-			num2 = 180f / num;
-			m_IconTexture.scale = new Vector2(num2, num2);
+			longerSide = ((!(m_IconTexture.width - m_IconTexture.height < 0f)) ? m_IconTexture.width : m_IconTexture.height);
+			iconScale = 180f / longerSide;
+			m_IconTexture.scale = new Vector2(iconScale, iconScale);
 			m_IconTexture.gameObject.SetActive(true);
 			m_ExtendShopIcon.gameObject.SetActive(false);
 			// These special items overwrite texts set above, so this block must stay after the
@@ -175,12 +175,12 @@ public class ShopAkindo : MonoBehaviour
 			}
 			// Shrink the name font for longer names: up to 13 chars size 11, 14 to 16 size 9, over
 			// 16 size 8.
-			float length = (float)m_NameText.GetComponent<TextMesh>().text.Length;
-			if (16f >= length && length > 13f)
+			float nameLength = (float)m_NameText.GetComponent<TextMesh>().text.Length;
+			if (16f >= nameLength && nameLength > 13f)
 			{
 				m_NameText.GetComponent<TextMesh>().characterSize = 9f;
 			}
-			else if (length > 16f)
+			else if (nameLength > 16f)
 			{
 				m_NameText.GetComponent<TextMesh>().characterSize = 8f;
 			}
@@ -201,12 +201,12 @@ public class ShopAkindo : MonoBehaviour
 			m_PriceText.SetText(m_Price.ToString());
 			m_NameText.SetTextByKeyString(itemList.Param[(int)item].ObjectName.ToString());
 			m_NameText.transform.localPosition = new Vector3(140f, 60f, -2f);
-			float length2 = (float)m_NameText.GetComponent<TextMesh>().text.Length;
-			if (16f >= length2 && length2 > 13f)
+			float nameLength = (float)m_NameText.GetComponent<TextMesh>().text.Length;
+			if (16f >= nameLength && nameLength > 13f)
 			{
 				m_NameText.GetComponent<TextMesh>().characterSize = 9f;
 			}
-			else if (length2 > 16f)
+			else if (nameLength > 16f)
 			{
 				m_NameText.GetComponent<TextMesh>().characterSize = 8f;
 			}
@@ -218,42 +218,42 @@ public class ShopAkindo : MonoBehaviour
 			m_IconTexture.color = Color.white;
 			m_PriceIcon.SetSprite(m_PriceIcon.atlas, m_PriceIcon.atlas.GetIndexByName("Item401"));
 			m_ExtendShopIcon.gameObject.SetActive(false);
-			int indexByName2 = m_IconTexture.atlas.GetIndexByName("Item000");
-			m_IconTexture.SetSprite(m_IconTexture.atlas, indexByName2 + (int)item);
-			float num3 = 0f;
-			float num4 = 0f;
-			num3 = ((!(m_IconTexture.width - m_IconTexture.height < 0f)) ? m_IconTexture.width : m_IconTexture.height);
-			num4 = 180f / num3;
-			m_IconTexture.scale = new Vector2(num4, num4);
+			int iconBaseIndex = m_IconTexture.atlas.GetIndexByName("Item000");
+			m_IconTexture.SetSprite(m_IconTexture.atlas, iconBaseIndex + (int)item);
+			float longerSide = 0f;
+			float iconScale = 0f;
+			longerSide = ((!(m_IconTexture.width - m_IconTexture.height < 0f)) ? m_IconTexture.width : m_IconTexture.height);
+			iconScale = 180f / longerSide;
+			m_IconTexture.scale = new Vector2(iconScale, iconScale);
 		}
 		// Price icon shifts left 20 units per extra digit; 7 and 8 digits share the same spot, and
 		// longer prices, including a negative one, leave the icon where it was.
-		int length3 = m_Price.ToString().Length;
-		switch (length3)
+		int priceDigits = m_Price.ToString().Length;
+		switch (priceDigits)
 		{
 		case 1:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 2:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 3:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 4:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 5:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 6:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 7:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		case 8:
-			m_PriceIcon.transform.localPosition = m_PricePosition[length3 - 1];
+			m_PriceIcon.transform.localPosition = m_PricePosition[priceDigits - 1];
 			break;
 		}
 		OptionCheck(item);

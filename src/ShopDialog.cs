@@ -176,15 +176,15 @@ public class ShopDialog : PanelManager
 	{
 		GameController.CameraFarOff();
 		m_LostItem = ItemList.NONE;
-		int num = 10000;
+		int lowestUnlockLevel = 10000;
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
 		for (int i = 0; i < 10; i++)
 		{
 			// The strict less-than means that on a tie in unlock level, the earliest entry wins.
-			if (GameController.GetFieldItemCount(itemList.Param[i].ObjectName) == 0 && PlayerController.GetItemCount(itemList.Param[i].ObjectName) == 0 && itemList.Param[i].UnLockLevel <= PlayerController.GetDummyLevel() && itemList.Param[i].UnLockLevel < num)
+			if (GameController.GetFieldItemCount(itemList.Param[i].ObjectName) == 0 && PlayerController.GetItemCount(itemList.Param[i].ObjectName) == 0 && itemList.Param[i].UnLockLevel <= PlayerController.GetDummyLevel() && itemList.Param[i].UnLockLevel < lowestUnlockLevel)
 			{
 				m_LostItem = itemList.Param[i].ObjectName;
-				num = itemList.Param[i].UnLockLevel;
+				lowestUnlockLevel = itemList.Param[i].UnLockLevel;
 			}
 		}
 		if (m_LostItem != ItemList.NONE)
@@ -240,13 +240,13 @@ public class ShopDialog : PanelManager
 
 	/// <summary>
 	/// Any button name not listed below is taken to be an item icon, and its parent must carry a
-	/// ShopItemManager. Tutorial hooks receive m_PurchaseFlag, or flag for taking an item out of
+	/// ShopItemManager. Tutorial hooks receive m_PurchaseFlag, or reposited for taking an item out of
 	/// the box.
 	/// </summary>
 	public override void ButtonReleased(ButtonManager iButton)
 	{
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
-		bool flag = false;
+		bool reposited = false;
 		m_PurchaseFlag = false;
 		switch (iButton.name)
 		{
@@ -277,14 +277,14 @@ public class ShopDialog : PanelManager
 			break;
 		case "PurchaseButton":
 		{
-			ItemList itemList2 = m_SelectItem;
+			ItemList targetItem = m_SelectItem;
 			// PURCHASE with no selected icon means the player is confirming the item the merchant
 			// offered on open.
 			if (m_SelectItem == ItemList.NONE && m_LostItem != ItemList.NONE)
 			{
-				itemList2 = m_LostItem;
+				targetItem = m_LostItem;
 			}
-			switch (itemList2.ToString())
+			switch (targetItem.ToString())
 			{
 			case "NYANKO":
 				// AddMoney with false reports whether the coins cover the price. Only on success
@@ -295,8 +295,8 @@ public class ShopDialog : PanelManager
 					// A purchase that costs nothing is not logged or tracked.
 					if (GameController.GetPrice(ItemList.NYANKO) != 0)
 					{
-						LogController.I.SendCoinLogData(0, GameController.GetPrice(ItemList.NYANKO), itemList2.ToString(), null);
-						Native.TrackPageView("/USECOIN/" + itemList2.ToString());
+						LogController.I.SendCoinLogData(0, GameController.GetPrice(ItemList.NYANKO), targetItem.ToString(), null);
+						Native.TrackPageView("/USECOIN/" + targetItem.ToString());
 					}
 					GameController.sInstance.NyankoPurchase();
 					UIController.CloseDialog(base.name, null);
@@ -306,10 +306,10 @@ public class ShopDialog : PanelManager
 				{
 					// The shortage dialog shows the missing amount as a positive number. For
 					// example, 300 coins against a price of 500 shows 200.
-					int num = PlayerController.GetMoney() - GameController.GetPrice(ItemList.NYANKO);
-					Dictionary<string, int> dictionary = new Dictionary<string, int>();
-					dictionary.Add("LostMoney", Mathf.Abs(num));
-					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary);
+					int lostMoney = PlayerController.GetMoney() - GameController.GetPrice(ItemList.NYANKO);
+					Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+					cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 				}
 				PlayerController.RemoveNewShopItemList(ItemList.NYANKO);
 				break;
@@ -319,8 +319,8 @@ public class ShopDialog : PanelManager
 					PlayerController.AddDummyMoney(-GameController.GetPrice(ItemList.EXTENDSHOP), true);
 					if (GameController.GetPrice(ItemList.EXTENDSHOP) != 0)
 					{
-						LogController.I.SendCoinLogData(0, GameController.GetPrice(ItemList.EXTENDSHOP), itemList2.ToString(), null);
-						Native.TrackPageView("/USECOIN/" + itemList2.ToString());
+						LogController.I.SendCoinLogData(0, GameController.GetPrice(ItemList.EXTENDSHOP), targetItem.ToString(), null);
+						Native.TrackPageView("/USECOIN/" + targetItem.ToString());
 					}
 					ShopLevelController.AddShopLevel();
 					GameController.sInstance.ShopExtendPurchase();
@@ -330,10 +330,10 @@ public class ShopDialog : PanelManager
 				}
 				else
 				{
-					int num2 = PlayerController.GetMoney() - GameController.GetPrice(ItemList.EXTENDSHOP);
-					Dictionary<string, int> dictionary2 = new Dictionary<string, int>();
-					dictionary2.Add("LostMoney", Mathf.Abs(num2));
-					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary2);
+					int lostMoney = PlayerController.GetMoney() - GameController.GetPrice(ItemList.EXTENDSHOP);
+					Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+					cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 				}
 				break;
 			case "CHICKEN":
@@ -344,7 +344,7 @@ public class ShopDialog : PanelManager
 				ItemList animal = ItemList.NONE;
 				ItemList house = ItemList.NONE;
 				int houseCount = 0;
-				switch (itemList2.ToString())
+				switch (targetItem.ToString())
 				{
 				case "CHICKEN":
 					animal = ItemList.CHICKEN;
@@ -377,56 +377,56 @@ public class ShopDialog : PanelManager
 						if (GameController.AnimalPrice(animal) != 0)
 						{
 							LogController.I.SendCoinLogData(0, GameController.AnimalPrice(animal), animal.ToString(), null);
-							Native.TrackPageView("/USECOIN/" + itemList2.ToString());
+							Native.TrackPageView("/USECOIN/" + targetItem.ToString());
 						}
-						GameController.sInstance.AnimalPurchase(itemList2.ToString());
+						GameController.sInstance.AnimalPurchase(targetItem.ToString());
 						UIController.CloseDialog(base.name, null);
 						m_PurchaseFlag = true;
 					}
 					else
 					{
-						int num3 = PlayerController.GetMoney() - GameController.AnimalPrice(animal);
-						Dictionary<string, int> dictionary3 = new Dictionary<string, int>();
-						dictionary3.Add("LostMoney", Mathf.Abs(num3));
-						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary3);
+						int lostMoney = PlayerController.GetMoney() - GameController.AnimalPrice(animal);
+						Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+						cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 					}
 				}
 				else
 				{
-					Dictionary<string, int> dictionary4 = new Dictionary<string, int>();
-					dictionary4.Add("AnimalId", (int)animal);
-					dictionary4.Add("HouseId", (int)house);
-					UIController.OpenCautionDialog(CautionDialog.CautionType.EMPTY_ANIMAL_HOUSE, dictionary4);
+					Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+					cautionParams.Add("AnimalId", (int)animal);
+					cautionParams.Add("HouseId", (int)house);
+					UIController.OpenCautionDialog(CautionDialog.CautionType.EMPTY_ANIMAL_HOUSE, cautionParams);
 				}
 				PlayerController.RemoveNewShopItemList(animal);
 				break;
 			}
 			default:
 			{
-				int price = GameController.GetPrice(itemList2);
+				int price = GameController.GetPrice(targetItem);
 				// Silo items are charged here and add 3 units straight away. Each unit gets its
 				// own fly-in icon, with a random offset of up to ±100 and a depth of i so the
 				// icons stack.
-				if (itemList.Param[(int)itemList2].IsSiloItem)
+				if (itemList.Param[(int)targetItem].IsSiloItem)
 				{
 					if (PlayerController.AddMoney(-price, false))
 					{
 						PlayerController.AddDummyMoney(-price, true);
 						if (price != 0)
 						{
-							LogController.I.SendCoinLogData(0, price, itemList2.ToString(), null);
-							Native.TrackPageView("/USECOIN/" + itemList2.ToString());
+							LogController.I.SendCoinLogData(0, price, targetItem.ToString(), null);
+							Native.TrackPageView("/USECOIN/" + targetItem.ToString());
 						}
-						PlayerController.AddItemCount(itemList2, 3);
+						PlayerController.AddItemCount(targetItem, 3);
 						for (int i = 0; i < 3; i++)
 						{
-							GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_GetItem);
-							gameObject.transform.parent = UIController.sInstance.m_ShutterIcon;
-							gameObject.transform.position = TouchController.sInstance.m_UICamera.transform.position;
+							GameObject icon = (GameObject)UnityEngine.Object.Instantiate(m_GetItem);
+							icon.transform.parent = UIController.sInstance.m_ShutterIcon;
+							icon.transform.position = TouchController.sInstance.m_UICamera.transform.position;
 							float offsetX = UnityEngine.Random.Range(-100f, 100f);
 							float offsetY = UnityEngine.Random.Range(-100f, 100f);
-							gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x + offsetX, gameObject.transform.localPosition.y + offsetY, 1f * (float)i);
-							gameObject.GetComponent<UIGetItemAnimation>().SetItemSprite(itemList2);
+							icon.transform.localPosition = new Vector3(icon.transform.localPosition.x + offsetX, icon.transform.localPosition.y + offsetY, 1f * (float)i);
+							icon.GetComponent<UIGetItemAnimation>().SetItemSprite(targetItem);
 							m_PurchaseFlag = true;
 						}
 						EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.Casher, -1);
@@ -434,26 +434,26 @@ public class ShopDialog : PanelManager
 					}
 					else
 					{
-						int num4 = PlayerController.GetMoney() - price;
-						Dictionary<string, int> dictionary5 = new Dictionary<string, int>();
-						dictionary5.Add("LostMoney", Mathf.Abs(num4));
-						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary5);
+						int lostMoney = PlayerController.GetMoney() - price;
+						Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+						cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 					}
 				}
-				else if (itemList.Param[(int)itemList2].ShopType == ShopType.BUILDING && itemList2.ToString() != "FIELD")
+				else if (itemList.Param[(int)targetItem].ShopType == ShopType.BUILDING && targetItem.ToString() != "FIELD")
 				{
 					if (PlayerController.GetMoney() >= price && PlayerController.GetFreeCatCount() > 0)
 					{
-						GameController.sInstance.ItemPurchase(itemList2, false);
+						GameController.sInstance.ItemPurchase(targetItem, false);
 						UIController.CloseDialog(base.name, null);
 						m_PurchaseFlag = true;
 					}
 					else if (PlayerController.GetMoney() < price)
 					{
-						int num5 = PlayerController.GetMoney() - price;
-						Dictionary<string, int> dictionary6 = new Dictionary<string, int>();
-						dictionary6.Add("LostMoney", Mathf.Abs(num5));
-						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary6);
+						int lostMoney = PlayerController.GetMoney() - price;
+						Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+						cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+						UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 					}
 					else if (PlayerController.GetFreeCatCount() < 1)
 					{
@@ -469,35 +469,35 @@ public class ShopDialog : PanelManager
 						}
 					}
 				}
-				else if ((itemList.Param[(int)itemList2].ShopType == ShopType.DECORATION || itemList.Param[(int)itemList2].ShopType == ShopType.SEASON || itemList.Param[(int)itemList2].ShopType == ShopType.NONSEASON) && PlayerController.InBox(itemList.Param[(int)itemList2].ObjectName))
+				else if ((itemList.Param[(int)targetItem].ShopType == ShopType.DECORATION || itemList.Param[(int)targetItem].ShopType == ShopType.SEASON || itemList.Param[(int)targetItem].ShopType == ShopType.NONSEASON) && PlayerController.InBox(itemList.Param[(int)targetItem].ObjectName))
 				{
-					GameController.sInstance.ItemReposit(itemList2);
+					GameController.sInstance.ItemReposit(targetItem);
 					UIController.CloseDialog(base.name, null);
-					flag = true;
+					reposited = true;
 				}
 				else if (price == -1)
 				{
-					GameController.sInstance.ItemPurchase(itemList2, true);
+					GameController.sInstance.ItemPurchase(targetItem, true);
 					m_PurchaseFlag = true;
 					UIController.CloseDialog(base.name, null);
 				}
 				else if (PlayerController.GetMoney() >= price)
 				{
-					GameController.sInstance.ItemPurchase(itemList2, false);
+					GameController.sInstance.ItemPurchase(targetItem, false);
 					m_PurchaseFlag = true;
 					UIController.CloseDialog(base.name, null);
 				}
 				else
 				{
-					int num6 = PlayerController.GetMoney() - price;
-					Dictionary<string, int> dictionary7 = new Dictionary<string, int>();
-					dictionary7.Add("LostMoney", Mathf.Abs(num6));
-					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dictionary7);
+					int lostMoney = PlayerController.GetMoney() - price;
+					Dictionary<string, int> cautionParams = new Dictionary<string, int>();
+					cautionParams.Add("LostMoney", Mathf.Abs(lostMoney));
+					UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, cautionParams);
 				}
 				break;
 			}
 			}
-			PlayerController.RemoveNewShopItemList(itemList2);
+			PlayerController.RemoveNewShopItemList(targetItem);
 			break;
 		}
 		default:
@@ -509,7 +509,7 @@ public class ShopDialog : PanelManager
 		}
 		// Resets any press scaling on the button, whichever branch ran.
 		iButton.transform.localScale = Vector3.one;
-		TutorialController.OnShopButtonReleased(iButton.name, m_SelectItem.ToString(), m_PurchaseFlag || flag);
+		TutorialController.OnShopButtonReleased(iButton.name, m_SelectItem.ToString(), m_PurchaseFlag || reposited);
 	}
 
 	/// <summary>
@@ -574,7 +574,7 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	public void SetShelf()
 	{
-		int num = 0;
+		int shelfCount = 0;
 		for (int i = 0; i < m_Shelfs.Length; i++)
 		{
 			m_Shelfs[i].SetActive(false);
@@ -623,34 +623,34 @@ public class ShopDialog : PanelManager
 		{
 			if (m_Shelfs[j].activeSelf)
 			{
-				m_Shelfs[j].transform.localPosition = new Vector3(-100f, -350f * (float)num, -1f);
-				num++;
+				m_Shelfs[j].transform.localPosition = new Vector3(-100f, -350f * (float)shelfCount, -1f);
+				shelfCount++;
 			}
 		}
 		for (int k = 0; k < m_SeasonShelfList.Count; k++)
 		{
-			m_SeasonShelfList[k].transform.localPosition = new Vector3(-100f, -350f * (float)num, -1f);
+			m_SeasonShelfList[k].transform.localPosition = new Vector3(-100f, -350f * (float)shelfCount, -1f);
 			m_SeasonShelfList[k].transform.localScale = Vector3.one;
-			num++;
+			shelfCount++;
 		}
 		for (int l = 0; l < m_DecoShelfList.Count; l++)
 		{
-			m_DecoShelfList[l].transform.localPosition = new Vector3(-100f, -350f * (float)num, -1f);
+			m_DecoShelfList[l].transform.localPosition = new Vector3(-100f, -350f * (float)shelfCount, -1f);
 			m_DecoShelfList[l].transform.localScale = Vector3.one;
-			num++;
+			shelfCount++;
 		}
-		float num5;
+		float scrollLimit;
 		// Two shelves fit without scrolling, and each further shelf adds 350. For example, 5
 		// shelves give 3 × 350 + 50 = 1100, while 0 or 1 shelf gives 50.
-		if (num >= 2)
+		if (shelfCount >= 2)
 		{
-			num5 = (float)(num - 2) * 350f + 50f;
+			scrollLimit = (float)(shelfCount - 2) * 350f + 50f;
 		}
 		else
 		{
-			num5 = 50f;
+			scrollLimit = 50f;
 		}
-		SetLimit(num5);
+		SetLimit(scrollLimit);
 	}
 
 	private void UISet()
@@ -779,116 +779,116 @@ public class ShopDialog : PanelManager
 	private void StartOverDecoShelfSet()
 	{
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
-		List<ShopItemManager> list = new List<ShopItemManager>();
-		List<ShopItemManager> list2 = new List<ShopItemManager>();
+		List<ShopItemManager> unlocked = new List<ShopItemManager>();
+		List<ShopItemManager> locked = new List<ShopItemManager>();
 		List<ShopItemManager> second = new List<ShopItemManager>();
-		List<ShopItemManager> second2 = new List<ShopItemManager>();
-		List<ShopItemManager> second3 = new List<ShopItemManager>();
-		List<ShopItemManager> second4 = new List<ShopItemManager>();
-		List<ShopItemManager> second5 = new List<ShopItemManager>();
-		List<ShopItemManager> second6 = new List<ShopItemManager>();
-		List<ShopItemManager> second7 = new List<ShopItemManager>();
-		List<ShopItemManager> second8 = new List<ShopItemManager>();
-		List<ShopItemManager> second9 = new List<ShopItemManager>();
-		List<ShopItemManager> second10 = new List<ShopItemManager>();
+		List<ShopItemManager> beds = new List<ShopItemManager>();
+		List<ShopItemManager> chairs = new List<ShopItemManager>();
+		List<ShopItemManager> fences = new List<ShopItemManager>();
+		List<ShopItemManager> tulips = new List<ShopItemManager>();
+		List<ShopItemManager> cushions = new List<ShopItemManager>();
+		List<ShopItemManager> roses = new List<ShopItemManager>();
+		List<ShopItemManager> benches = new List<ShopItemManager>();
+		List<ShopItemManager> hydrangeas = new List<ShopItemManager>();
+		List<ShopItemManager> mushrooms = new List<ShopItemManager>();
 		List<ShopItemManager> iRemoveList = new List<ShopItemManager>();
 		for (int i = 0; i < m_DecoPartShelfList.Count; i++)
 		{
 			if (m_CurrentShopItems.Contains(m_DecoPartShelfList[i]))
 			{
-				list.Add(m_DecoPartShelfList[i]);
+				unlocked.Add(m_DecoPartShelfList[i]);
 				if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.BED)
 				{
-					second2.Add(m_DecoPartShelfList[i]);
+					beds.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.CHAIR)
 				{
-					second3.Add(m_DecoPartShelfList[i]);
+					chairs.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.FENCE)
 				{
-					second4.Add(m_DecoPartShelfList[i]);
+					fences.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.TULIP)
 				{
-					second5.Add(m_DecoPartShelfList[i]);
+					tulips.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.CUSHION)
 				{
-					second6.Add(m_DecoPartShelfList[i]);
+					cushions.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.ROSE)
 				{
-					second7.Add(m_DecoPartShelfList[i]);
+					roses.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.BENCH)
 				{
-					second8.Add(m_DecoPartShelfList[i]);
+					benches.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.HYDRANGEA)
 				{
-					second9.Add(m_DecoPartShelfList[i]);
+					hydrangeas.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 				else if (itemList.Param[(int)m_DecoPartShelfList[i].m_ItemList].DecoType == DecoType.MUSHROOM)
 				{
-					second10.Add(m_DecoPartShelfList[i]);
+					mushrooms.Add(m_DecoPartShelfList[i]);
 					iRemoveList.Add(m_DecoPartShelfList[i]);
 				}
 			}
 			else if (m_LockDecoShopManagerList.Contains(m_DecoPartShelfList[i]))
 			{
-				list2.Add(m_DecoPartShelfList[i]);
+				locked.Add(m_DecoPartShelfList[i]);
 			}
 		}
-		// Grouped items were added to list and to their group, so they are taken out of list here
+		// Grouped items were added to unlocked and to their group, so they are taken out of unlocked here
 		// to avoid placing them twice.
 		for (int j = 0; j < iRemoveList.Count; j++)
 		{
-			list.Remove(iRemoveList[j]);
+			unlocked.Remove(iRemoveList[j]);
 		}
-		list.Sort(new ShopItemManagerCompare());
-		list2.Sort(new ShopItemManagerCompare());
-		list.AddRange(second2);
-		list.AddRange(second3);
-		list.AddRange(second4);
-		list.AddRange(second5);
-		list.AddRange(second6);
-		list.AddRange(second7);
-		list.AddRange(second8);
-		list.AddRange(second9);
-		list.AddRange(second10);
-		list.AddRange(list2);
-		int num = 0;
-		int num2 = 0;
-		// num is the slot from 0 to 3. After slot 3 the next item moves on to the next shelf, so
+		unlocked.Sort(new ShopItemManagerCompare());
+		locked.Sort(new ShopItemManagerCompare());
+		unlocked.AddRange(beds);
+		unlocked.AddRange(chairs);
+		unlocked.AddRange(fences);
+		unlocked.AddRange(tulips);
+		unlocked.AddRange(cushions);
+		unlocked.AddRange(roses);
+		unlocked.AddRange(benches);
+		unlocked.AddRange(hydrangeas);
+		unlocked.AddRange(mushrooms);
+		unlocked.AddRange(locked);
+		int slot = 0;
+		int shelfIndex = 0;
+		// slot runs from 0 to 3. After slot 3 the next item moves on to the next shelf, so
 		// item k lands on shelf k / 4 in slot k % 4. This needs enough shelves in m_DecoShelfList.
-		for (int k = 0; k < list.Count; k++)
+		for (int k = 0; k < unlocked.Count; k++)
 		{
-			if (num < 3)
+			if (slot < 3)
 			{
-				list[k].transform.parent = m_DecoShelfList[num2];
-				list[k].transform.localPosition = m_ShelfPosition4[num];
+				unlocked[k].transform.parent = m_DecoShelfList[shelfIndex];
+				unlocked[k].transform.localPosition = m_ShelfPosition4[slot];
 			}
-			else if (num == 3)
+			else if (slot == 3)
 			{
-				list[k].transform.parent = m_DecoShelfList[num2];
-				list[k].transform.localPosition = m_ShelfPosition4[num];
-				num2++;
+				unlocked[k].transform.parent = m_DecoShelfList[shelfIndex];
+				unlocked[k].transform.localPosition = m_ShelfPosition4[slot];
+				shelfIndex++;
 			}
-			num++;
-			if (num >= 4)
+			slot++;
+			if (slot >= 4)
 			{
-				num = 0;
+				slot = 0;
 			}
-			list[k].transform.localScale = Vector3.one;
+			unlocked[k].transform.localScale = Vector3.one;
 		}
 	}
 
@@ -907,10 +907,10 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	private void SetShedAnimals(ItemList shed)
 	{
-		int num = 1;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
+		int coopMax = 1;
+		int apiaryMax = 0;
+		int pastureMax = 0;
+		int pigPenMax = 0;
 		int level = PlayerController.GetLevel();
 		LevelController levelController = GameController.sInstance.m_LevelController;
 		// The bound is level + 1, so Param[level] is included along with every level below it.
@@ -918,114 +918,114 @@ public class ShopDialog : PanelManager
 		{
 			if (levelController.Param[i].LevelUnLockItem_0 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_0;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_0;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_0 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_0;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_0;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_0 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_0;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_0;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_0 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_0;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_0;
 			}
 			if (levelController.Param[i].LevelUnLockItem_1 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_1;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_1;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_1 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_1;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_1;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_1 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_1;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_1;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_1 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_1;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_1;
 			}
 			if (levelController.Param[i].LevelUnLockItem_2 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_2;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_2;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_2 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_2;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_2;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_2 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_2;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_2;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_2 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_2;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_2;
 			}
 			if (levelController.Param[i].LevelUnLockItem_3 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_3;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_3;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_3 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_3;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_3;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_3 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_3;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_3;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_3 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_3;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_3;
 			}
 			if (levelController.Param[i].LevelUnLockItem_4 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_4;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_4;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_4 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_4;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_4;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_4 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_4;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_4;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_4 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_4;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_4;
 			}
 			if (levelController.Param[i].LevelUnLockItem_5 == ItemList.CHICKENCOOP)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_5;
+				coopMax += levelController.Param[i].LevelUnLockItemCount_5;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_5 == ItemList.APIARY)
 			{
-				num2 += levelController.Param[i].LevelUnLockItemCount_5;
+				apiaryMax += levelController.Param[i].LevelUnLockItemCount_5;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_5 == ItemList.COWPASTURE)
 			{
-				num3 += levelController.Param[i].LevelUnLockItemCount_5;
+				pastureMax += levelController.Param[i].LevelUnLockItemCount_5;
 			}
 			else if (levelController.Param[i].LevelUnLockItem_5 == ItemList.PIGPEN)
 			{
-				num4 += levelController.Param[i].LevelUnLockItemCount_5;
+				pigPenMax += levelController.Param[i].LevelUnLockItemCount_5;
 			}
 		}
-		if (num - GameController.sInstance.m_ChickenCoopBox.transform.childCount <= 0)
+		if (coopMax - GameController.sInstance.m_ChickenCoopBox.transform.childCount <= 0)
 		{
 			m_soldOutItemList.Add(ItemList.CHICKENCOOP);
 		}
-		if (num2 - GameController.sInstance.m_ApiaryBox.transform.childCount <= 0)
+		if (apiaryMax - GameController.sInstance.m_ApiaryBox.transform.childCount <= 0)
 		{
 			m_soldOutItemList.Add(ItemList.APIARY);
 		}
-		if (num3 - GameController.sInstance.m_CowPastureBox.transform.childCount <= 0)
+		if (pastureMax - GameController.sInstance.m_CowPastureBox.transform.childCount <= 0)
 		{
 			m_soldOutItemList.Add(ItemList.COWPASTURE);
 		}
-		if (num4 - GameController.sInstance.m_PigPenBox.transform.childCount <= 0)
+		if (pigPenMax - GameController.sInstance.m_PigPenBox.transform.childCount <= 0)
 		{
 			m_soldOutItemList.Add(ItemList.PIGPEN);
 		}
@@ -1052,71 +1052,71 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	private void SetAnimal(ItemList animal)
 	{
-		bool flag = true;
+		bool soldOut = true;
 		switch (animal.ToString())
 		{
 		case "CHICKEN":
 			if (GameController.sInstance.m_ChickenCoopBox.transform.childCount == 0)
 			{
-				flag = false;
+				soldOut = false;
 				break;
 			}
-			foreach (Transform tmChickencoops in GameController.sInstance.m_ChickenCoopBox.transform)
+			foreach (Transform house in GameController.sInstance.m_ChickenCoopBox.transform)
 			{
-				DomesticAnimalManager component = tmChickencoops.GetComponent<DomesticAnimalManager>();
-				if (component != null && component.m_AnimalMax[(int)component.m_AnimalType] - component.CheckCurrentActiveAnimal() > 0)
+				DomesticAnimalManager animalManager = house.GetComponent<DomesticAnimalManager>();
+				if (animalManager != null && animalManager.m_AnimalMax[(int)animalManager.m_AnimalType] - animalManager.CheckCurrentActiveAnimal() > 0)
 				{
-					flag = false;
+					soldOut = false;
 				}
 			}
 			break;
 		case "BEE":
 			if (GameController.sInstance.m_ApiaryBox.transform.childCount == 0)
 			{
-				flag = false;
+				soldOut = false;
 				break;
 			}
-			foreach (Transform tmChickencoops2 in GameController.sInstance.m_ApiaryBox.transform)
+			foreach (Transform house in GameController.sInstance.m_ApiaryBox.transform)
 			{
-				DomesticAnimalManager component2 = tmChickencoops2.GetComponent<DomesticAnimalManager>();
-				if (component2 != null && component2.m_AnimalMax[(int)component2.m_AnimalType] - component2.CheckCurrentActiveAnimal() > 0)
+				DomesticAnimalManager animalManager = house.GetComponent<DomesticAnimalManager>();
+				if (animalManager != null && animalManager.m_AnimalMax[(int)animalManager.m_AnimalType] - animalManager.CheckCurrentActiveAnimal() > 0)
 				{
-					flag = false;
+					soldOut = false;
 				}
 			}
 			break;
 		case "COW":
 			if (GameController.sInstance.m_CowPastureBox.transform.childCount == 0)
 			{
-				flag = false;
+				soldOut = false;
 				break;
 			}
-			foreach (Transform tmHenyards in GameController.sInstance.m_CowPastureBox.transform)
+			foreach (Transform house in GameController.sInstance.m_CowPastureBox.transform)
 			{
-				DomesticAnimalManager component3 = tmHenyards.GetComponent<DomesticAnimalManager>();
-				if (component3 != null && component3.m_AnimalMax[(int)component3.m_AnimalType] - component3.CheckCurrentActiveAnimal() > 0)
+				DomesticAnimalManager animalManager = house.GetComponent<DomesticAnimalManager>();
+				if (animalManager != null && animalManager.m_AnimalMax[(int)animalManager.m_AnimalType] - animalManager.CheckCurrentActiveAnimal() > 0)
 				{
-					flag = false;
+					soldOut = false;
 				}
 			}
 			break;
 		case "PIG":
 			if (GameController.sInstance.m_PigPenBox.transform.childCount == 0)
 			{
-				flag = false;
+				soldOut = false;
 				break;
 			}
-			foreach (Transform tmHenyards2 in GameController.sInstance.m_PigPenBox.transform)
+			foreach (Transform house in GameController.sInstance.m_PigPenBox.transform)
 			{
-				DomesticAnimalManager component4 = tmHenyards2.GetComponent<DomesticAnimalManager>();
-				if (component4 != null && component4.m_AnimalMax[(int)component4.m_AnimalType] - component4.CheckCurrentActiveAnimal() > 0)
+				DomesticAnimalManager animalManager = house.GetComponent<DomesticAnimalManager>();
+				if (animalManager != null && animalManager.m_AnimalMax[(int)animalManager.m_AnimalType] - animalManager.CheckCurrentActiveAnimal() > 0)
 				{
-					flag = false;
+					soldOut = false;
 				}
 			}
 			break;
 		}
-		if (flag)
+		if (soldOut)
 		{
 			m_soldOutItemList.Add(animal);
 		}
@@ -1128,37 +1128,37 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	private int FieldCount()
 	{
-		int num = 4;
+		int count = 4;
 		int level = PlayerController.GetLevel();
 		LevelController levelController = GameController.sInstance.m_LevelController;
 		for (int i = 0; i < level + 1; i++)
 		{
 			if (levelController.Param[i].LevelUnLockItem_0 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_0;
+				count += levelController.Param[i].LevelUnLockItemCount_0;
 			}
 			if (levelController.Param[i].LevelUnLockItem_1 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_1;
+				count += levelController.Param[i].LevelUnLockItemCount_1;
 			}
 			if (levelController.Param[i].LevelUnLockItem_2 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_2;
+				count += levelController.Param[i].LevelUnLockItemCount_2;
 			}
 			if (levelController.Param[i].LevelUnLockItem_3 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_3;
+				count += levelController.Param[i].LevelUnLockItemCount_3;
 			}
 			if (levelController.Param[i].LevelUnLockItem_4 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_4;
+				count += levelController.Param[i].LevelUnLockItemCount_4;
 			}
 			if (levelController.Param[i].LevelUnLockItem_5 == ItemList.FIELD)
 			{
-				num += levelController.Param[i].LevelUnLockItemCount_5;
+				count += levelController.Param[i].LevelUnLockItemCount_5;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -1167,37 +1167,37 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	public int NyankoCount()
 	{
-		int num = 3;
+		int count = 3;
 		int level = PlayerController.GetLevel();
 		LevelController levelController = GameController.sInstance.m_LevelController;
 		for (int i = 0; i < level + 1; i++)
 		{
 			if (levelController.Param[i].LevelUnLockItem_0 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 			if (levelController.Param[i].LevelUnLockItem_1 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 			if (levelController.Param[i].LevelUnLockItem_2 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 			if (levelController.Param[i].LevelUnLockItem_3 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 			if (levelController.Param[i].LevelUnLockItem_4 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 			if (levelController.Param[i].LevelUnLockItem_5 == ItemList.NYANKO)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -1479,10 +1479,10 @@ public class ShopDialog : PanelManager
 		}
 		else if (m_DecoPartCount == 0)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_DecoPartShelfBase);
-			m_DecoShelfList.Add(gameObject.transform);
-			gameObject.transform.parent = m_ScrollObj.transform;
-			m_TargetDecoShelf = gameObject.transform;
+			GameObject shelf = (GameObject)UnityEngine.Object.Instantiate(m_DecoPartShelfBase);
+			m_DecoShelfList.Add(shelf.transform);
+			shelf.transform.parent = m_ScrollObj.transform;
+			m_TargetDecoShelf = shelf.transform;
 			item.transform.parent = m_TargetDecoShelf.transform;
 			item.transform.localPosition = m_ShelfPosition4[m_DecoPartCount];
 		}
@@ -1523,10 +1523,10 @@ public class ShopDialog : PanelManager
 		}
 		else if (m_SeasonCount == 0)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_SeasonShelfBase);
-			m_SeasonShelfList.Add(gameObject.transform);
-			gameObject.transform.parent = m_ScrollObj.transform;
-			m_TargetSeasonShelf = gameObject.transform;
+			GameObject shelf = (GameObject)UnityEngine.Object.Instantiate(m_SeasonShelfBase);
+			m_SeasonShelfList.Add(shelf.transform);
+			shelf.transform.parent = m_ScrollObj.transform;
+			m_TargetSeasonShelf = shelf.transform;
 			item.transform.parent = m_TargetSeasonShelf.transform;
 			item.transform.localPosition = m_ShelfPosition4[m_SeasonCount];
 		}
@@ -1555,40 +1555,40 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	private void StartOverSeasonShelfSet()
 	{
-		int num = 0;
-		int num2 = 0;
+		int slot = 0;
+		int shelfIndex = 0;
 		for (int i = 0; i < m_SeasonPartShelfList.Count; i++)
 		{
-			if (num < 3)
+			if (slot < 3)
 			{
-				m_SeasonPartShelfList[i].transform.parent = m_SeasonShelfList[num2];
-				m_SeasonPartShelfList[i].transform.localPosition = m_ShelfPosition4[num];
+				m_SeasonPartShelfList[i].transform.parent = m_SeasonShelfList[shelfIndex];
+				m_SeasonPartShelfList[i].transform.localPosition = m_ShelfPosition4[slot];
 			}
-			else if (num == 3)
+			else if (slot == 3)
 			{
-				m_SeasonPartShelfList[i].transform.parent = m_SeasonShelfList[num2];
-				m_SeasonPartShelfList[i].transform.localPosition = m_ShelfPosition4[num];
-				num2++;
+				m_SeasonPartShelfList[i].transform.parent = m_SeasonShelfList[shelfIndex];
+				m_SeasonPartShelfList[i].transform.localPosition = m_ShelfPosition4[slot];
+				shelfIndex++;
 			}
-			num++;
-			if (num >= 4)
+			slot++;
+			if (slot >= 4)
 			{
-				num = 0;
+				slot = 0;
 			}
 			m_SeasonPartShelfList[i].transform.localScale = Vector3.one;
 		}
-		Transform transform = null;
+		Transform emptyShelf = null;
 		for (int j = 0; j < m_SeasonShelfList.Count; j++)
 		{
 			if (m_SeasonShelfList[j].childCount == 0)
 			{
-				transform = m_SeasonShelfList[j];
+				emptyShelf = m_SeasonShelfList[j];
 			}
 		}
-		if (transform != null)
+		if (emptyShelf != null)
 		{
-			m_SeasonShelfList.Remove(transform);
-			UnityEngine.Object.Destroy(transform.gameObject);
+			m_SeasonShelfList.Remove(emptyShelf);
+			UnityEngine.Object.Destroy(emptyShelf.gameObject);
 		}
 	}
 
@@ -1606,10 +1606,10 @@ public class ShopDialog : PanelManager
 	/// </summary>
 	public void SetScrollPosition(float yPosition)
 	{
-		Transform transform = m_ScrollObj.transform;
-		float num = float.MaxValue;
-		float num2 = float.MinValue;
-		foreach (Transform item in transform)
+		Transform scroll = m_ScrollObj.transform;
+		float minY = float.MaxValue;
+		float maxY = float.MinValue;
+		foreach (Transform item in scroll)
 		{
 			if (!item.gameObject.activeSelf || item.name.IndexOf("Shelf") == -1)
 			{
@@ -1617,13 +1617,13 @@ public class ShopDialog : PanelManager
 			}
 			Vector3 localPosition = item.localPosition;
 			float y = localPosition.y;
-			num = Mathf.Min(y, num);
-			num2 = Mathf.Max(y, num2);
+			minY = Mathf.Min(y, minY);
+			maxY = Mathf.Max(y, maxY);
 		}
-		num = Mathf.Min(num + 300f, num2);
-		Vector3 localPosition2 = transform.localPosition;
-		localPosition2.y = 0f - Mathf.Clamp(yPosition, num, num2);
-		transform.localPosition = (scrollPosition = localPosition2);
+		minY = Mathf.Min(minY + 300f, maxY);
+		Vector3 localPosition2 = scroll.localPosition;
+		localPosition2.y = 0f - Mathf.Clamp(yPosition, minY, maxY);
+		scroll.localPosition = (scrollPosition = localPosition2);
 	}
 
 	public void NextCheck()
@@ -1657,61 +1657,61 @@ public class ShopDialog : PanelManager
 	public void NextBuildingCheck()
 	{
 		int level = PlayerController.GetLevel();
-		bool flag = true;
-		int num = 1;
+		bool searching = true;
+		int levelOffset = 1;
 		LevelController levelController = GameController.sInstance.m_LevelController;
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
-		while (flag)
+		while (searching)
 		{
-			if (levelController.Param[level + num].LevelUnLockItem_0 != ItemList.NONE)
+			if (levelController.Param[level + levelOffset].LevelUnLockItem_0 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_0].ShopType == ShopType.BUILDING)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_0].ShopType == ShopType.BUILDING)
 				{
-					m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_0;
-					flag = false;
+					m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_0;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_1 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_1 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_1].ShopType == ShopType.BUILDING)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_1].ShopType == ShopType.BUILDING)
 				{
-					m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_1;
-					flag = false;
+					m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_1;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_2 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_2 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_2].ShopType == ShopType.BUILDING)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_2].ShopType == ShopType.BUILDING)
 				{
-					m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_2;
-					flag = false;
+					m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_2;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_3 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_3 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_3].ShopType == ShopType.BUILDING)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_3].ShopType == ShopType.BUILDING)
 				{
-					m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_3;
-					flag = false;
+					m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_3;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_4 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_4 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_4].ShopType == ShopType.BUILDING)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_4].ShopType == ShopType.BUILDING)
 				{
-					m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_4;
-					flag = false;
+					m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_4;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_5 != ItemList.NONE && itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_5].ShopType == ShopType.BUILDING)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_5 != ItemList.NONE && itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_5].ShopType == ShopType.BUILDING)
 			{
-				m_NextUnlockBuilding = levelController.Param[level + num].LevelUnLockItem_5;
-				flag = false;
+				m_NextUnlockBuilding = levelController.Param[level + levelOffset].LevelUnLockItem_5;
+				searching = false;
 			}
-			num++;
-			if (num > 100)
+			levelOffset++;
+			if (levelOffset > 100)
 			{
-				flag = false;
+				searching = false;
 			}
 		}
 	}
@@ -1723,69 +1723,69 @@ public class ShopDialog : PanelManager
 	public void NextAnimalCheck()
 	{
 		int level = PlayerController.GetLevel();
-		bool flag = true;
-		int num = 1;
-		ItemList itemList = ItemList.NONE;
+		bool searching = true;
+		int levelOffset = 1;
+		ItemList nextItem = ItemList.NONE;
 		LevelController levelController = GameController.sInstance.m_LevelController;
-		ItemListParam itemList2 = GameController.sInstance.m_ItemList;
-		while (flag)
+		ItemListParam itemList = GameController.sInstance.m_ItemList;
+		while (searching)
 		{
-			if (levelController.Param[level + num].LevelUnLockItem_0 != ItemList.NONE)
+			if (levelController.Param[level + levelOffset].LevelUnLockItem_0 != ItemList.NONE)
 			{
-				if (itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_0].ShopType == ShopType.ANIMAL)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_0].ShopType == ShopType.ANIMAL)
 				{
-					itemList = levelController.Param[level + num].LevelUnLockItem_0;
-					flag = false;
+					nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_0;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_1 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_1 != ItemList.NONE)
 			{
-				if (itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_1].ShopType == ShopType.ANIMAL)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_1].ShopType == ShopType.ANIMAL)
 				{
-					itemList = levelController.Param[level + num].LevelUnLockItem_1;
-					flag = false;
+					nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_1;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_2 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_2 != ItemList.NONE)
 			{
-				if (itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_2].ShopType == ShopType.ANIMAL)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_2].ShopType == ShopType.ANIMAL)
 				{
-					itemList = levelController.Param[level + num].LevelUnLockItem_2;
-					flag = false;
+					nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_2;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_3 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_3 != ItemList.NONE)
 			{
-				if (itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_3].ShopType == ShopType.ANIMAL)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_3].ShopType == ShopType.ANIMAL)
 				{
-					itemList = levelController.Param[level + num].LevelUnLockItem_3;
-					flag = false;
+					nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_3;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_4 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_4 != ItemList.NONE)
 			{
-				if (itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_4].ShopType == ShopType.ANIMAL)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_4].ShopType == ShopType.ANIMAL)
 				{
-					itemList = levelController.Param[level + num].LevelUnLockItem_4;
-					flag = false;
+					nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_4;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_5 != ItemList.NONE && itemList2.Param[(int)levelController.Param[level + num].LevelUnLockItem_5].ShopType == ShopType.ANIMAL)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_5 != ItemList.NONE && itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_5].ShopType == ShopType.ANIMAL)
 			{
-				itemList = levelController.Param[level + num].LevelUnLockItem_5;
-				flag = false;
+				nextItem = levelController.Param[level + levelOffset].LevelUnLockItem_5;
+				searching = false;
 			}
-			num++;
-			if (num > 100)
+			levelOffset++;
+			if (levelOffset > 100)
 			{
-				flag = false;
+				searching = false;
 			}
 		}
-		if (itemList == ItemList.NONE)
+		if (nextItem == ItemList.NONE)
 		{
 			return;
 		}
-		switch (itemList)
+		switch (nextItem)
 		{
 		case ItemList.CHICKENCOOP:
 		case ItemList.CHICKEN:
@@ -1813,61 +1813,61 @@ public class ShopDialog : PanelManager
 	public void NextTreeCheck()
 	{
 		int level = PlayerController.GetLevel();
-		bool flag = true;
-		int num = 1;
+		bool searching = true;
+		int levelOffset = 1;
 		LevelController levelController = GameController.sInstance.m_LevelController;
 		ItemListParam itemList = GameController.sInstance.m_ItemList;
-		while (flag)
+		while (searching)
 		{
-			if (levelController.Param[level + num].LevelUnLockItem_0 != ItemList.NONE)
+			if (levelController.Param[level + levelOffset].LevelUnLockItem_0 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_0].ShopType == ShopType.TREE)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_0].ShopType == ShopType.TREE)
 				{
-					m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_0;
-					flag = false;
+					m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_0;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_1 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_1 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_1].ShopType == ShopType.TREE)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_1].ShopType == ShopType.TREE)
 				{
-					m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_1;
-					flag = false;
+					m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_1;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_2 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_2 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_2].ShopType == ShopType.TREE)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_2].ShopType == ShopType.TREE)
 				{
-					m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_2;
-					flag = false;
+					m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_2;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_3 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_3 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_3].ShopType == ShopType.TREE)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_3].ShopType == ShopType.TREE)
 				{
-					m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_3;
-					flag = false;
+					m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_3;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_4 != ItemList.NONE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_4 != ItemList.NONE)
 			{
-				if (itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_4].ShopType == ShopType.TREE)
+				if (itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_4].ShopType == ShopType.TREE)
 				{
-					m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_4;
-					flag = false;
+					m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_4;
+					searching = false;
 				}
 			}
-			else if (levelController.Param[level + num].LevelUnLockItem_5 != ItemList.NONE && itemList.Param[(int)levelController.Param[level + num].LevelUnLockItem_5].ShopType == ShopType.TREE)
+			else if (levelController.Param[level + levelOffset].LevelUnLockItem_5 != ItemList.NONE && itemList.Param[(int)levelController.Param[level + levelOffset].LevelUnLockItem_5].ShopType == ShopType.TREE)
 			{
-				m_NextUnlockTree = levelController.Param[level + num].LevelUnLockItem_5;
-				flag = false;
+				m_NextUnlockTree = levelController.Param[level + levelOffset].LevelUnLockItem_5;
+				searching = false;
 			}
-			num++;
-			if (num > 100)
+			levelOffset++;
+			if (levelOffset > 100)
 			{
-				flag = false;
+				searching = false;
 			}
 		}
 	}

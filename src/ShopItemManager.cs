@@ -198,34 +198,34 @@ public class ShopItemManager : MonoBehaviour
 		}
 		// The tag width and coin offset follow the digit count of the price, e.g. 123456 has 6
 		// digits, giving width 220 and m_PricePosition[5].
-		int currentPrice = m_Price.ToString().Length;
+		int digitCount = m_Price.ToString().Length;
 		// Lengths outside 1 to 8 leave the previous width and position untouched.
-		switch(currentPrice)
+		switch(digitCount)
 		{
 		case 1: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 2: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 3: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 4: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 5: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 6: m_MoneyButton.width = 220;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 7: m_MoneyButton.width = 240;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		// Eight digits shrink the font from 35 to 30 so the text still fits in a 240-wide tag.
 		case 8: m_MoneyButton.width = 240;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			if(priceText != null)
 			{
 				priceText.fontSize = 30;
@@ -285,29 +285,29 @@ public class ShopItemManager : MonoBehaviour
 			m_BoxCollider.enabled = true;
 		}
 		m_MoneyButton.color = m_HoldTagColor;
-		int currentPrice = UIController.GetItemCountText(count).Length;
-		switch(currentPrice)
+		int digitCount = UIController.GetItemCountText(count).Length;
+		switch(digitCount)
 		{
 		case 1: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 2: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 3: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 4: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 5: m_MoneyButton.width = 200;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 6: m_MoneyButton.width = 220;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 		case 7: m_MoneyButton.width = 240;
-			m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+			m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 			break;
 			
 		}
@@ -384,29 +384,29 @@ public class ShopItemManager : MonoBehaviour
 				m_MoneyIcon.atlas, m_MoneyIcon.atlas.GetIndexByName(m_BoxTexture.name), false);
 			m_MoneyIcon.scale = m_HoldScale;
 			m_MoneyButton.color = m_HoldTagColor;
-			int currentPrice = UIController.GetItemCountText(count).Length;
-			switch(currentPrice)
+			int digitCount = UIController.GetItemCountText(count).Length;
+			switch(digitCount)
 			{
 			case 1: m_MoneyButton.width = 200;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 2: m_MoneyButton.width = 200;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 3: m_MoneyButton.width = 200;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 4: m_MoneyButton.width = 200;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 5: m_MoneyButton.width = 200;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 6: m_MoneyButton.width = 220;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			case 7: m_MoneyButton.width = 240;
-				m_MoneyIcon.transform.localPosition = m_PricePosition[currentPrice - 1];
+				m_MoneyIcon.transform.localPosition = m_PricePosition[digitCount - 1];
 				break;
 			}
 		}

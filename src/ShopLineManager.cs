@@ -132,8 +132,8 @@ public class ShopLineManager : MonoBehaviour {
     {
         foreach (var cat in m_WaitCatList)
         {
-            OrderShopCatManager mng1 = cat.GetComponent<OrderShopCatManager>();
-            if (mng1 != null && mng1.GetCatParam() == OrderShopCatManager.CatState.WAITSHOP)
+            OrderShopCatManager catManager = cat.GetComponent<OrderShopCatManager>();
+            if (catManager != null && catManager.GetCatParam() == OrderShopCatManager.CatState.WAITSHOP)
             {
                 // The method returns right after this, so removing from the list being iterated
                 // never reaches the next MoveNext.
@@ -152,20 +152,20 @@ public class ShopLineManager : MonoBehaviour {
                 }
                 // Count - 1 is the slot index of the cat just added, so this must come after the
                 // Add above.
-                Vector3 pushLength = m_VisitorBox[m_VisitCatList.Count - 1].localPosition;
-                targetPos.Add(pushLength + m_VisitorBox[m_VisitCatList.Count - 1].FindChild("SupportBox").localPosition);
+                Vector3 slotPosition = m_VisitorBox[m_VisitCatList.Count - 1].localPosition;
+                targetPos.Add(slotPosition + m_VisitorBox[m_VisitCatList.Count - 1].FindChild("SupportBox").localPosition);
                 //客人寄せ量変動
-                targetPos.Add(pushLength);
+                targetPos.Add(slotPosition);
 
                 // A negative orderId means no order was given, so one is picked by
                 // ShopOrderManager.
                 if (orderId > -1)
                 {
-                    mng1.SetCatParam(orderId, OrderShopCatManager.CatState.MOVESTART, targetPos, looks, specialPresents);
+                    catManager.SetCatParam(orderId, OrderShopCatManager.CatState.MOVESTART, targetPos, looks, specialPresents);
                 }
                 else
                 {
-                    mng1.SetCatParam(m_ShopOrderManager.GetOrderId(), OrderShopCatManager.CatState.MOVESTART, targetPos, looks, specialPresents);
+                    catManager.SetCatParam(m_ShopOrderManager.GetOrderId(), OrderShopCatManager.CatState.MOVESTART, targetPos, looks, specialPresents);
                 }
 
 				if (m_WaitTimeList.Count > 0) {
@@ -174,7 +174,7 @@ public class ShopLineManager : MonoBehaviour {
 					m_WaitTimeList = m_WaitTimeList.Where (c => c != m_WaitTimeList.Min ()).ToList ();
 				}
 
-                return mng1;
+                return catManager;
             }
         }
         return null;

@@ -606,8 +606,8 @@ public class ShopOrderDialog : PanelManager
             // or normal variant of the same eye style.
             this.m_CuteEyeFlag = cat.m_CatLooks.OptionList.Contains("CUTEEYE");
             exSprite spr = iFace.GetComponent<exSprite>();
-            int _num = this.m_CuteEyeFlag ? spr.atlas.GetIndexByName("order_catFaceNormalCatE") : spr.atlas.GetIndexByName("order_catFaceNormal");
-            spr.SetSprite(spr.atlas, _num);
+            int spriteIndex = this.m_CuteEyeFlag ? spr.atlas.GetIndexByName("order_catFaceNormalCatE") : spr.atlas.GetIndexByName("order_catFaceNormal");
+            spr.SetSprite(spr.atlas, spriteIndex);
             break;
           }
         }
@@ -801,14 +801,14 @@ public class ShopOrderDialog : PanelManager
         // Deliveries arriving after checkout has started do not change the marks.
         if (!m_ClearDelayFlag)
         {
-            int _n = m_NeedItemCount[orderNum];
+            int needCount = m_NeedItemCount[orderNum];
             // A need of 0 marks an unused slot, so neither the counter nor the check mark is
             // shown.
-            if (_n != 0)
+            if (needCount != 0)
             {
                 // Below the needed count the running total is shown; at or above it only the check
                 // mark is shown.
-                if (_n > count)
+                if (needCount > count)
                 {
                     this.m_ItemCheckMark[orderNum].gameObject.SetActive(false);
                     this.m_OrderAddCounter[orderNum].gameObject.SetActive(true);
