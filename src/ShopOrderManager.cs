@@ -149,16 +149,16 @@ public class ShopOrderManager : MonoBehaviour {
             items.Add(order.Order_3);
             bool next = false;
             foreach (var orderId in visitorOrderIdList) {
-                var items2 = new List<ItemList>();
+                var visitorItems = new List<ItemList>();
                 // Indexes Param by OrderId, so an order's OrderId must equal its position in
                 // Param.
-                items2.Add(m_OrderList.Param[orderId].Order_0);
-                items2.Add(m_OrderList.Param[orderId].Order_1);
-                items2.Add(m_OrderList.Param[orderId].Order_2);
-                items2.Add(m_OrderList.Param[orderId].Order_3);
+                visitorItems.Add(m_OrderList.Param[orderId].Order_0);
+                visitorItems.Add(m_OrderList.Param[orderId].Order_1);
+                visitorItems.Add(m_OrderList.Param[orderId].Order_2);
+                visitorItems.Add(m_OrderList.Param[orderId].Order_3);
                 // Skips an order whose distinct items are all already asked for by someone in
                 // line.
-                if (items.Intersect(items2).Count() == items.GroupBy(c => c).Count()) {
+                if (items.Intersect(visitorItems).Count() == items.GroupBy(c => c).Count()) {
                     next = true;
                     break;
                 }
@@ -171,12 +171,12 @@ public class ShopOrderManager : MonoBehaviour {
             qualifiedList = itemList;
         }
 
-		int orderId1 = 0;
+		int selectedOrderId = 0;
 		// Sorting by a fresh Guid and taking one gives a random pick.
 		foreach (var n in qualifiedList.OrderBy(i => System.Guid.NewGuid()).Take(1)) {
-			orderId1 = n.OrderId;
+			selectedOrderId = n.OrderId;
 		}
-        return orderId1;
+        return selectedOrderId;
 	}
 
     /// <summary>

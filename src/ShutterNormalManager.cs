@@ -147,11 +147,11 @@ public class ShutterNormalManager : MonoBehaviour
 		int j = 0;
 		for (int i = 0; i < m_Boxes.Count; i++)
 		{
-			int row = i % 3;
+			int column = i % 3;
 
-			m_Boxes[i].transform.localPosition = new Vector3(row * 185, j * -145, 6);
+			m_Boxes[i].transform.localPosition = new Vector3(column * 185, j * -145, 6);
 
-			if (row == 2)
+			if (column == 2)
 			{
 				j++;
 			}

@@ -288,8 +288,8 @@ public class TouchController : MonoBehaviour
 		
 		TouchPhase touchPhase = TouchPhase.Canceled;
 
-		Vector3 vector1 = Vector3.zero;
-		Vector3 vector2 = Vector3.zero;
+		Vector3 touchPos0 = Vector3.zero;
+		Vector3 touchPos1 = Vector3.zero;
 		
 		if (Input.touchCount > 0) {
 	        // Phase priority is Began, then Ended, then Moved, taken from either finger. A new
@@ -302,8 +302,8 @@ public class TouchController : MonoBehaviour
 				touchPhase = TouchPhase.Moved;
 			}
 			
-			vector1 = Input.GetTouch(0).position;
-	        vector2 = Input.GetTouch(1).position;
+			touchPos0 = Input.GetTouch(0).position;
+	        touchPos1 = Input.GetTouch(1).position;
 			
 		} else {
 			if (Input.GetMouseButtonDown(0)) {
@@ -315,15 +315,15 @@ public class TouchController : MonoBehaviour
 				touchPhase = TouchPhase.Ended;
 			}  
 			
-			vector1 = new Vector3(Screen.width / 2.0f, Screen.height / 2.0f);
-			vector2 = Input.mousePosition;
+			touchPos0 = new Vector3(Screen.width / 2.0f, Screen.height / 2.0f);
+			touchPos1 = Input.mousePosition;
 		}
 	
 		switch (touchPhase) {
 			case TouchPhase.Began:
 				m_state = TouchState.Pinch;
 				
-	            backDist = Vector2.Distance(vector1,vector2);
+	            backDist = Vector2.Distance(touchPos0,touchPos1);
 			
 				// Keeps the starting distance at 1 or more, so the first Moved step starts from a
 				// positive gap even when both points coincide.
@@ -331,7 +331,7 @@ public class TouchController : MonoBehaviour
 			
 				// The pan anchor is the midpoint of the two points in assist-camera world space.
 				// The camera is later offset by how far that midpoint has drifted since Began.
-				beganDistancePos = m_TouchAssistCamera.ScreenToWorldPoint(new Vector3((vector1.x + vector2.x) / 2, (vector1.y + vector2.y) / 2, 0));
+				beganDistancePos = m_TouchAssistCamera.ScreenToWorldPoint(new Vector3((touchPos0.x + touchPos1.x) / 2, (touchPos0.y + touchPos1.y) / 2, 0));
 				beganCameraPos = m_GameCamera.transform.position;
 			
 				if(!m_UITouchFlag) {
@@ -347,7 +347,7 @@ public class TouchController : MonoBehaviour
 				break;
 
 			case TouchPhase.Moved:
-			    var nowDist = Vector2.Distance(vector1, vector2);
+			    var nowDist = Vector2.Distance(touchPos0, touchPos1);
 				if(nowDist < 1) nowDist = 1;
 	            // Converts the change in finger gap into a change of orthographic size. For
 	            // example, fingers closing from 300 to 240 px give (300 - 240) / 30 = 2, and the
@@ -357,15 +357,15 @@ public class TouchController : MonoBehaviour
 				if (diff != 0)
 				{
 					//縮小
-					var newfov = m_GameCamera.orthographicSize + diff;
-					m_GameCamera.orthographicSize = Mathf.Lerp(m_GameCamera.orthographicSize, newfov, 0.5f);
-					m_TouchAssistCamera.orthographicSize = Mathf.Lerp(m_TouchAssistCamera.orthographicSize, newfov, 0.5f);
+					var newSize = m_GameCamera.orthographicSize + diff;
+					m_GameCamera.orthographicSize = Mathf.Lerp(m_GameCamera.orthographicSize, newSize, 0.5f);
+					m_TouchAssistCamera.orthographicSize = Mathf.Lerp(m_TouchAssistCamera.orthographicSize, newSize, 0.5f);
 					//拡大
-					if (newfov >= m_PinchMax + 5) {
+					if (newSize >= m_PinchMax + 5) {
 						m_GameCamera.orthographicSize = m_PinchMax + 5;
 						m_TouchAssistCamera.orthographicSize = m_PinchMax + 5;
 					}
-					else if (m_PinchMin - 1.5f >= newfov) {
+					else if (m_PinchMin - 1.5f >= newSize) {
 						m_GameCamera.orthographicSize = m_PinchMin - 1.5f;
 						m_TouchAssistCamera.orthographicSize = m_PinchMin - 1.5f;
 					}
@@ -375,7 +375,7 @@ public class TouchController : MonoBehaviour
 					m_OldTransZ = diff;
 				}
 				
-				moveDistancePos = m_TouchAssistCamera.ScreenToWorldPoint(new Vector3((vector1.x + vector2.x) / 2, (vector1.y + vector2.y) / 2, 0));
+				moveDistancePos = m_TouchAssistCamera.ScreenToWorldPoint(new Vector3((touchPos0.x + touchPos1.x) / 2, (touchPos0.y + touchPos1.y) / 2, 0));
 				
 				Vector3 diffDistancePos = new Vector3(beganDistancePos.x - moveDistancePos.x, beganDistancePos.y - moveDistancePos.y, beganDistancePos.z - moveDistancePos.z);
 				Vector3 moveCameraPos = new Vector3(beganCameraPos.x + diffDistancePos.x, beganCameraPos.y + diffDistancePos.y, beganCameraPos.z);
@@ -468,7 +468,7 @@ public class TouchController : MonoBehaviour
 		//マルチタッチなら処理しない
 		if(Input.touchCount > 1) return;
 		
-		Vector3 vector1 = Vector3.zero;
+		Vector3 touchPos = Vector3.zero;
 		Vector3 vector2 = Vector3.zero;
 		TouchPhase touchPhase = TouchPhase.Canceled;
 		
@@ -476,7 +476,7 @@ public class TouchController : MonoBehaviour
 			// Any touch arriving while the state is not Slide is treated as Began. Coming back
 			// from a pinch or Ready state therefore re-anchors the drag instead of jumping.
 			touchPhase = (m_state == TouchState.Slide) ? Input.GetTouch(0).phase : TouchPhase.Began;
-			vector1 = Input.GetTouch(0).position;
+			touchPos = Input.GetTouch(0).position;
 			if (Input.touchCount == 2) {
 				vector2 = Input.GetTouch(1).position;
 			}
@@ -486,14 +486,14 @@ public class TouchController : MonoBehaviour
 				touchPhase = TouchPhase.Began;
 			} else if (Input.GetMouseButton(0)) {
 				touchPhase = TouchPhase.Moved;
-				vector1 = Input.mousePosition;
+				touchPos = Input.mousePosition;
 			} else if (Input.GetMouseButtonUp(0)) {
 				touchPhase = TouchPhase.Ended;
 			}
 		}
 		if (touchPhase == TouchPhase.Began) {
 			if (Input.touchCount > 0) {
-				m_PrevInputPosition = vector1;
+				m_PrevInputPosition = touchPos;
 			} else {
 				m_PrevInputPosition = Input.mousePosition;
 			}
@@ -522,7 +522,7 @@ public class TouchController : MonoBehaviour
 			m_Reverb_Y = 0;
 			m_state = TouchState.Slide;
 		} else if (touchPhase == TouchPhase.Moved) {
-			m_SlideTouchNowPos = m_TouchAssistCamera.ScreenToWorldPoint(vector1);
+			m_SlideTouchNowPos = m_TouchAssistCamera.ScreenToWorldPoint(touchPos);
 			//タッチ
 				Vector2 SlidePos = m_SlideTouchBeganPos - m_SlideTouchNowPos;
 				var x = SlidePos.x + m_CameraTouchBeganPos.x;
@@ -723,7 +723,7 @@ public class TouchController : MonoBehaviour
 			
             m_Deltatime = 0;
 
-			bool flag = false;
+			bool hitTaken = false;
 			Ray ray = m_GameCamera.ScreenPointToRay(m_PrevInputPosition);
 			RaycastHit objHit;
 			if (!m_MovingModeFlag) {
@@ -734,11 +734,11 @@ public class TouchController : MonoBehaviour
 					ObjectManager obj = hit.transform.GetComponent<ObjectManager>();
 					if (hit.transform.tag == "GameObject" || hit.transform.tag == "OrderChara" || hit.transform.tag == "NonColorChangGameObject") {
 						// && binds tighter than ||. Hits without an ObjectManager therefore
-						// qualify even after an earlier hit set flag. Hits with one qualify only
+						// qualify even after an earlier hit set hitTaken. Hits with one qualify only
 						// on an opaque pixel and only for the first match.
-						if ((TextureAlphaCheck(hit) && !flag || obj == null)
+						if ((TextureAlphaCheck(hit) && !hitTaken || obj == null)
 							&& UnImportantBoxColliderCheck(hit, hits)) {
-							flag = true;
+							hitTaken = true;
 							if (m_OldHitObj != m_HitObj)
 							{
 								m_OldHitObj = m_HitObj;
@@ -932,9 +932,9 @@ public class TouchController : MonoBehaviour
 				                            MapController.SetObjectType(obj.m_MapId, m_HitObj.GetComponent<ObjectManager>().EdgeLength(), -1);
 
 				                            m_CanPutFlag = true;
-											var hitobjectlist = GameController.GetDiamondSide(m_HitObjectItem);
+											var sideDiamond = GameController.GetDiamondSide(m_HitObjectItem);
 											//arrow
-											OpenObjectMoveAssist(m_MovingObjInfo.transform.position, hitobjectlist,m_MovingObjInfo, m_PurchaseFlag);
+											OpenObjectMoveAssist(m_MovingObjInfo.transform.position, sideDiamond,m_MovingObjInfo, m_PurchaseFlag);
 											// The old map id is kept so that ReturnOldPosithin can
 											// restore it if the move is cancelled.
 											obj.m_OldMapId = obj.m_MapId;
@@ -1007,8 +1007,8 @@ public class TouchController : MonoBehaviour
 										MapController.SetObjectType(obj.m_MapId, m_HitObj.GetComponent<ObjectManager>().EdgeLength(), -1);
 
 										m_CanPutFlag = true;
-										var hitobjectlist = GameController.GetDiamondSide(m_HitObjectItem);
-										OpenObjectMoveAssist(m_MovingObjInfo.transform.position, hitobjectlist,m_MovingObjInfo, m_PurchaseFlag);
+										var sideDiamond = GameController.GetDiamondSide(m_HitObjectItem);
+										OpenObjectMoveAssist(m_MovingObjInfo.transform.position, sideDiamond,m_MovingObjInfo, m_PurchaseFlag);
 										obj.m_OldMapId = obj.m_MapId;
 										ObjectManager.m_MovingObject = obj; // 動く物体
 									}
@@ -1063,7 +1063,7 @@ public class TouchController : MonoBehaviour
 			{
 				// Snaps the carried object to the nearest usable grid cell. CheckNearPoint also
 				// sets id.
-				Vector3 vpd = CheckNearPoint(m_GameCamera.ScreenToWorldPoint(vector));
+				Vector3 snapPos = CheckNearPoint(m_GameCamera.ScreenToWorldPoint(vector));
 				
 				//マップの広さは4x4 = 16が広さで、配置は4方向にあるから X 4もある(64)
 				//アイテムの広さは 1x1 = 1
@@ -1075,14 +1075,14 @@ public class TouchController : MonoBehaviour
 				{
                     // m_SideDiamond is the footprint area in cells (1, 4, 9 or 16). It maps to an
                     // edge length of 1 to 4 for IsSpaced.
-                    int fourID = m_HitObj.GetComponent<ObjectManager>().m_SideDiamond;
+                    int sideDiamond = m_HitObj.GetComponent<ObjectManager>().m_SideDiamond;
 
 					//1D
-					if (fourID == 1)
+					if (sideDiamond == 1)
 					{
 						// The object is drawn 1 unit below the cell point. Its z follows y so that
 						// lower objects sort in front.
-						m_HitObj.transform.position = new Vector3(vpd.x, vpd.y - 1f, vpd.y + m_GameObj.transform.position.z - 5f);
+						m_HitObj.transform.position = new Vector3(snapPos.x, snapPos.y - 1f, snapPos.y + m_GameObj.transform.position.z - 5f);
 						MoveObjectMoveAssist(m_HitObj.transform.position);
 						objManager.m_MapId = id;
 
@@ -1099,9 +1099,9 @@ public class TouchController : MonoBehaviour
 						}
 					}
 					//2D
-					else if (fourID == 4)
+					else if (sideDiamond == 4)
 					{
-						m_HitObj.transform.position = new Vector3(vpd.x, vpd.y - 1f, vpd.y + m_GameObj.transform.position.z - 5f);
+						m_HitObj.transform.position = new Vector3(snapPos.x, snapPos.y - 1f, snapPos.y + m_GameObj.transform.position.z - 5f);
 						MoveObjectMoveAssist(m_HitObj.transform.position);
 						//マップに対して置かれた
 						objManager.m_MapId = id;
@@ -1117,9 +1117,9 @@ public class TouchController : MonoBehaviour
 						}
 					}
 					//3D
-					else if (fourID == 9)
+					else if (sideDiamond == 9)
 					{
-						m_HitObj.transform.position = new Vector3(vpd.x, vpd.y - 1f, vpd.y + m_GameObj.transform.position.z - 5f);
+						m_HitObj.transform.position = new Vector3(snapPos.x, snapPos.y - 1f, snapPos.y + m_GameObj.transform.position.z - 5f);
 						MoveObjectMoveAssist(m_HitObj.transform.position);
 						objManager.m_MapId = id;
 
@@ -1134,9 +1134,9 @@ public class TouchController : MonoBehaviour
 						}
 					}
                     //4D
-					else if (fourID == 16)
+					else if (sideDiamond == 16)
 					{
-						m_HitObj.transform.position = new Vector3(vpd.x, vpd.y - 1f, vpd.y + m_GameObj.transform.position.z - 5f);
+						m_HitObj.transform.position = new Vector3(snapPos.x, snapPos.y - 1f, snapPos.y + m_GameObj.transform.position.z - 5f);
 						MoveObjectMoveAssist(m_HitObj.transform.position);
 						objManager.m_MapId = id;
 
@@ -1464,9 +1464,8 @@ public class TouchController : MonoBehaviour
 					if (orderShopCatManager != null && ShopLineManager.sInstance.m_VisitCatList.Contains(orderShopCatManager.gameObject)) {
 						TutorialController.OnTapOrderChara();
 						UIController.OpenShopOrderDialog(orderShopCatManager);
-						int type = 0;
 						// Voice clips are chosen by offsetting the SE enum by m_VoiceId.
-						EL_Singleton<SoundManager>.GetInstance().Play((SoundManager.SE)(type + orderShopCatManager.m_VoiceId), -1);
+						EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.CatVoice1 + orderShopCatManager.m_VoiceId, -1);
 					}
 				}
 				QuizWindow.CheckTap(m_HitObj);
@@ -1669,9 +1668,9 @@ public class TouchController : MonoBehaviour
 							// If a worker is already doing this item, planting needs no extra free
 							// worker.
 							m_AlreadyFarmingFlag = CatController.IsAlreadyWorking(item);
-							Transform obj2 = m_HitObj.transform.FindChild("Focus");
-							if (obj2 != null) {
-								obj2.gameObject.SetActive(false);
+							Transform focus = m_HitObj.transform.FindChild("Focus");
+							if (focus != null) {
+								focus.gameObject.SetActive(false);
 							}
 							//アイテムが足りない
 							if (PlayerController.GetItemCount(item) < 1) {
@@ -1696,9 +1695,9 @@ public class TouchController : MonoBehaviour
 							m_HitUI.transform.localPosition = m_MoveUIBeganPos;
 							m_HitUI.animation.Play("ReleaseObjectAnimation");
 						} else if (fieldmanager.m_State != FieldManager.FieldState.NONE) {
-							Transform obj2 = m_HitObj.transform.FindChild("Focus");
-							if (obj2 != null) {
-								obj2.gameObject.SetActive(false);
+							Transform focus = m_HitObj.transform.FindChild("Focus");
+							if (focus != null) {
+								focus.gameObject.SetActive(false);
 							}
 							m_HitUI.transform.localPosition = m_MoveUIBeganPos;
 							m_HitUI.animation.Play("ReleaseObjectAnimation");
@@ -1864,7 +1863,7 @@ public class TouchController : MonoBehaviour
 							}	
 						}
 					} else if (dam != null) {
-						AnimalManager tmpObj = null;
+						AnimalManager fedAnimal = null;
 						if (!m_CareAnimalFlag) {
 							ItemList item = (ItemList)dam.m_GrowItem;
 							ItemList food = ItemList.NONE;
@@ -1898,14 +1897,14 @@ public class TouchController : MonoBehaviour
 								}
 							} else {
 								foreach (Transform tf in dam.m_AnimalsObject.transform) {
-									AnimalManager tmp = tf.GetComponent<AnimalManager>();
-									if (tmp != null && tmp.gameObject.activeSelf) {
+									AnimalManager animal = tf.GetComponent<AnimalManager>();
+									if (animal != null && animal.gameObject.activeSelf) {
 										// Only the first idle animal that accepts the food is fed
 										// per drop.
-										if (tmp.m_State == AnimalManager.AnimalState.NONE && tmp.CheckType(food.ToString())) {
-											CreateUseItems(tmp.transform, food, new Vector3(1, 3, -1));
-											tmpObj = tmp;
-											GoCat(tmpObj.name);
+										if (animal.m_State == AnimalManager.AnimalState.NONE && animal.CheckType(food.ToString())) {
+											CreateUseItems(animal.transform, food, new Vector3(1, 3, -1));
+											fedAnimal = animal;
+											GoCat(fedAnimal.name);
 											break;
 										}
 									}
@@ -1916,16 +1915,16 @@ public class TouchController : MonoBehaviour
 						// position.
 						m_HitUI.transform.localPosition = new Vector3(-110, 110, -1);
 						m_HitUI.animation.Play("ReleaseObjectAnimation");
-						if (tmpObj != null) {
-							Vector3 tPos = tmpObj.transform.position;
+						if (fedAnimal != null) {
+							Vector3 tPos = fedAnimal.transform.position;
 							Vector3 tPos2 = m_GameCamera.WorldToScreenPoint(tPos);
 							Vector3 tCalc = m_UICamera.ScreenToWorldPoint(tPos2);
 							Vector3 tPos3 = new Vector3(tCalc.x, tCalc.y, -50);
-							UIController.GrowMeterActiveOn(tmpObj, tPos3, tmpObj.m_State.ToString());
+							UIController.GrowMeterActiveOn(fedAnimal, tPos3, fedAnimal.m_State.ToString());
 						}
 					} else if (am != null) {
 						dam = am.m_Parent.GetComponent<DomesticAnimalManager>();
-						AnimalManager tmpObj = null;
+						AnimalManager fedAnimal = null;
 						if (!m_CareAnimalFlag) {
 							ItemList item = (ItemList)dam.m_GrowItem;
 							ItemList food = ItemList.NONE;
@@ -1956,12 +1955,12 @@ public class TouchController : MonoBehaviour
 								}
 							} else {
 								foreach (Transform tf in dam.m_AnimalsObject.transform) {
-									AnimalManager tmp = tf.GetComponent<AnimalManager>();
-									if (tmp != null && tmp.gameObject.activeSelf) {
-										if (tmp.m_State == AnimalManager.AnimalState.NONE && tmp.CheckType(food.ToString())) {
-											CreateUseItems(tmp.transform, food, new Vector3(1, 3, -1));
-											tmpObj = tmp;
-											GoCat(tmpObj.name);
+									AnimalManager animal = tf.GetComponent<AnimalManager>();
+									if (animal != null && animal.gameObject.activeSelf) {
+										if (animal.m_State == AnimalManager.AnimalState.NONE && animal.CheckType(food.ToString())) {
+											CreateUseItems(animal.transform, food, new Vector3(1, 3, -1));
+											fedAnimal = animal;
+											GoCat(fedAnimal.name);
 											break;
 										}
 									}
@@ -1969,12 +1968,12 @@ public class TouchController : MonoBehaviour
 							}
 							m_HitUI.transform.localPosition = new Vector3(-110, 110, -1);
 							m_HitUI.animation.Play("ReleaseObjectAnimation");
-							if (tmpObj != null) {
-								Vector3 tPos = tmpObj.transform.position;
+							if (fedAnimal != null) {
+								Vector3 tPos = fedAnimal.transform.position;
 								Vector3 tPos2 = m_GameCamera.WorldToScreenPoint(tPos);
 								Vector3 tCalc = m_UICamera.ScreenToWorldPoint(tPos2);
 								Vector3 tPos3 = new Vector3(tCalc.x, tCalc.y, -50);
-								UIController.GrowMeterActiveOn(tmpObj, tPos3, tmpObj.m_State.ToString());
+								UIController.GrowMeterActiveOn(fedAnimal, tPos3, fedAnimal.m_State.ToString());
 							}
 						}
 					}
@@ -2051,7 +2050,7 @@ public class TouchController : MonoBehaviour
 
 		Vector3 returnVec = Vector3.zero;
 		
-		float maxVal = float.MaxValue;
+		float minSqrDist = float.MaxValue;
 
 		for (int Count = 0;Count < MapController.m_MapGrid.Length; Count++) {
 			int putMapId = -1;
@@ -2080,18 +2079,18 @@ public class TouchController : MonoBehaviour
 				putMapId = MapController.GetMapId(coordinate);
 			}
 
-			float calcVal2;
+			float sqrDist;
 			// For negative x, distance is measured from the corner cell's point. The result is
 			// still the looped cell.
 			if (touchPoint.x < 0 && putMapId >= 0 && putMapId < 900) {
 				//座標計算で求めたものを採用
-				calcVal2 = (touchPoint - MapController.m_MapGrid[putMapId].m_MapPoint).sqrMagnitude;
+				sqrDist = (touchPoint - MapController.m_MapGrid[putMapId].m_MapPoint).sqrMagnitude;
 			} else {
-				calcVal2 = (touchPoint - MapController.m_MapGrid[Count].m_MapPoint).sqrMagnitude;
+				sqrDist = (touchPoint - MapController.m_MapGrid[Count].m_MapPoint).sqrMagnitude;
 			}
 			
-			if(maxVal > calcVal2){
-				maxVal = calcVal2;
+			if(minSqrDist > sqrDist){
+				minSqrDist = sqrDist;
 				returnVec = MapController.m_MapGrid[Count].m_MapPoint;
 				id = Count;
 			}
@@ -2272,12 +2271,12 @@ public class TouchController : MonoBehaviour
 				}
 				
 				if (m_HitUI.transform.name == "PICKAX" && m_HitObj == hit.transform.gameObject) {
-					RockManager tm = hit.transform.GetComponent<RockManager>();
-					if (tm != null && tm.GetState() == RockManager.RockState.NONE) {
+					RockManager rock = hit.transform.GetComponent<RockManager>();
+					if (rock != null && rock.GetState() == RockManager.RockState.NONE) {
 						if (PlayerController.GetItemCount(ItemList.PICKAX) > 0 && PlayerController.GetFreeCatCount() > 0) {
 							PlayerController.AddItemCount(ItemList.PICKAX, -1);
-							tm.SetDestroy();
-							GoCat(tm.name);
+							rock.SetDestroy();
+							GoCat(rock.name);
 							CreateUseTool(hit.transform, "pickax");
 							m_HitUI.animation.Play("ReleaseObjectAnimation");
 							m_HitUI.transform.localPosition = m_MoveUIBeganPos;
@@ -2557,7 +2556,7 @@ public class TouchController : MonoBehaviour
 	/// It checks the current cells right away, so the first colour shown is correct.
 	/// </summary>
 	public void ItemDisposition(GameObject item, bool purchaseFlag, bool ruby = false) {
-		int fourID = 0;
+		int sideDiamond = 0;
 		m_MovingObjFlag = false;
 		m_MovingModeFlag = true;
 		m_OthersTouchFlag = false;
@@ -2577,11 +2576,11 @@ public class TouchController : MonoBehaviour
 		
 		ObjectManager objManager = m_HitObj.GetComponent<ObjectManager>();
 		if (objManager != null) {
-			fourID = objManager.m_SideDiamond;
+			sideDiamond = objManager.m_SideDiamond;
 
 			objManager.m_IsBlink = true;
 			ObjectManager.m_MovingObject = objManager; // 動く物体
-			if (fourID == 1) {
+			if (sideDiamond == 1) {
 				if (!MapController.IsSpaced(objManager.m_MapId, 1)) {
 					objManager.TapRed();
 					objManager.m_BlinkColorFlag = true;
@@ -2591,7 +2590,7 @@ public class TouchController : MonoBehaviour
 					objManager.m_BlinkColorFlag = false;
 					m_CanPutFlag = true;
 				}
-			} else if (fourID == 4) {
+			} else if (sideDiamond == 4) {
 				if (!MapController.IsSpaced(objManager.m_MapId, 2)) {
 					objManager.TapRed();
 					objManager.m_BlinkColorFlag = true;
@@ -2601,7 +2600,7 @@ public class TouchController : MonoBehaviour
 					objManager.m_BlinkColorFlag = false;
 					m_CanPutFlag = true;
 				}
-			} else if (fourID == 9) {
+			} else if (sideDiamond == 9) {
 				if (!MapController.IsSpaced(objManager.m_MapId, 3)) {
 					objManager.TapRed();
 					objManager.m_BlinkColorFlag = true;
@@ -2611,7 +2610,7 @@ public class TouchController : MonoBehaviour
 					objManager.m_BlinkColorFlag = false;
 					m_CanPutFlag = true;
 				}
-			} else if (fourID == 16) {
+			} else if (sideDiamond == 16) {
 				if (!MapController.IsSpaced(objManager.m_MapId, 4)) {
 					objManager.TapRed();
 					objManager.m_BlinkColorFlag = true;
@@ -2624,11 +2623,11 @@ public class TouchController : MonoBehaviour
 			}
 
 			int forceId;
-			bool isfDisposition = ForceDispositionManager.IsForceDisposition(objManager, out forceId);
+			bool isForced = ForceDispositionManager.IsForceDisposition(objManager, out forceId);
 			// Forced placement skips the move UI, takes the preset map id, and is settled at once
 			// as a purchase.
-			if (!isfDisposition) {
-				OpenObjectMoveAssist(objManager.transform.position, fourID, objManager.gameObject, m_PurchaseFlag);
+			if (!isForced) {
+				OpenObjectMoveAssist(objManager.transform.position, sideDiamond, objManager.gameObject, m_PurchaseFlag);
 	            //コライダー切り替え
 	            ColliderChange(objManager, true);
 			} else {
@@ -2751,29 +2750,29 @@ public class TouchController : MonoBehaviour
 		foreach (Transform obj in GameController.sInstance.m_CautionTextBox.transform) {
 			Destroy(obj.gameObject);
 		}
-		GameObject tmp = (GameObject)Instantiate(m_FieldCautionText);
-		tmp.transform.parent = GameController.sInstance.m_CautionTextBox.transform;
+		GameObject caution = (GameObject)Instantiate(m_FieldCautionText);
+		caution.transform.parent = GameController.sInstance.m_CautionTextBox.transform;
 		// Caution text is drawn 100 units in front of its target. Only one caution exists at a
 		// time.
-		tmp.transform.position = hitObj.transform.position + new Vector3(0, 0, -100f);
-		tmp.GetComponent<FieldCautionText>().SetParam(text, color, iconCount, tmp.transform.position);
+		caution.transform.position = hitObj.transform.position + new Vector3(0, 0, -100f);
+		caution.GetComponent<FieldCautionText>().SetParam(text, color, iconCount, caution.transform.position);
 	}
 
 	public void CreateFieldCaution(Transform hitObj, string text, Color color, int iconCount, Vector3 textPos) {
 		foreach (Transform obj in GameController.sInstance.m_CautionTextBox.transform) {
 			Destroy(obj.gameObject);
 		}
-		GameObject tmp = (GameObject)Instantiate(m_FieldCautionText);
-		tmp.transform.parent = GameController.sInstance.m_CautionTextBox.transform;
+		GameObject caution = (GameObject)Instantiate(m_FieldCautionText);
+		caution.transform.parent = GameController.sInstance.m_CautionTextBox.transform;
 			// z is 1 behind the target's z, so the text keeps the sort order of the tapped spot.
-			tmp.transform.position = new Vector3(textPos.x, textPos.y, hitObj.transform.position.z + 1);
-		tmp.GetComponent<FieldCautionText>().SetParam(text, color, iconCount, tmp.transform.position);
+			caution.transform.position = new Vector3(textPos.x, textPos.y, hitObj.transform.position.z + 1);
+		caution.GetComponent<FieldCautionText>().SetParam(text, color, iconCount, caution.transform.position);
 	}
 	
 	private void CreateRipple(Transform hitObj, Vector3 pos) {
-		var tmp = (GameObject)Instantiate(m_Ripple);
-		tmp.transform.parent = hitObj;
-		tmp.transform.position = new Vector3(pos.x, pos.y, hitObj.transform.position.z - 1);
+		var ripple = (GameObject)Instantiate(m_Ripple);
+		ripple.transform.parent = hitObj;
+		ripple.transform.position = new Vector3(pos.x, pos.y, hitObj.transform.position.z - 1);
 	}
 	
 	public class UseItems {
@@ -2782,16 +2781,16 @@ public class TouchController : MonoBehaviour
 	}
 	private void CreateUseItems(Transform hitObj, ItemList itemName, Vector3? pos = null) {
 		Vector3 cPos = hitObj.transform.position + (pos.HasValue ? pos.Value : new Vector3(0, 3.5f, -2));
-		UseItemAnimation tmp = UseItemAnimation.Instantiate(m_UseItemSprite.GetComponent<UseItemAnimation>(),itemName , cPos);
-		tmp.transform.parent = hitObj;
+		UseItemAnimation useItem = UseItemAnimation.Instantiate(m_UseItemSprite.GetComponent<UseItemAnimation>(),itemName , cPos);
+		useItem.transform.parent = hitObj;
 	}
 
 	private void CreateUseTool(Transform hitObj, string toolName, Vector3? pos = null)
 	{
 		var itemName = (toolName == "pickax" ? ItemList.PICKAX : ItemList.AX);
 		Vector3 cPos = hitObj.transform.position + (pos.HasValue ? pos.Value : new Vector3(0, 3.5f, -2));
-		UseItemAnimation tmp = UseItemAnimation.Instantiate(m_UseItemSprite.GetComponent<UseItemAnimation>(),itemName , cPos);
-		tmp.transform.parent = hitObj;
+		UseItemAnimation useItem = UseItemAnimation.Instantiate(m_UseItemSprite.GetComponent<UseItemAnimation>(),itemName , cPos);
+		useItem.transform.parent = hitObj;
 	}
 
 	public static bool GetTouchingFlag() {
@@ -2888,17 +2887,17 @@ public class TouchController : MonoBehaviour
 					//---------------
 					//商品棚からなら金減らす処理
 					if (m_PurchaseFlag) {
-						int tmpPrice = GameController.GetPrice((ItemList)objManager.m_ObjectType);
+						int price = GameController.GetPrice((ItemList)objManager.m_ObjectType);
 						bool decorationFinish = true;
 						bool paid = false;
 
 						//---
-						if (m_FieldSoundCount > 0 || m_RubyPurchaseFlag || PlayerController.AddMoney(-tmpPrice)) {
+						if (m_FieldSoundCount > 0 || m_RubyPurchaseFlag || PlayerController.AddMoney(-price)) {
 							if (!m_RubyPurchaseFlag) {
 								if (forceDecide) {
 									if (objManager.m_Item == ItemList.FIELD) {
 										if (m_FieldSoundCount == 0) {
-											PlayerController.AddDummyMoney(-tmpPrice, true);
+											PlayerController.AddDummyMoney(-price, true);
 											EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.Casher, -1);
 										}
 										m_FieldSoundCount ++;
@@ -2906,15 +2905,15 @@ public class TouchController : MonoBehaviour
 											m_FieldSoundCount = 0;
 										}
 									} else {
-										PlayerController.AddDummyMoney(-tmpPrice, true);
+										PlayerController.AddDummyMoney(-price, true);
 										EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.Casher, -1);
 									}
 								} else {
-									PlayerController.AddDummyMoney(-tmpPrice, true);
+									PlayerController.AddDummyMoney(-price, true);
 									EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.Casher, -1);
 								}
-								if (tmpPrice != 0) {
-									LogController.I.SendCoinLogData(0, tmpPrice, objManager.m_Item.ToString(), null);
+								if (price != 0) {
+									LogController.I.SendCoinLogData(0, price, objManager.m_Item.ToString(), null);
 									Native.TrackPageView("/USECOIN/" + objManager.m_Item.ToString());
 								}
 								//購入したアイテムにエフェクトを発生させる
@@ -2945,9 +2944,9 @@ public class TouchController : MonoBehaviour
 							} else {
 								// The shortfall is shown as an absolute value. For example, with
 								// 300 money and a price of 500, LostMoney is 200.
-								int tmpParam = PlayerController.GetMoney() - tmpPrice;
+								int moneyLeft = PlayerController.GetMoney() - price;
 								Dictionary<string, int> dic = new Dictionary<string, int>();
-								dic.Add("LostMoney", Mathf.Abs(tmpParam));
+								dic.Add("LostMoney", Mathf.Abs(moneyLeft));
 								UIController.OpenCautionDialog(CautionDialog.CautionType.SHORTAGE_MONEY, dic);
 								Destroy(objManager.gameObject);
 								m_PurchaseFlag = false;
@@ -3162,9 +3161,9 @@ public class TouchController : MonoBehaviour
 					break;
 			}
 			for (int i = 0; i < args.Count; i ++) {
-				GameObject tmp = (GameObject)Instantiate(m_PurchaseParticle);
-				tmp.transform.position = new Vector3(MapController.GetPositionByMapID(args[i]).x, MapController.GetPositionByMapID(args[i]).y, MapController.GetPositionByMapID(args[i]).z - 5);
-				OneShot os = tmp.GetComponent<OneShot>();
+				GameObject particle = (GameObject)Instantiate(m_PurchaseParticle);
+				particle.transform.position = new Vector3(MapController.GetPositionByMapID(args[i]).x, MapController.GetPositionByMapID(args[i]).y, MapController.GetPositionByMapID(args[i]).z - 5);
+				OneShot os = particle.GetComponent<OneShot>();
 				if (os != null) {
 					os.SetOneShot(1.8f);
 				}
@@ -3194,16 +3193,16 @@ public class TouchController : MonoBehaviour
 			return;
 		}
 		// Plays every tap clip the object has. Nothing is played while an animation is running.
-		string[] tmp = new string[2]{
+		string[] clipNames = new string[2]{
 			"DecopartsTap",
 			"DecopartsTap2",
 		};
-		foreach(var t in tmp) {
-			AnimationClip clip = anim.GetClip(t);
+		foreach(var clipName in clipNames) {
+			AnimationClip clip = anim.GetClip(clipName);
 			if (clip == null) {
 				continue;
 			}
-			anim.Play(t);
+			anim.Play(clipName);
 		}
 	}
     

@@ -55,16 +55,14 @@ public class TutorialAnime_Cut : TutorialAnimeBase
 		textures[i].SetActive(false);
 		particles[i].SetActive(false);
 
-		SoundManager.SE se = SoundManager.SE.PatchHarvesting;
-		var instance = EL_Singleton<SoundManager>.GetInstance();
-		instance.Play(se);
+		EL_Singleton<SoundManager>.GetInstance().Play(SoundManager.SE.PatchHarvesting);
 
 		GameObject cropObject = (GameObject)Instantiate(cropUiPrefab);
 		cropObject.transform.parent = gripIcon.transform;
 		cropObject.transform.localScale = 1.4f * Vector3.one;
 		cropObject.transform.position = textures[i].transform.position;
 		cropObject.transform.localPosition = new Vector3(cropObject.transform.localPosition.x, cropObject.transform.localPosition.y, -1);
-		UICropAnimation stringUpdateCropAnime = cropObject.GetComponent<UICropAnimation>();
-		stringUpdateCropAnime.SetCropItemSprite(ItemList.WHEAT);
+		UICropAnimation cropAnime = cropObject.GetComponent<UICropAnimation>();
+		cropAnime.SetCropItemSprite(ItemList.WHEAT);
 	}
 }

@@ -97,8 +97,8 @@ public class TutorialController : MonoBehaviour
         // Only the title background and comment text stay active inside the dialog paper. Every
         // other child starts hidden and must be shown explicitly.
         string[] names = new string[] { "TitleBg", "CommentText" };
-        foreach (Transform transform in m_BgPaper.gameObject.transform) {
-            GameObject child = transform.gameObject;
+        foreach (Transform childTransform in m_BgPaper.gameObject.transform) {
+            GameObject child = childTransform.gameObject;
             string name = child.name;
             if (Array.IndexOf(names, name) == -1)
             {

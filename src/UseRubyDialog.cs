@@ -333,19 +333,19 @@ public class UseRubyDialog : PanelManager {
 			}
 		}
 
-		OrderLineMenu OrderLineMenu = mngObj.GetComponent < OrderLineMenu >();
-		if( OrderLineMenu != null )
+		OrderLineMenu orderLineMenu = mngObj.GetComponent < OrderLineMenu >();
+		if( orderLineMenu != null )
 		{
-			this.OrderLineMenu  = OrderLineMenu;
+			this.OrderLineMenu  = orderLineMenu;
 			spriteName  = "kago";
 			m_DescriptionKeyString = "USE_RUBY_TEXT_2";
 			m_UseRubyType = UseRubyType.skiptime_visitor;
 		}
 
-		OrderUserItem OrderUserItem = mngObj.GetComponent < OrderUserItem >();
-		if( OrderUserItem != null )
+		OrderUserItem orderUserItem = mngObj.GetComponent < OrderUserItem >();
+		if( orderUserItem != null )
 		{
-			this.OrderUserItem  = OrderUserItem;
+			this.OrderUserItem  = orderUserItem;
 			m_DescriptionKeyString = "USE_RUBY_TEXT_5";
 			m_TargetItemList.Add( this.OrderUserItem.m_Item );
 			m_UseRubyType = UseRubyType.shortage_orderitem;
@@ -360,10 +360,10 @@ public class UseRubyDialog : PanelManager {
 
 		}
 
-		ExtendFieldManager ExtendField = mngObj.GetComponent < ExtendFieldManager >();
-		if( ExtendField != null )
+		ExtendFieldManager extendField = mngObj.GetComponent < ExtendFieldManager >();
+		if( extendField != null )
 		{
-			this.ExtendField  = ExtendField;
+			this.ExtendField  = extendField;
 			spriteName  = "kanban";
 			atlas = m_MainAtlas;
 			m_DescriptionKeyString = "USE_RUBY_TEXT_3";

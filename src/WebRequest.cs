@@ -538,8 +538,8 @@ public class WebRequest:MonoBehaviour{
 	/// </summary>
 	public void sendLogData(string logData){
 		int userId = PlayerController.GetUserId();
-		int tmp = userId % 100;
-		if (tmp != 2) {
+		int userIdTail = userId % 100;
+		if (userIdTail != 2) {
 			return;
 		}
 		
