@@ -351,8 +351,8 @@ public class AddRubyDialog : PanelManager
 			// divided by the exchange rate.
 			if (userAge.thisMonthYen < thisChargeLimit)
 			{
-				var staBodyOver = (thisChargeLimit - userAge.thisMonthYen) / m_exchangeRate;
-				body += string.Format(GameString.GetString("PURCHASE_OVER_BODY"), staBodyOver.ToString());
+				var remainingAmount = (thisChargeLimit - userAge.thisMonthYen) / m_exchangeRate;
+				body += string.Format(GameString.GetString("PURCHASE_OVER_BODY"), remainingAmount.ToString());
 			}
 			else
 			{

@@ -411,14 +411,14 @@ public class AnimalAction : MonoBehaviour
     /// <summary>
     /// スプライトの向きを変更
     /// </summary>
-    /// <param name="left"></param>
-    private void _SetSpriteDirection(bool left)
+    /// <param name="right"></param>
+    private void _SetSpriteDirection(bool right)
     {
         Vector2 scale = sprite.scale;
 
         // Positive x scale when heading right and negative when heading left, keeping the size
         // unchanged.
-        scale.x = left ? Mathf.Abs(scale.x) : -Mathf.Abs(scale.x);
+        scale.x = right ? Mathf.Abs(scale.x) : -Mathf.Abs(scale.x);
 
         sprite.scale = scale;
     }

@@ -17,8 +17,8 @@ public class AssistArrow : MonoBehaviour {
 	//Color Change (CanPut=White・NoPut=Red)
 	public void ColorChange(bool canput){
 		// Both branches differ only in the final colour applied.
-		List<Transform> children1 = new List<Transform>();
-		List<Transform> children2 = new List<Transform>();
+		List<Transform> children = new List<Transform>();
+		List<Transform> tintTargets = new List<Transform>();
 		Transform gridArrow = null;
 
 
@@ -26,12 +26,12 @@ public class AssistArrow : MonoBehaviour {
 		if(canput){
 			//Search Active GridObject
 			foreach (Transform child in this.transform){
-				children1.Add (child);
+				children.Add (child);
 			}
-			for(int j=0; j<children1.Count; j++){
+			for(int j=0; j<children.Count; j++){
 				// If several children are active, the last one in hierarchy order wins.
-				if(children1[j].gameObject.activeSelf){
-					gridArrow = children1[j].FindChild("Grid");
+				if(children[j].gameObject.activeSelf){
+					gridArrow = children[j].FindChild("Grid");
 				}
 			}
 
@@ -39,15 +39,15 @@ public class AssistArrow : MonoBehaviour {
 			if(gridArrow!=null){
 				// The "Grid" transform itself is tinted along with its direct children; deeper
 				// descendants keep their colour.
-				children2.Add (gridArrow);
+				tintTargets.Add (gridArrow);
 				foreach (Transform child in gridArrow){
-					children2.Add (child);
+					tintTargets.Add (child);
 				}
 			}
 
 			//exSprite.color chage to White
-			for(int i=0; i<children2.Count; i++){
-				exSprite exSp = children2[i].GetComponent<exSprite>();
+			for(int i=0; i<tintTargets.Count; i++){
+				exSprite exSp = tintTargets[i].GetComponent<exSprite>();
 				// Children without an exSprite are skipped, so non-sprite helpers under "Grid" are
 				// left alone.
 				if(exSp!=null){
@@ -61,25 +61,25 @@ public class AssistArrow : MonoBehaviour {
 		else{
 			//Search Active GridObject
 			foreach (Transform child in this.transform){
-				children1.Add (child);
+				children.Add (child);
 			}
-			for(int j=0; j<children1.Count; j++){
-				if(children1[j].gameObject.activeSelf){
-					gridArrow = children1[j].FindChild("Grid");
+			for(int j=0; j<children.Count; j++){
+				if(children[j].gameObject.activeSelf){
+					gridArrow = children[j].FindChild("Grid");
 				}
 			}
 
 			//Add "Grid" and Children of "Grid" in List
 			if(gridArrow!=null){
-				children2.Add (gridArrow);
+				tintTargets.Add (gridArrow);
 				foreach (Transform child in gridArrow){
-					children2.Add (child);
+					tintTargets.Add (child);
 				}
 			}
 
 			//exSprite.color chage to Red
-			for(int i=0; i<children2.Count; i++){
-				exSprite exSp = children2[i].GetComponent<exSprite>();
+			for(int i=0; i<tintTargets.Count; i++){
+				exSprite exSp = tintTargets[i].GetComponent<exSprite>();
 				if(exSp!=null){
 					exSp.color = Color.red;
 				}

@@ -4,7 +4,7 @@ public class BgManager : MonoBehaviour
 {
 	public	GameObject		m_Map;
 	public	Material 		targetMaterial;
-	private		Component[]		meshFilters;
+	private		Component[]		children;
 	private		Vector3[]		vertices;
 
 	// Use this for initialization
@@ -25,23 +25,23 @@ public class BgManager : MonoBehaviour
 	public void BgSet()
 	{
 		int meshNum = m_Map.transform.childCount;
-		meshFilters = new Component[meshNum];
+		children = new Component[meshNum];
 		for( int i = 0 ; i < meshNum ; i++ )
 		{
-			meshFilters[i] = m_Map.transform.GetChild(i);
+			children[i] = m_Map.transform.GetChild(i);
 		}
 		
-		CombineInstance[] combine = new CombineInstance[meshFilters.Length];
-		MeshFilter[] mfs = new MeshFilter[meshFilters.Length];
-		for( int j = 0 ; j < meshFilters.Length ; j++ )
+		CombineInstance[] combine = new CombineInstance[children.Length];
+		MeshFilter[] meshFilters = new MeshFilter[children.Length];
+		for( int j = 0 ; j < children.Length ; j++ )
 		{
 			// Each child must carry a MeshFilter, otherwise this throws.
-			mfs[j] = meshFilters[j].GetComponent<MeshFilter>();
-			combine[j].mesh = mfs[j].sharedMesh;
+			meshFilters[j] = children[j].GetComponent<MeshFilter>();
+			combine[j].mesh = meshFilters[j].sharedMesh;
 			// World matrices are baked in, so this object should sit at the origin or the tiles
 			// end up offset.
-			combine[j].transform = meshFilters[j].transform.localToWorldMatrix;
-			meshFilters[j].gameObject.SetActive(false);
+			combine[j].transform = children[j].transform.localToWorldMatrix;
+			children[j].gameObject.SetActive(false);
 		}
 		
 		print ( combine.Length );

@@ -17,8 +17,8 @@ public class BushEditor : MonoBehaviour {
             return;
         kick = false;
 
-        HashSet<string> aa = new HashSet<string>();
-        Dictionary<string, int> ab = new Dictionary<string, int>();
+        HashSet<string> unusedNames = new HashSet<string>();
+        Dictionary<string, int> countsByKey = new Dictionary<string, int>();
 
         var sprites = this.gameObject.GetComponentsInChildren<exSprite>();
         foreach( var sprite in sprites ) {
@@ -30,22 +30,22 @@ public class BushEditor : MonoBehaviour {
 
             var pos = sprite.transform.position;
 
-            int num;
+            int count;
             // Bushes are grouped by sprite name plus y minus z, and the log prints how many share
             // each key.
             float y = pos.y - pos.z;
             string key = name + " " + y;
-            if (!ab.TryGetValue(key, out num)){
-                ab.Add(key, 0);
+            if (!countsByKey.TryGetValue(key, out count)){
+                countsByKey.Add(key, 0);
             }
-            ab[key] += 1;
+            countsByKey[key] += 1;
         }
 
-        foreach (var a in aa) {
+        foreach (var a in unusedNames) {
             Debug.Log(a);
         }
 
-        foreach (var kv in ab) {
+        foreach (var kv in countsByKey) {
             Debug.Log(kv.Key + " " + kv.Value);
         }
     }

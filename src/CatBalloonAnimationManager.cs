@@ -52,13 +52,13 @@ public class CatBalloonAnimationManager : MonoBehaviour
 		// together.
 		m_Timer += Time.deltaTime * m_SpeedRate;
 		transform.localPosition = Vector3.Lerp(START_POINT, END_POINT, m_Timer / FALL_TIME);
-		// The shadow only fades and grows in during the last 4 seconds; with FALL_TIME 15, num
+		// The shadow only fades and grows in during the last 4 seconds; with FALL_TIME 15, shadowProgress
 		// runs 0 to 1 between timer 11 and 15.
 		if (m_Timer > FALL_TIME - 4f) {
-			float num = (m_Timer - (FALL_TIME - 4f)) / 4f;
-			this.m_Shadow.scale = Vector2.Lerp(SHADOW_START_SCALE, SHADOW_END_SCALE, num);
-			this.m_Shadow.color = Color.Lerp(Color.clear, Color.white, num);
-			this.m_Shadow.transform.localPosition = Vector3.Lerp(SHADOW_START_POS, SHADOW_END_POS, num);
+			float shadowProgress = (m_Timer - (FALL_TIME - 4f)) / 4f;
+			this.m_Shadow.scale = Vector2.Lerp(SHADOW_START_SCALE, SHADOW_END_SCALE, shadowProgress);
+			this.m_Shadow.color = Color.Lerp(Color.clear, Color.white, shadowProgress);
+			this.m_Shadow.transform.localPosition = Vector3.Lerp(SHADOW_START_POS, SHADOW_END_POS, shadowProgress);
 		}
 		// The flag is cleared before the coroutine starts so Finish runs only once.
 		if (m_Timer > FALL_TIME) {

@@ -30,9 +30,9 @@ public class CatBuildingAnimationManager : MonoBehaviour
 	public void Turn()
 	{
 		// Mirrors both positions on x only; calling Turn twice restores the originals.
-		Vector3 right = new Vector3(-1f, 1f, 1f);
-		this.m_UpPosition = Vector3.Scale(this.m_UpPosition, right);
-		this.m_DownPosition = Vector3.Scale(this.m_DownPosition, right);
+		Vector3 mirrorX = new Vector3(-1f, 1f, 1f);
+		this.m_UpPosition = Vector3.Scale(this.m_UpPosition, mirrorX);
+		this.m_DownPosition = Vector3.Scale(this.m_DownPosition, mirrorX);
 	}
 
 	public void SetHammerAnimation()
@@ -57,13 +57,13 @@ public class CatBuildingAnimationManager : MonoBehaviour
 	private void HammerAnimation()
 	{
 		this.m_CatAnimation.Play("build_1");
-		Transform transform = base.transform.FindChild("Hammer");
-		if (transform != null) {
-			transform.gameObject.SetActive(true);
+		Transform hammer = base.transform.FindChild("Hammer");
+		if (hammer != null) {
+			hammer.gameObject.SetActive(true);
 			base.transform.FindChild("Hammer").GetComponent<exSpriteAnimation>().Play("hammeLoop");
 			// Flips the hammer and the cat together so they stay facing the same way; each call
 			// toggles the flip, so repeated calls alternate direction.
-			transform.GetComponent<exSprite>().HFlip();
+			hammer.GetComponent<exSprite>().HFlip();
 		}
 		base.GetComponent<exSprite>().HFlip();
 	}

@@ -306,16 +306,16 @@ public class CatController : MonoBehaviour {
 				check[cur] = true;
 				list.Add (cur);
 
-				int[] pm = new [] {1, -1, MapController.m_MapColumn, -MapController.m_MapColumn};
-				foreach(int dir in pm){
+				int[] offsets = new [] {1, -1, MapController.m_MapColumn, -MapController.m_MapColumn};
+				foreach(int dir in offsets){
 					int next = cur + dir;
 					// Only the index range is checked, so ±1 steps can wrap between rows unless
 					// IsMovable rejects them.
 					if(next < 0 || check.Length <= next || check[next]){
 						continue;
 					}
-					bool down;
-					if(!MapController.IsMovable(cur, next, out down)){
+					bool jump;
+					if(!MapController.IsMovable(cur, next, out jump)){
 						continue;
 					}
 					que.Enqueue(next);
@@ -359,10 +359,10 @@ public class CatController : MonoBehaviour {
 	static Character _CreateNewCat(Vector3 pos)
 	{
 
-		CatController tch = sInstance;
+		CatController controller = sInstance;
 		// Parented under characterBox first; callers then reparent to workingBox or freeBox.
-		GameObject newCharacter = (GameObject)Instantiate (tch.characterPrefab);
-		newCharacter.transform.parent = tch.characterBox;
+		GameObject newCharacter = (GameObject)Instantiate (controller.characterPrefab);
+		newCharacter.transform.parent = controller.characterBox;
 		Character character = newCharacter.GetComponent<Character> ();
 		character.transform.localPosition = pos;
 		character.CharaId = _CreateNewCharacterID ();

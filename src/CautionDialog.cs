@@ -515,11 +515,11 @@ public class CautionDialog : PanelManager {
                     // Each material needs two entries in data: its id under the child's name, and
                     // its count under "ShortageCount" plus that name. Halving the count gives the
                     // number of materials. For example, three materials with counts make six
-                    // entries, so temp is 3 and the icons are centred at -120, 0 and 120. With
+                    // entries, so materialCount is 3 and the icons are centred at -120, 0 and 120. With
                     // four materials, or an odd entry count that rounds to four, the default
                     // spread of -250, -85, 85 and 250 is used.
-                    int temp = data.Count / 2;
-                    switch (temp) {
+                    int materialCount = data.Count / 2;
+                    switch (materialCount) {
                         case 1: positions[0] = new Vector3(0, 130.0f, -1.0f); break;
                         case 2: positions[0] = new Vector3(-85, 130.0f, -1.0f); positions[1] = new Vector3(85, 130.0f, -1.0f); break;
                         case 3: positions[0] = new Vector3(-120, 130.0f, -1.0f); positions[1] = new Vector3(0, 130.0f, -1.0f); positions[2] = new Vector3(120, 130.0f, -1.0f); break;
@@ -725,19 +725,19 @@ public class CautionDialog : PanelManager {
                             int index = image.atlas.GetIndexByName("Item000");
                             if(tf.name == "Tree")
                             {
-                                string animalName = string.Empty;
+                                string treeName = string.Empty;
                                 if (item == ItemList.BANANA) {
                                     image.SetSprite(image.atlas, index + 10);
                                     tf.FindChild("ItemName").GetComponent<TextMeshHelper>().SetTextByKeyString(ItemList.BANANATREE.ToString(), false);
-                                    animalName = ItemList.BANANATREE.ToString();
+                                    treeName = ItemList.BANANATREE.ToString();
                                 } else if (item == ItemList.APPLE) {
                                     image.SetSprite(image.atlas, index + 11);
                                     tf.FindChild("ItemName").GetComponent<TextMeshHelper>().SetTextByKeyString(ItemList.APPLETREE.ToString(), false);
-                                    animalName = ItemList.APPLETREE.ToString();
+                                    treeName = ItemList.APPLETREE.ToString();
                                 } else if (item == ItemList.CACAO) {
                                     image.SetSprite(image.atlas, index + 12);
                                     tf.FindChild("ItemName").GetComponent<TextMeshHelper>().SetTextByKeyString(ItemList.CACAOTREE.ToString(), false);
-                                    animalName = ItemList.CACAOTREE.ToString();
+                                    treeName = ItemList.CACAOTREE.ToString();
                                 }
                                 SetCautionText(
                                     "<color='#fa4c65'>" +
@@ -745,7 +745,7 @@ public class CautionDialog : PanelManager {
                                     "</color>" +
                                     GameString.GetString("CAUTION11_1") +
                                     "<color='#fa4c65'>" +
-                                    GameString.GetString(animalName) +
+                                    GameString.GetString(treeName) +
                                     "</color>" +
                                     GameString.GetString("CAUTION11_2")
                                     );

@@ -438,9 +438,9 @@ public class CharacterAnimeManager : MonoBehaviour
         }
         // The field is cleared before invoking, so a callback that starts a new animation does not
         // run itself again.
-        var onPlaySE = onPlayCompleted;
+        var completed = onPlayCompleted;
         onPlayCompleted = null;
-        onPlaySE ();
+        completed ();
     }
 
     private static void _RegisterAnime (CharaAnime anime, string animeName)

@@ -52,21 +52,21 @@ public class CharacterState_GotoDecoparts : CharacterStateBase
 
 		if( decoparts == null || decoparts.IsAllBusy() ){ return false; }
 
-		Vector3[] wentryPoints = decoparts.GetEntryPoints();
+		Vector3[] entryPoints = decoparts.GetEntryPoints();
 
 		Vector3 target = GetPosition() - decoparts.transform.localPosition;
 
 		float nowdist = float.MaxValue;
 		Vector3 eTarget = Vector3.zero;
 		int eTargetIndex = -1;
-		for( int i = 0; i < wentryPoints.Length; ++ i ){
+		for( int i = 0; i < entryPoints.Length; ++ i ){
 			if( decoparts.IsBusyByEntryPoint( i ) ){ continue; }
 
-			float num = ( target - decoparts.RevisionTurn( wentryPoints[i] ) ).sqrMagnitude;
-			if( num > nowdist ){ continue; }
+			float distanceSq = ( target - decoparts.RevisionTurn( entryPoints[i] ) ).sqrMagnitude;
+			if( distanceSq > nowdist ){ continue; }
 
-			eTarget			= wentryPoints[i];
-			nowdist			= num;
+			eTarget			= entryPoints[i];
+			nowdist			= distanceSq;
 			eTargetIndex	= i;
 		}
 

@@ -105,7 +105,7 @@ public class CharacterState_Walk : CharacterStateBase
     private int _GetRandomAdjustGrid(int currentGrid, out bool outJump) {
         int[] DirecionGridIdOffset = CharacterStateBase.DirectionGridIdOffset4;        
 
-        int[] gridIds = new int[DirecionGridIdOffset.Length];
+        int[] directionIndices = new int[DirecionGridIdOffset.Length];
         int size = 0;
         bool[] jumpFlag = new bool[DirecionGridIdOffset.Length];
         for(int i = 0; i < DirecionGridIdOffset.Length; ++i) {
@@ -122,7 +122,7 @@ public class CharacterState_Walk : CharacterStateBase
             jumpFlag[size] = jump;
             // Stores the direction index, not the grid id, so it can be kept in
             // beforeDirectionIndex.
-            gridIds[size] = i;
+            directionIndices[size] = i;
             ++size;
         }
         if(size == 0) {
@@ -132,7 +132,7 @@ public class CharacterState_Walk : CharacterStateBase
         }
 
         int index = Random.Range(0, size);
-        beforeDirectionIndex = gridIds[index];
+        beforeDirectionIndex = directionIndices[index];
         outJump = jumpFlag[index];
         return currentGrid + DirecionGridIdOffset[beforeDirectionIndex];
     }

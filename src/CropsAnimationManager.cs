@@ -23,10 +23,10 @@ public class CropsAnimationManager : MonoBehaviour
 
 	private void StartAlphaAnimation()
 	{
-		exSprite component = base.GetComponent<exSprite>();
+		exSprite sprite = base.GetComponent<exSprite>();
 		this.m_AlphaScript = base.GetComponent<EX2D_AlphaAnimation>();
 		// 0.2 per frame finishes the fade in about six frames.
-		this.m_AlphaScript.SetAnimation(component, EX2D_AlphaAnimation.AnimationType.FADE_OUT, 0.2f);
+		this.m_AlphaScript.SetAnimation(sprite, EX2D_AlphaAnimation.AnimationType.FADE_OUT, 0.2f);
 	}
 
 	public void SetUICrops(ItemList item)
@@ -34,14 +34,14 @@ public class CropsAnimationManager : MonoBehaviour
 		if (!this.m_IsSetCrops) {
 			return;
 		}
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_UICropObj);
+		GameObject uiCrop = (GameObject)UnityEngine.Object.Instantiate(this.m_UICropObj);
 		// The copy is parented under the shutter icon and placed at the crop's screen point
 		// through the UI camera.
-		gameObject.transform.parent = UIController.sInstance.m_ShutterIcon;
-		Vector3 vector = GameController.sInstance.m_MainCamera.WorldToScreenPoint(this.transform.position);
-		gameObject.transform.position = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(vector.x, vector.y, 0f));
+		uiCrop.transform.parent = UIController.sInstance.m_ShutterIcon;
+		Vector3 screenPoint = GameController.sInstance.m_MainCamera.WorldToScreenPoint(this.transform.position);
+		uiCrop.transform.position = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
 		// z is set to 1 in local space after positioning so it sorts within the UI layer.
-		gameObject.transform.localPosition = new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, 1f);
-		gameObject.GetComponent<UICropAnimation>().SetCropItemSprite(item);
+		uiCrop.transform.localPosition = new Vector3(uiCrop.transform.localPosition.x, uiCrop.transform.localPosition.y, 1f);
+		uiCrop.GetComponent<UICropAnimation>().SetCropItemSprite(item);
 	}
 }

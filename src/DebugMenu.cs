@@ -59,10 +59,10 @@ public class DebugMenu : MonoBehaviour
 		// input, so touches on the game underneath are caught.
 		bool	enable = (InputEnabled <= 0);
 		if (GameController.sInstance == null) { return; }
-		TouchController d = GameController.sInstance.m_TouchController;
-		if (d == null) { return; }
-		_SetEnableBoxCollider(d.m_UICamera, !enable);
-		_SetEnableBoxCollider(d.m_GameCamera, !enable);
+		TouchController touchController = GameController.sInstance.m_TouchController;
+		if (touchController == null) { return; }
+		_SetEnableBoxCollider(touchController.m_UICamera, !enable);
+		_SetEnableBoxCollider(touchController.m_GameCamera, !enable);
 	}
 	/// <summary>
 	/// Only the first BoxCollider found under the camera is toggled.
@@ -500,7 +500,7 @@ public class DebugMenu : MonoBehaviour
 				}
 				if (GUILayout.Button("Age")) {
 
-					WebRequest.sInstance.GetUserAge((UserAgeMyModel) => {
+					WebRequest.sInstance.GetUserAge((model) => {
 						Debug.Log("success");
 					}, () => {
 						Debug.Log("failed");
@@ -508,7 +508,7 @@ public class DebugMenu : MonoBehaviour
 				}
 				if (GUILayout.Button("SetAge")) {
 
-					WebRequest.sInstance.UpdateUserAge(1990, 1, (UserAgeUpdateBirthdayModel) => {
+					WebRequest.sInstance.UpdateUserAge(1990, 1, (model) => {
 						Debug.Log("success");
 					}, () => {
 						Debug.Log("failed");

@@ -91,8 +91,8 @@ public class DomesticAnimalManager : MonoBehaviour
 	//戻り値true全員成長中、false待機中のペットがいる。
 	public bool ActiveAnimalAllGrowing()
 	{
-		int cnt = 0;
-		int allCnt = 0;
+		int activeCount = 0;
+		int growingCount = 0;
 		foreach (Transform child in m_AnimalsObject.transform)
 		{
 			AnimalManager animalChild = child.GetComponent<AnimalManager>();
@@ -100,17 +100,17 @@ public class DomesticAnimalManager : MonoBehaviour
 			{
 				if(animalChild.gameObject.activeSelf)
 				{
-					cnt++;
+					activeCount++;
 				}
 				//ペットがいて、成長中かどうか
 				if (animalChild != null && animalChild.gameObject.activeSelf && animalChild.m_State != AnimalManager.AnimalState.NONE)
 				{
-					allCnt++;
+					growingCount++;
 				}
 			}
 		}
 		//現在出現中のペットが全員作成中なら
-		if(cnt == allCnt)
+		if(activeCount == growingCount)
 		{
 			return true;
 		}
@@ -234,8 +234,8 @@ public class DomesticAnimalManager : MonoBehaviour
 			item.transform.parent = UIController.sInstance.m_ShutterIcon;
 			// Converts the produce's world position to screen and then to UI space, so the pop-up
 			// starts where the produce was shown.
-			Vector3 _worldPosition = GameController.sInstance.m_MainCamera.WorldToScreenPoint(m_CompletionItem[0].transform.position);
-			item.transform.position = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(_worldPosition.x, _worldPosition.y, 0.0f));
+			Vector3 screenPosition = GameController.sInstance.m_MainCamera.WorldToScreenPoint(m_CompletionItem[0].transform.position);
+			item.transform.position = UIController.sInstance.m_UICamera.ScreenToWorldPoint(new Vector3(screenPosition.x, screenPosition.y, 0.0f));
 			item.transform.localPosition = new Vector3(item.transform.localPosition.x, item.transform.localPosition.y, 1.0f);
 			item.GetComponent<UIGetItemAnimation>().SetItemSprite((ItemList)m_GrowItem);
 			

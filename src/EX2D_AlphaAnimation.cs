@@ -69,9 +69,9 @@ public class EX2D_AlphaAnimation : MonoBehaviour
 		if (spriteList.Length > 0 && type != EX2D_AlphaAnimation.AnimationType.NONE) {
 			this.m_SpriteList.Clear();
 			exSprite[] array = spriteList;
-			foreach (exSprite exSprite in array) {
-				exSprite.gameObject.SetActive(true);
-				this.m_SpriteList.Add(exSprite);
+			foreach (exSprite sprite in array) {
+				sprite.gameObject.SetActive(true);
+				this.m_SpriteList.Add(sprite);
 			}
 			this.m_AnimationType = type;
 			this.m_AddTime = addTime;
@@ -81,15 +81,15 @@ public class EX2D_AlphaAnimation : MonoBehaviour
 
 	public void FadeIn()
 	{
-		foreach (exSprite exSprite in this.m_SpriteList) {
-			exSprite.color = Color.Lerp(new Color(1f, 1f, 1f, 0f), Color.white, this.m_DeltaTime);
+		foreach (exSprite sprite in this.m_SpriteList) {
+			sprite.color = Color.Lerp(new Color(1f, 1f, 1f, 0f), Color.white, this.m_DeltaTime);
 		}
 	}
 
 	public void FadeOut()
 	{
-		foreach (exSprite exSprite in this.m_SpriteList) {
-			exSprite.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), this.m_DeltaTime);
+		foreach (exSprite sprite in this.m_SpriteList) {
+			sprite.color = Color.Lerp(Color.white, new Color(1f, 1f, 1f, 0f), this.m_DeltaTime);
 		}
 	}
 }

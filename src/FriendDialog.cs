@@ -212,18 +212,18 @@ public class FriendDialog : PanelManager
             
 		// The active tab's collider is disabled so pressing it again does nothing; the other tab's
 		// is enabled.
-		var collider = m_InviteButton.GetComponent<BoxCollider>();
+		var inviteCollider = m_InviteButton.GetComponent<BoxCollider>();
 
-        if(collider != null)
+        if(inviteCollider != null)
         {
-            collider.enabled = false;
+            inviteCollider.enabled = false;
         }
 
-		var collider2 = m_InputSerialButton.GetComponent<BoxCollider>();
+		var serialCollider = m_InputSerialButton.GetComponent<BoxCollider>();
 
-		if(collider2 != null)
+		if(serialCollider != null)
 		{
-			collider2.enabled = true;
+			serialCollider.enabled = true;
 		}
 
 		WebRequest.sInstance.GetFriendInviteInfo((FriendInviteInfoModel result) => 
@@ -277,18 +277,18 @@ public class FriendDialog : PanelManager
 		m_InputSerialButton.color = m_ActiveBgBorderColor;
 		m_InputSerialButtonText.SetColor(m_ActiveTextColor);
 		
-		var collider = m_InviteButton.GetComponent<BoxCollider>();
+		var inviteCollider = m_InviteButton.GetComponent<BoxCollider>();
 		
-		if(collider != null)
+		if(inviteCollider != null)
 		{
-			collider.enabled = true;
+			inviteCollider.enabled = true;
 		}
 		
-		var collider2 = m_InputSerialButton.GetComponent<BoxCollider>();
+		var serialCollider = m_InputSerialButton.GetComponent<BoxCollider>();
 		
-		if(collider2 != null)
+		if(serialCollider != null)
 		{
-			collider2.enabled = false;
+			serialCollider.enabled = false;
 		}
 
 
@@ -308,18 +308,18 @@ public class FriendDialog : PanelManager
 		m_InputSerialButton.color = m_ActiveBgBorderColor;
 		m_InputSerialButtonText.SetColor(m_ActiveTextColor);
 		
-		var collider = m_InviteButton.GetComponent<BoxCollider>();
+		var inviteCollider = m_InviteButton.GetComponent<BoxCollider>();
 		
-		if(collider != null)
+		if(inviteCollider != null)
 		{
-			collider.enabled = true;
+			inviteCollider.enabled = true;
 		}
 		
-		var collider2 = m_InputSerialButton.GetComponent<BoxCollider>();
+		var serialCollider = m_InputSerialButton.GetComponent<BoxCollider>();
 		
-		if(collider2 != null)
+		if(serialCollider != null)
 		{
-			collider2.enabled = false;
+			serialCollider.enabled = false;
 		}
 
 	}

@@ -770,16 +770,16 @@ public class GameController : MonoBehaviour
                     facility.PurchaseSet();
                     facility.transform.parent = m_FacilityBox.transform;
                 }
-				int idId = -1;
+				int mapId = -1;
 				// The camera position is snapped to the nearest grid point, and that point's index
-				// is searched for. The last matching index wins, and idId stays -1 when none
+				// is searched for. The last matching index wins, and mapId stays -1 when none
 				// matches.
 				Vector3 point = m_TouchController.CheckNearPoint(m_MainCamera.transform.position);
 				for (int mapCount = 0; mapCount < MapController.m_MapGrid.Length; mapCount++)
 				{
 					if (MapController.m_MapGrid[mapCount].m_MapPoint == point)
 					{
-						idId = mapCount;
+						mapId = mapCount;
 					}
 				}
 
@@ -787,7 +787,7 @@ public class GameController : MonoBehaviour
 				ObjectManager manager = itemObject.GetComponent<ObjectManager>();
 				if (manager != null)
 				{
-					manager.m_MapId = idId;
+					manager.m_MapId = mapId;
 					manager.m_Item = item;
 					manager.m_ObjectType = (int)item;
                     manager.m_OldMapId = -1;
@@ -834,13 +834,13 @@ public class GameController : MonoBehaviour
 
                 DecoPartConnect connect = itemObject.GetComponent<DecoPartConnect>();
 
-                int idId = -1;
+                int mapId = -1;
                 Vector3 point = m_TouchController.CheckNearPoint(m_MainCamera.transform.position);
                 for (int mapCount = 0; mapCount < MapController.m_MapGrid.Length; mapCount++)
                 {
                     if (MapController.m_MapGrid[mapCount].m_MapPoint == point)
                     {
-                        idId = mapCount;
+                        mapId = mapCount;
                     }
                 }
 
@@ -859,7 +859,7 @@ public class GameController : MonoBehaviour
                 ObjectManager manager = itemObject.GetComponent<ObjectManager>();
                 if (manager != null)
                 {
-                    manager.m_MapId = idId;
+                    manager.m_MapId = mapId;
                     manager.m_Item = item;
                     manager.m_ObjectType = (int)item;
                     manager.m_OldMapId = -1;
@@ -1034,28 +1034,28 @@ public class GameController : MonoBehaviour
 
         for (int mapCount = 0; mapCount < MapLocks.Count; mapCount++)
         {
-            int itemCount = MapLocks[mapCount];
+            int objectType = MapLocks[mapCount];
 
             // Only cells holding a non-negative object type produce an object.
-            if (itemCount > -1 && itemCount != -1002)
+            if (objectType > -1 && objectType != -1002)
             {
                 // 建築物の場合は一回で済ませたい
                 bool isCreated;
                 // Building types listed in isCreateObjects are instantiated only once, at the
                 // first cell holding that type. Later cells with the same type are skipped. Other
                 // types get one object per cell.
-                if(isCreateObjects.TryGetValue((ItemList)itemCount, out isCreated))
+                if(isCreateObjects.TryGetValue((ItemList)objectType, out isCreated))
                 {
                     if(isCreated)
                         continue;
 
-                    isCreateObjects[(ItemList)itemCount] = true;
+                    isCreateObjects[(ItemList)objectType] = true;
                 }
 
 
                 // Param is indexed by the item id stored in the cell, so Param[i] must describe
                 // item i. GetPrice, GetDiamondSide and CreateExpStar rely on the same ordering.
-                string itemName = m_ItemList.Param[itemCount].ObjectName.ToString();
+                string itemName = m_ItemList.Param[objectType].ObjectName.ToString();
 
                 foreach (GameObject objDentarou in m_ItemPrefabs)
                 {
@@ -1148,7 +1148,7 @@ public class GameController : MonoBehaviour
                         if(connect != null)
                         {
                             itemObject.transform.parent = m_ConnectDecoPart.transform;
-                            if(MapController.IsRoadObject((ItemList)itemCount))
+                            if(MapController.IsRoadObject((ItemList)objectType))
                             {
                                 itemObject.transform.parent = m_UnderConnectDecoPart.transform;
                             }
@@ -1159,7 +1159,7 @@ public class GameController : MonoBehaviour
                             manager.m_OldMapId = -1;
                             // The object is placed after it is parented. It is then turned if its
                             // map id is in the saved turned-object list.
-                            manager.SetOnMap(mapCount, itemCount);
+                            manager.SetOnMap(mapCount, objectType);
                             if(PlayerController.GetTurnObjectMapId().Contains(manager.m_MapId))
                             {
                                 manager.ObjectTurn();
@@ -1534,10 +1534,10 @@ public class GameController : MonoBehaviour
         bool camerY = false;
         float camerPositionX = 0;
         float camerPositionY = 0;
-        float difX = 0;
-        float difY = 0;
-        float difteleX = 0;
-        float difteleY = 0;
+        float xMax = 0;
+        float xMin = 0;
+        float yMax = 0;
+        float yMin = 0;
 
         //吹き出しのサイズで補正力を変更
         switch (sideDiamond)
@@ -1549,64 +1549,64 @@ public class GameController : MonoBehaviour
                     {
                         case 1:
                         case 2:
-                            difX = 0.9f;
-                            difY = 0.3f;
-                            difteleX = 0.6f;
-                            difteleY = 0.2f;
+                            xMax = 0.9f;
+                            xMin = 0.3f;
+                            yMax = 0.6f;
+                            yMin = 0.2f;
                             break;
                         case 3:
                         case 4:
                         case 5:
-                            difX = 0.9f;
-                            difY = 0.4f;
-                            difteleX = 0.4f;
-                            difteleY = 0.2f;
+                            xMax = 0.9f;
+                            xMin = 0.4f;
+                            yMax = 0.4f;
+                            yMin = 0.2f;
                             break;
                         case 6:
                         case 7:
                         case 8:
                         case 9:
                         case 10:
-                            difX = 0.9f;
-                            difY = 0.5f;
-                            difteleX = 0.3f;
-                            difteleY = 0.2f;
+                            xMax = 0.9f;
+                            xMin = 0.5f;
+                            yMax = 0.3f;
+                            yMin = 0.2f;
                             break;
                     }
                 }
                 else if (hitObject.name == "TREE1" || hitObject.name == "TREE2" || hitObject.name == "TREE3"
                          || hitObject.name == "APPLETREE" || hitObject.name == "BANANATREE" || hitObject.name == "CACAOTREE")
                 {
-                    difX = 0.8f;
-                    difY = 0.3f;
-                    difteleX = 0.7f;
-                    difteleY = 0.3f;
+                    xMax = 0.8f;
+                    xMin = 0.3f;
+                    yMax = 0.7f;
+                    yMin = 0.3f;
                 }
                 else
                 {
-                    difX = 0.9f;
-                    difY = 0.3f;
-                    difteleX = 0.7f;
-                    difteleY = 0.2f;
+                    xMax = 0.9f;
+                    xMin = 0.3f;
+                    yMax = 0.7f;
+                    yMin = 0.2f;
                 }
                 break;
             case 4:
-                difX = 0.9f;
-                difY = 0.1f;
-                difteleX = 0.7f;
-                difteleY = 0.3f;
+                xMax = 0.9f;
+                xMin = 0.1f;
+                yMax = 0.7f;
+                yMin = 0.3f;
                 break;
             case 9:
-                difX = 0.8f;
-                difY = 0.2f;
-                difteleX = 0.7f;
-                difteleY = 0.4f;
+                xMax = 0.8f;
+                xMin = 0.2f;
+                yMax = 0.7f;
+                yMin = 0.4f;
                 break;
             case 16:
-                difX = 0.7f;
-                difY = 0.3f;
-                difteleX = 0.7f;
-                difteleY = 0.5f;
+                xMax = 0.7f;
+                xMin = 0.3f;
+                yMax = 0.7f;
+                yMin = 0.5f;
                 break;
 
         }
@@ -1625,29 +1625,29 @@ public class GameController : MonoBehaviour
 		else
 		{
         //x軸の移動値が指定範囲外だった場合は、指定座標に移動する
-	        if (cameraMove.x < difY)
+	        if (cameraMove.x < xMin)
 	        {
 	            // The camera shifts by the amount the target is outside the band. For example,
 	            // with area 4 the x band is 0.1 to 0.9, and a target at x = 0.95 gives 0.5 + 0.05
 	            // = 0.55.
-	            camerPositionX = 0.5f - (difY - cameraMove.x);
+	            camerPositionX = 0.5f - (xMin - cameraMove.x);
 	            camerX = true;
 	        }
-	        else if (cameraMove.x > difX)
+	        else if (cameraMove.x > xMax)
 	        {
-	            camerPositionX = 0.5f + (cameraMove.x - difX);
+	            camerPositionX = 0.5f + (cameraMove.x - xMax);
 	            camerX = true;
 	        }
 	
 	        //y軸の移動値が指定範囲外だった場合は、指定座標に移動する
-	        if (cameraMove.y > difteleX)
+	        if (cameraMove.y > yMax)
 	        {
-	            camerPositionY = 0.5f + (cameraMove.y - difteleX);
+	            camerPositionY = 0.5f + (cameraMove.y - yMax);
 	            camerY = true;
 	        }
-	        else if (cameraMove.y < difteleY)
+	        else if (cameraMove.y < yMin)
 	        {
-	            camerPositionY = 0.5f - (difteleY - cameraMove.y);
+	            camerPositionY = 0.5f - (yMin - cameraMove.y);
 	            camerY = true;
 	        }
 		}
@@ -2208,10 +2208,10 @@ public class GameController : MonoBehaviour
         long diffTime = GetDiffTime(lastTime);
         // Elapsed hours since the last spawn, truncated. For example, a difference of 100 hours
         // gives 100 here and 100 / 48 = 2 rocks on the next line.
-        int createdCount = (int)(diffTime / 60 / 60);
+        int elapsedHours = (int)(diffTime / 60 / 60);
         // One rock is owed per full ROCKSTAR_RESPAWN_TIME hours. Below 48 hours this is 0, and the
         // method returns without touching the stored time, so the hours keep adding up.
-        int amountCreate = createdCount / ROCKSTAR_RESPAWN_TIME;
+        int amountCreate = elapsedHours / ROCKSTAR_RESPAWN_TIME;
 
         if (amountCreate > ROCKSTAR_MAX_COUNT)
             amountCreate = ROCKSTAR_MAX_COUNT;
@@ -2421,10 +2421,10 @@ public class GameController : MonoBehaviour
         if(probabilityItemList.Count == 0)
             probabilityItemList.Add(ItemList.WHEAT);
 
-        int productMax = Random.Range(0, System.Math.Min(10, probabilityItemList.Count));
+        int selectedIndex = Random.Range(0, System.Math.Min(10, probabilityItemList.Count));
         #endregion
 
-        ItemList selectedItem = probabilityItemList[productMax];
+        ItemList selectedItem = probabilityItemList[selectedIndex];
 
         return selectedItem;
     }
@@ -2456,8 +2456,8 @@ public class GameController : MonoBehaviour
         if(probabilityItemList.Count == 0)
             probabilityItemList.Add(ItemList.HAY);
 
-        int productMax = Random.Range(0, probabilityItemList.Count);
-        ItemList selectedItem = probabilityItemList[productMax];
+        int selectedIndex = Random.Range(0, probabilityItemList.Count);
+        ItemList selectedItem = probabilityItemList[selectedIndex];
 
         return selectedItem;
     }

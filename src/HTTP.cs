@@ -80,7 +80,7 @@ public class HTTP : Singleton<HTTP>
         Singleton<HTTP>.GetInstance().TimeOut = timeout;
     }
 
-    private void m_Request(String URL, object postData, WWWProgressChanged wwwProgressChanged, WWWResponce wwwResponce, WWWFailed wwwFailed)
+    private void _Request(String URL, object postData, WWWProgressChanged wwwProgressChanged, WWWResponce wwwResponce, WWWFailed wwwFailed)
     {
         HTTPRequest request = new HTTPRequest();
         request.SetTimeOut(Singleton<HTTP>.GetInstance().TimeOut);
@@ -91,10 +91,10 @@ public class HTTP : Singleton<HTTP>
 
     public static void Request(string URL, object postData, WWWProgressChanged wwwProgressChanged, WWWResponce wwwResponce, WWWFailed wwwFailed)
     {
-        Singleton<HTTP>.GetInstance().m_Request(URL, postData, wwwProgressChanged, wwwResponce, wwwFailed);
+        Singleton<HTTP>.GetInstance()._Request(URL, postData, wwwProgressChanged, wwwResponce, wwwFailed);
     }
 
-    private void m_RequestJson<T>(String apiName, bool isSecure, object postData, WWWProgressChanged wwwProgressChanged, WWWJSONResponce<T> wwwJSONResponce, WWWFailed wwwFailed) where T : new()
+    private void _RequestJson<T>(String apiName, bool isSecure, object postData, WWWProgressChanged wwwProgressChanged, WWWJSONResponce<T> wwwJSONResponce, WWWFailed wwwFailed) where T : new()
     {
         HTTPRequest request = new HTTPRequest();
         string URL = CreateURL(isSecure, apiName);
@@ -106,10 +106,10 @@ public class HTTP : Singleton<HTTP>
 
     public static void RequestJson<T>(string URL, bool isSecure, object postData, WWWProgressChanged wwwProgressChanged, WWWJSONResponce<T> wwwJSONResponce, WWWFailed wwwFailed) where T : new()
     {
-        Singleton<HTTP>.GetInstance().m_RequestJson(URL, isSecure, postData, wwwProgressChanged, wwwJSONResponce, wwwFailed);
+        Singleton<HTTP>.GetInstance()._RequestJson(URL, isSecure, postData, wwwProgressChanged, wwwJSONResponce, wwwFailed);
     }
 
-    private void m_RequestAssetBundles(List<string> URLList, WWWRequestIndexChanged wwwRequestIndexChanged, WWWMultiRequestProgress wwwMultiRequestProgress, WWWAllRequestCompleted wwwAllRequestCompleted, float timeOut)
+    private void _RequestAssetBundles(List<string> URLList, WWWRequestIndexChanged wwwRequestIndexChanged, WWWMultiRequestProgress wwwMultiRequestProgress, WWWAllRequestCompleted wwwAllRequestCompleted, float timeOut)
     {
         foreach (string URL in URLList)
         {
@@ -122,7 +122,7 @@ public class HTTP : Singleton<HTTP>
 
     public static void RequestAssetBundles2(List<string> URLList, WWWRequestIndexChanged wwwRequestIndexChanged, WWWMultiRequestProgress wwwMultiRequestProgress, WWWAllRequestCompleted wwwAllRequestCompleted, float timeOut)
     {
-        Singleton<HTTP>.GetInstance().m_RequestAssetBundles(URLList, wwwRequestIndexChanged, wwwMultiRequestProgress, wwwAllRequestCompleted, timeOut);
+        Singleton<HTTP>.GetInstance()._RequestAssetBundles(URLList, wwwRequestIndexChanged, wwwMultiRequestProgress, wwwAllRequestCompleted, timeOut);
     }
 
     // =============================================== Coroutine #

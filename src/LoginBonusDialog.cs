@@ -266,13 +266,13 @@ public class LoginBonusDialog : PanelManager
 		// Bonus_1 and sit lower, at y -120; even days copy Bonus_2 at y -50.
 		for( int num = 3; num <= POINTCOUNT; num ++ )
 		{
-			bool isFlag02 = !( num % 2 == 0 );
+			bool isOddDay = !( num % 2 == 0 );
 			// 交互にオブジェクトを出す.
-			GameObject obj = (GameObject)Instantiate( isFlag02 ? sample1 : sample2 );
+			GameObject obj = (GameObject)Instantiate( isOddDay ? sample1 : sample2 );
 			obj.name = "Bonus_" + num;
 			obj.transform.parent = m_SheetObject.transform;
 			// 位置.
-			obj.transform.localPosition = new Vector3( num * 280, ( isFlag02 ) ? -120 : -50 ,-1.0f );
+			obj.transform.localPosition = new Vector3( num * 280, ( isOddDay ) ? -120 : -50 ,-1.0f );
 			obj.transform.localScale = Vector3.one;
 			obj.transform.FindChild("Number").GetComponent<TextMeshHelper>().SetText( num.ToString() );
 			if( num == POINTCOUNT )
@@ -288,8 +288,8 @@ public class LoginBonusDialog : PanelManager
 		
 		// The cat starts at the previous day's box and later runs to today's box, so a box named
 		// "Bonus_" + (mark - 1) must exist.
-		Vector3 todayPos = m_SheetObject.transform.FindChild( "Bonus_" + ( m_LoginBonusModel.mark - 1) ).localPosition;
-		m_Cat.transform.localPosition = todayPos + new Vector3(0, -70,-4.0f);
+		Vector3 previousDayPos = m_SheetObject.transform.FindChild( "Bonus_" + ( m_LoginBonusModel.mark - 1) ).localPosition;
+		m_Cat.transform.localPosition = previousDayPos + new Vector3(0, -70,-4.0f);
 		SetPresentView();
 	}
 	/// <summary>

@@ -224,8 +224,8 @@ public class LvUpDialog : PanelManager
 		m_AnimalGetFlag = false;
 		// Icons are chosen by atlas index: the index of "Item000" plus the ItemList enum value.
 		// This assumes the atlas holds the item icons in enum order.
-		exAtlas icon = m_AnimalBox.FindChild("MainItem").GetComponent<exSprite>().atlas;
-		int iconTopIndex = icon.GetIndexByName("Item000");
+		exAtlas iconAtlas = m_AnimalBox.FindChild("MainItem").GetComponent<exSprite>().atlas;
+		int iconTopIndex = iconAtlas.GetIndexByName("Item000");
 		for( int i = 0; i < m_UnlockItemList.Length; i++ )
 		{
 			
@@ -261,13 +261,13 @@ public class LvUpDialog : PanelManager
 						{
 							case "MainItem":
 							{
-								childSprite.SetSprite( icon, iconTopIndex + (int)unlockItems[ 0 ] );
+								childSprite.SetSprite( iconAtlas, iconTopIndex + (int)unlockItems[ 0 ] );
 							}
 							break;
 							case "SubItem_0":
 							case "SubItem_1":
 							{
-								childSprite.SetSprite( icon, iconTopIndex + (int)unlockItems[ 2 ] );
+								childSprite.SetSprite( iconAtlas, iconTopIndex + (int)unlockItems[ 2 ] );
 								childSprite.scale = GetSpriteAutoScale( childSprite );
 							}
 							break;

@@ -5,7 +5,7 @@ public class MeshCombination2 : MonoBehaviour
 	//テクスチャ合成マテリアル
 	public Material targetMaterial;
 	public GameObject m_Map;
-	private Component[] meshFilters;
+	private Component[] childTransforms;
 	private Vector3[] vertices;
 
 	void Start ()
@@ -24,24 +24,24 @@ public class MeshCombination2 : MonoBehaviour
 		// Packs every child renderer's main texture into one atlas of at most 1024 pixels and
 		// remaps UVs to it.
 		List<Texture2D> texlist = new List<Texture2D> ();
-		MeshRenderer[] m = gameObject.GetComponentsInChildren<MeshRenderer> ();
-		foreach (MeshRenderer s in m) {
-			Material m_i = s.material;
-			texlist.Add (m_i.mainTexture as Texture2D);
+		MeshRenderer[] renderers = gameObject.GetComponentsInChildren<MeshRenderer> ();
+		foreach (MeshRenderer meshRenderer in renderers) {
+			Material material = meshRenderer.material;
+			texlist.Add (material.mainTexture as Texture2D);
 		}
 		Texture2D texCombine = new Texture2D (1024, 1024);
 		Rect[] uvlist = texCombine.PackTextures (texlist.ToArray (), 0, 1024);
   
-		Material newMat = new Material (m[0].material);
+		Material newMat = new Material (renderers[0].material);
 		newMat.mainTexture = texCombine;
  
 		Dictionary<string ,Rect> dictTexName2Rect = new Dictionary<string, Rect> ();
-		for (int i = 0; i < m.Length; i++) {
+		for (int i = 0; i < renderers.Length; i++) {
 			// Keyed by texture name, so renderers sharing a texture name share one rect.
-			dictTexName2Rect [m [i].material.mainTexture.name] = uvlist [i];
+			dictTexName2Rect [renderers [i].material.mainTexture.name] = uvlist [i];
 		}
  
-		foreach (MeshRenderer r in m) {
+		foreach (MeshRenderer r in renderers) {
 			Rect updateRect = dictTexName2Rect[r.material.mainTexture.name];
 			r.material = newMat;
 			MeshFilter mt = r.gameObject.GetComponent<MeshFilter>();
@@ -66,18 +66,18 @@ public class MeshCombination2 : MonoBehaviour
 		// Merges the meshes of every child of m_Map into this object's mesh in world space and
 		// hides the originals.
 		int Count = m_Map.transform.childCount;
-		meshFilters = new Component[Count];
+		childTransforms = new Component[Count];
 		for (int i = 0; i < Count; i++) {
-			meshFilters [i] = m_Map.transform.GetChild (i);
+			childTransforms [i] = m_Map.transform.GetChild (i);
 		}
-		CombineInstance[] combine = new CombineInstance[meshFilters.Length];
-		MeshFilter[] mf = new MeshFilter[meshFilters.Length];
-		for (int i = 0; i < meshFilters.Length; i++) {
-			mf [i] = meshFilters [i].GetComponent<MeshFilter> ();
+		CombineInstance[] combine = new CombineInstance[childTransforms.Length];
+		MeshFilter[] mf = new MeshFilter[childTransforms.Length];
+		for (int i = 0; i < childTransforms.Length; i++) {
+			mf [i] = childTransforms [i].GetComponent<MeshFilter> ();
 			combine [i].mesh = mf [i].sharedMesh;
-			combine [i].transform = meshFilters [i].transform.localToWorldMatrix;
+			combine [i].transform = childTransforms [i].transform.localToWorldMatrix;
 			// Hides each source object so its geometry is not drawn twice.
-			meshFilters [i].gameObject.SetActive (false);
+			childTransforms [i].gameObject.SetActive (false);
 		}
 		print (combine.Length);
 		transform.GetComponent<MeshFilter> ().mesh = new Mesh ();

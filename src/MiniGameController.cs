@@ -111,19 +111,19 @@ public class MiniGameController : MonoBehaviour {
 	{
 		m_OpenCount++;
 
-		CardManager	mCard	=	card.GetComponent<CardManager>();
+		CardManager	cardManager	=	card.GetComponent<CardManager>();
 
-		if( mCard != null )
+		if( cardManager != null )
 		{
-			mCard.CardOpen();
+			cardManager.CardOpen();
 
 			if( m_OpenCount == 1 )
 			{
-				m_OpenCard_1	= mCard;
+				m_OpenCard_1	= cardManager;
 			}
 			else if( m_OpenCount == 2 )
 			{
-				m_OpenCard_2	= mCard;
+				m_OpenCard_2	= cardManager;
 			}
 		}
 
