@@ -675,7 +675,7 @@ public class TouchController : MonoBehaviour
 			Touch touch = Input.GetTouch(0);
 	        vector = touch.position;
 	        // Touch input takes the device phase as reported.
-	        touchPhase = touchPhase = Input.GetTouch(0).phase;
+	        touchPhase = Input.GetTouch(0).phase;
 		} else {
 			// Android / iOS unified processing. iOSの場合はマウスではなくタッチの処理
 			if (Input.GetMouseButtonDown(0)) {
@@ -1517,7 +1517,7 @@ public class TouchController : MonoBehaviour
 		if (Input.touchCount > 0) {
 			Touch touch = Input.GetTouch(0);
 	        vector = touch.position;
-	        touchPhase = touchPhase = Input.GetTouch(0).phase;
+	        touchPhase = Input.GetTouch(0).phase;
 		} else {
 			// Android / iOS unified processing. iOSの場合はマウスではなくタッチの処理
 			if (Input.GetMouseButtonDown(0)) {
