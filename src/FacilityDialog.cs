@@ -51,7 +51,6 @@ public class FacilityDialog : PanelManager {
 		// empty instead of appending to the previous facility's entries.
 		m_ItemList = new List <ItemList>();
 		m_MaterialList = new List <ItemList>();
-		m_ClearMaterial = new bool [6];
 	}
 #endregion
 
