@@ -444,10 +444,9 @@ public class ShopOrderDialog : PanelManager
                 // -30 so that Item_1 at x 140 fits beside it.
                 no.localPosition = (this.m_SpecialItemList.Count == 1) ? new Vector3(60.0f, 0f, -1.0f) : new Vector3(-30.0f, 0f, -1.0f);
                 no.gameObject.SetActive(true);
-                // Both Item_0 and Item_1 are set from the same entry i, and the outer loop runs
-                // this for every icon, so the last real present wins.
-                no.FindChild("ItemIcon").GetComponent<ItemIconSprite>().SetSprite(item);
-                no.FindChild("ItemCount").GetComponent<TextMeshHelper>().SetText(cat.m_SpecialItemList[i].ItemCount.ToString());
+                // Item_0 shows the first present and Item_1 the second, whichever icon this is.
+                no.FindChild("ItemIcon").GetComponent<ItemIconSprite>().SetSprite(GameController.sInstance.m_ItemList.Param[cat.m_SpecialItemList[0].ItemId].ObjectName);
+                no.FindChild("ItemCount").GetComponent<TextMeshHelper>().SetText(cat.m_SpecialItemList[0].ItemCount.ToString());
 
                 break;
               }
@@ -458,8 +457,8 @@ public class ShopOrderDialog : PanelManager
                 {
                   no.localPosition = new Vector3(140.0f, 0f, -1.0f);
                   no.gameObject.SetActive(true);
-                  no.FindChild("ItemIcon").GetComponent<ItemIconSprite>().SetSprite(item);
-                  no.FindChild("ItemCount").GetComponent<TextMeshHelper>().SetText(cat.m_SpecialItemList[i].ItemCount.ToString());
+                  no.FindChild("ItemIcon").GetComponent<ItemIconSprite>().SetSprite(GameController.sInstance.m_ItemList.Param[cat.m_SpecialItemList[1].ItemId].ObjectName);
+                  no.FindChild("ItemCount").GetComponent<TextMeshHelper>().SetText(cat.m_SpecialItemList[1].ItemCount.ToString());
                 }
                 else
                 {

@@ -139,15 +139,18 @@ public class OrderPresentBonusTests
             // The special order (2 bread, 3 eggs and 5 corn for 800 coins and 50 experience), whose cat brings 30 coins and an axe.
             FirstStartWithOrderCat(data, 10, 8, "{\"ItemId\":11,\"ItemCount\":30},{\"ItemId\":44,\"ItemCount\":1}");
             int money = (int)Save(data)["user"]["money"];
-            string output = HostScript.Run(data, Script(Script(OpenOrder, SpecialOrderDrags), "wait 1", "screen", "wait 10", "screen", "quit"));
+            // The presents' information, held open by a press that slides off its icon, shows each present with its count.
+            string output = HostScript.Run(data, Script(Script(OpenOrder, "drag UI/DialogShopOrder/SpecialItemIcon0/SpecialItemCollider UI/DialogShopOrder/SpecialItemIcon0/SpecialItemCollider@0,3 0.2", "wait 1", "screen"), Script(SpecialOrderDrags, "wait 1", "screen", "wait 10", "screen", "quit")));
             string[] screens = output.Split("\nUICamera\n");
-            Assert.Equal("30", HostScript.Text(screens[2], "UI/DialogShopOrder/GetSpecialItemObj(Clone)/CounterBase/Count"));
+            Assert.Equal("30", HostScript.Text(screens[2], "UI/DialogShopOrder/SpecialItemInfo/Item_0/ItemCount"));
+            Assert.Equal("1", HostScript.Text(screens[2], "UI/DialogShopOrder/SpecialItemInfo/Item_1/ItemCount"));
+            Assert.Equal("30", HostScript.Text(screens[3], "UI/DialogShopOrder/GetSpecialItemObj(Clone)/CounterBase/Count"));
             JsonNode save = Save(data);
             Assert.Equal(money + 800 + 30, (int)save["user"]["money"]);
             Assert.Equal(50, (int)save["user"]["exp"]);
             Assert.Equal(1, (int)save["user"]["itemcount"][(int)ItemList.AX]);
             Assert.DoesNotContain("\"ItemCount\":30", save["ordershop"]["visitor_data"].ToJsonString()); // the cat has left
-            Assert.Equal((money + 830).ToString(), HostScript.Text(screens[3], "UI/MoneyText"));
+            Assert.Equal((money + 830).ToString(), HostScript.Text(screens[4], "UI/MoneyText"));
         });
     }
 
