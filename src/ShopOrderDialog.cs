@@ -500,6 +500,7 @@ public class ShopOrderDialog : PanelManager
   float m_MoneyTimer = 0.0f;
   void MoneyBonusOnStart()
   {
+    m_MoneyTimer = 0.0f;
     foreach (Transform item in m_BonusMoney.transform)
     {
       TextMeshHelper txt = item.GetComponent<TextMeshHelper>();
@@ -537,6 +538,7 @@ public class ShopOrderDialog : PanelManager
   float m_ExpTimer = 0.0f;
   void ExpBonusOnStart()
   {
+    m_ExpTimer = 0.0f;
     foreach (Transform item in m_BonusExperience.transform)
     {
       TextMeshHelper txt = item.GetComponent<TextMeshHelper>();
