@@ -131,7 +131,7 @@ public class HTTP : Singleton<HTTP>
     {
         while (RequestList.Count > 0)
         {
-            RequestList.RemoveAll(r => r.Status == RequestStatus.DONE);
+            RequestList.RemoveAll(r => r.Status == RequestStatus.DONE || r.Status == RequestStatus.ERROR_FATAL);
             yield return new WaitForEndOfFrame();
         }
     }

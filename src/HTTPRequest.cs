@@ -150,6 +150,7 @@ public class HTTPRequest
 
                 if (retryCount == 0)
                 {
+                    Status = RequestStatus.ERROR_FATAL;
                     if (wwwFailed != null)
                     {
                         error = errorMessage;
