@@ -404,17 +404,14 @@ public class WebRequest:MonoBehaviour{
 			});
 	}
 	
-	public UserMyModel GetUserMyModel(){
+	public void GetUserMyModel(Action<UserMyModel> successAct){
 		m_VisibleConnectingPanel = true;
-		// retModel is only assigned inside the success callback. The method returns whatever it
-		// holds when RequestAPI returns, which is null unless that callback has already run.
-		UserMyModel retModel = null;
 		Singleton<HTTPRequest2>.I.RequestAPI<UserMyModel>("/user/my", new APISuccess<UserMyModel>(result => {
 			ErrorCode error = result.GetErrorCode();
 			switch (error) {
 				case ErrorCode.NON_ERROR:
 					Debug.Log("result:" + result);
-					retModel = result;
+					successAct(result);
 					break;
 				default:
 					UIController.OpenNetworkErrorDialog(result.error);
@@ -422,7 +419,6 @@ public class WebRequest:MonoBehaviour{
 			}		
 			return;			
 		}), null);
-		return retModel;
 	}
 	
 	public void GetUserSetting(Action<UserSettingModel> successAct, Action failedAct){
