@@ -109,12 +109,12 @@ public class MiniGameController : MonoBehaviour {
 
 	public void CardOpen( Transform card )
 	{
-		m_OpenCount++;
-
 		CardManager	cardManager	=	card.GetComponent<CardManager>();
 
 		if( cardManager != null )
 		{
+			m_OpenCount++;
+
 			cardManager.CardOpen();
 
 			if( m_OpenCount == 1 )
